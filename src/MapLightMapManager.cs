@@ -1,0 +1,7 @@
+using UnityEngine;
+using PathologicalGames;
+
+[AddComponentMenu("Managers/Map LightMap Manager")]
+public class MapLightMapManager : MonoBehaviour 
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MapScene : MonoBehaviour {
+
+	void Start()
+	{
+		
+	}
+}

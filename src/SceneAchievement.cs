@@ -1,0 +1,16 @@
+using UnityEngine;
+using sdata;
+using commons;
+using pcontract;
+
+
+/// <summary>
+/// Scene state with no behaviour of its own beyond SceneState.
+/// </summary>
+public class SceneAchievement : SceneState
+{
+	public SceneAchievement ()
+	{
+
+	}
+}
