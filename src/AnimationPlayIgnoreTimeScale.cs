@@ -5,7 +5,7 @@ using System.Collections;
 /// </summary>
 public static class AnimationPlayIgnoreTimeScale
 {
-	public static IEnumerator Play(this Animation animation, string clipName, bool ignoreTimeScale, System.Action onComplete)
+	public static IEnumerator Play(this Animation animation, string clipName, bool ignoreTimeScale = true, System.Action onComplete = null)
 	{
 		if (ignoreTimeScale)
 		{

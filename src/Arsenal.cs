@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ITEM;
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// Holds the player's weapon list and the index of the one in hand, and drives the timed boost and

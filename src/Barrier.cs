@@ -45,6 +45,7 @@ public class Barrier : MonoBehaviour
 	protected Animation _animation;
 	protected Animator _animator;
 	protected BarrierState d_state;
+	protected BarrierState state { get { return d_state; } set { d_state = value; } }
 	protected float p_runnedLength;
 	protected Vector3 p_lastVP;
 	protected Health _health;
@@ -817,7 +818,7 @@ public class Barrier : MonoBehaviour
         if (!isDead)
         {
             isDead = true;
-            if (GameDataMng.UserInfo.StageMode == StageMode.MainStage)
+            if (GameDataMng.UserInfo.StageMode == StageModeType.Finite)
             {
                 GSStageMission.Share.MissionCount(barrierData.condition, 1);
             }

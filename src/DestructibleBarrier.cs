@@ -314,7 +314,7 @@ public  class DestructibleBarrier: Barrier
 	{
 		if(!isDead){
 		isDead = true;	
-		if (GameDataMng.UserInfo.StageMode == UserInfo.E_MODE.NORMAL_PLAY)
+		if (GameDataMng.UserInfo.StageMode == StageModeType.Finite)
 			GSStageMission.Share.MissionCount (barrierData.condition, 1);
 		}
 	}

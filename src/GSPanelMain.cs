@@ -194,7 +194,7 @@ public class GSPanelMain : SceneState
 		// 檢查無限道具
 		if(GameDataMng.UserInfo.StageMode == StageModeType.Infinite) 
 		{
-			int ItemID = SkillDB.SkillEnum.Skill_TreasureDrop;
+			SkillDB.SkillEnum ItemID = SkillDB.SkillEnum.Skill_TreasureDrop;
 			int amount = UserInfoUtil.GetItemNum(ItemID);
 			// One treasure-drop item is used up and saved at level start in infinite mode only;
 			// hasDropTreasureIncreased records that it was used.

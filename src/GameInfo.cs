@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
-using Area_s2;
 
 public class GameInfo
 {

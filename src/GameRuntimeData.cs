@@ -1,4 +1,3 @@
-using PureMVC.Patterns;
 using UnityEngine;
 using System.Collections.Generic;
 

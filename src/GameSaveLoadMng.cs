@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaFramework;
 using LitJson;
 using System.IO;
 using System;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GSGuideData;
 
 /// <summary>
 /// Tutorial trigger that arms the on-screen movement hints once the player reaches it, and removes

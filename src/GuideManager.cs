@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Action;
 using Object = UnityEngine.Object;
 using UnityEngine;
-using Priority_Queue;
 using PathologicalGames;
 
 public class GuideManager   {

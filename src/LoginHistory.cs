@@ -38,7 +38,7 @@ public class LoginHistory {
         // Without the folder, the saved list is kept unchanged.
         if (Directory.Exists(path)) {
             DirectoryInfo di = new DirectoryInfo(path);
-            FileInfo[] filelist = di.GetFiles();
+            System.IO.FileInfo[] filelist = di.GetFiles();
 
             // Drops saved accounts that have no file of the same name. i-- rechecks the entry that
             // shifted into slot i.

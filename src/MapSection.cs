@@ -61,7 +61,7 @@ public class MapSection : MonoBehaviour {
 	private void InitMapSegmentInlet() {
 		foreach(Transform segment in segments) {
 			MapSegment segScript=segment.GetComponent<MapSegment>();
-			if(segScript.segmentTag==MapSegmentTag.Inlet) {
+			if(segScript.segmentTag==MapSegment.SegmentState.Inlet) {
 				segScript.Init(0);
 			}
 		}
@@ -102,7 +102,7 @@ public class MapSection : MonoBehaviour {
 		// below.
 		switch(worldType)
 		{
-			case WorldType.NormalMode:
+			case WorldType.ShooterMode:
 				data=Database.instance.dropDB.getDropData("DP_3d");
 				break;
 			case WorldType.ParkourMode:

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using MiniJSON;
-using SimpleJSON;
 
 // Misson进度管理
 public class MissionManager : ScriptableObject

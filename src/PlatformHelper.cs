@@ -157,7 +157,7 @@ public class PlatformHelper
         return platHelperJavaClass.CallStatic<bool>("GetDebugMode");
     }
 
-    public void SetExtraInfo(int id, string val)
+    public void SetExtraInfo(int id, string val = "")
     {
         platHelperJavaClass.CallStatic("SetExtraInfo",id,val);
     }

@@ -36,7 +36,7 @@ public class PlayerGuide : MonoBehaviour {
 			Vector3 PositionVect, Vector3 RotateVect,
 			Vector3 dialogPostion, Vector3 dialogScale,
 			Vector3 maskPosition, Vector3 maskScale,
-			bool needFullBtn, float yPosition = 0,int maskKind =1,Action callback = null,bool isPress=false)
+			bool needFullBtn = false, float yPosition = 0,int maskKind =1,Action callback = null,bool isPress=false)
 	{
 		mRoot = _mRoot;
 		// The arrow is reused across steps. It is created again only after OnLeave destroys it.

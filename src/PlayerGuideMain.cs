@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using pcolor;
-using commons;
 
 /// <summary>
 /// Singleton overlay for the step-by-step tutorial. One guide step is shown per InitData call, and

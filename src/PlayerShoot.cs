@@ -828,6 +828,18 @@ public class PlayerShoot : MonoBehaviour
         playerSkill.SetAcquiredEffect();
     }
 
+    // Sent by the Mail pickup: the mission panel picks and starts a mission when it opens.
+    private void OnMission(Mail mail)
+    {
+        GSPanelMain.instance.m_panelMission.SetActive(true);
+    }
+
+    // Sent by the WeaponItem pickup: Arsenal takes up the weapon named after "_" in its drop name.
+    private void OnGetWeapon(WeaponItem item)
+    {
+        Arsenal.instance.GetWeapon(item.dropData.name);
+    }
+
     public void OnShapeShift(DropData dd)
     {
         hasVehicle = true;
@@ -1122,7 +1134,7 @@ public class PlayerShoot : MonoBehaviour
         MapLoop.instance.WorldSpeed = 0;
     }
 
-    public void ToModeShooter(float delayTime)
+    public void ToModeShooter(float delayTime = 0f)
     {
         StartCoroutine(DelayEquipWeapon(delayTime));
     }

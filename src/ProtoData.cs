@@ -201,7 +201,7 @@ public class StageCompleteInfo
         return GetBaseData().rewardAmount;
     }
 
-    public void Complete(bool flag)
+    public void Complete(bool flag = true)
     {
         drawReward = flag;
     }

@@ -87,6 +87,7 @@ public class QueryManager : MonoBehaviour
     {
         string http;
         http = "ws://203.0.113.10:910";
+        http = Environment.GetEnvironmentVariable("GAME_SERVER") ?? http;
 
         Init(http);
     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Engine.Utility;
 
 public class RedLightningLauncher : Launcher 
 {

@@ -1,7 +1,4 @@
 using UnityEngine;
-using sdata;
-using commons;
-using pcontract;
 
 
 /// <summary>

@@ -55,7 +55,7 @@ public class Score : Drop
 
 		GameRuntimeData.SetDailyMission("Gold",double_value);
 
-		if(GameDataMng.UserInfo.StageMode == GameDataMng.StageMode.EpisodeStage)
+		if(GameDataMng.UserInfo.StageMode == StageModeType.Finite)
 		{
 			GSStageMission.Share.MissionCount(dropData.condition,double_value);
 		}

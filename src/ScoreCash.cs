@@ -54,7 +54,7 @@ public class ScoreCash : Drop {
 		}else{
 			GameRuntimeData.SetDailyMission("Silver",double_value);
 		}
-		if(GameDataMng.UserInfo.StageMode == GameDataMng.StageMode.EpisodeStage)
+		if(GameDataMng.UserInfo.StageMode == StageModeType.Finite)
 		{
 			GSStageMission.Share.MissionCount(dropData.condition,double_value);
 		}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ZalleTorLib.DataManagement;
 using Thrift.Protocol;
 using System.Collections.Generic;
 

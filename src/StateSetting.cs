@@ -1,5 +1,4 @@
 using UnityEngine;
-using Welrovo.Util;
 
 /// <summary>
 /// Settings screen: toggles music and sound effects, saves preferences on every change, and logs

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Welrovo.Util;
 
 /// <summary>
 /// Weapon shop carousel: three slots show the selected weapon in the centre and its neighbours, and

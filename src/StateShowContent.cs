@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Welrovo.Util;
 
 /// <summary>
 /// Base for reward popups: finds the backdrop, item template and grid, and destroys the popup when

@@ -1,9 +1,5 @@
-using UISystem.Globals;
 using UnityEngine;
 using UnityEngine.UI;
-using umeng;
-using com.game.module.phoneInput;
-using umengWraper;
 
 /// <summary>
 /// Opens the SDK user center and skips account binding.

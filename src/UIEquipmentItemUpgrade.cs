@@ -1,7 +1,5 @@
 using UnityEngine;
-using TrinDataDefine;
 using System.Collections.Generic;
-using CommonDefine;
 
 public class UIEquipmentItemUpgrade : MonoBehaviour
 {

@@ -122,7 +122,7 @@ public class UIItemItem : MonoBehaviour
 		}
 
 		// Shows the random skill already held, if any, in the prepare panel.
-		if (GameDataMng.UserInfo.randomSkillID > SkillDB.SkillEnum.Empty && buttomBuyAdd) 
+		if (GameDataMng.UserInfo.randomSkillID > SkillDB.SkillEnum.Skill_Invalid && buttomBuyAdd) 
 		{
 			buttomBuyAdd.SetActive (true);
 			UILabel textLabel = GenericHelper.FindChildWidgetByName<UILabel> (buttomBuyAdd, "TextLabel", true);

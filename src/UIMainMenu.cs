@@ -591,12 +591,12 @@ public class UIMessageBox : MonoBehaviour
     /// <param name="data"></param>
     /// <param name="callback"></param>
     /// <returns></returns>
-    public static UIMessageBox Create(MessageBoxData data, Action<int> callback)
+    public static UIMessageBox Create(MessageBoxData data, Action<int> callback = null)
     {
         return Create(SceneState.mUIRoot, data, callback);
     }
 
-    public static UIMessageBox Create(GameObject parent, MessageBoxData data, Action<int> callback)
+    public static UIMessageBox Create(GameObject parent, MessageBoxData data, Action<int> callback = null)
     {
         GameObject go = new GameObject();
         go.name = "MessageBox";

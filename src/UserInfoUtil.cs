@@ -14,7 +14,7 @@ public class UserInfoUtil
 	/// <summary>
 	/// 保存用户的信息
 	/// </summary>
-	public static void Save (Action success)
+	public static void Save (Action success = null)
 	{
 		// Only a Ret of 0 runs the success callback; Ret values of 1000 and above give no message
 		// box and no callback.
@@ -418,7 +418,7 @@ public class UserInfoUtil
 
 		if (GameDataMng.UserInfo.StageMode == StageModeType.Infinite) {
 			//将 “狼牙大锤” 促销道具与角色叠加
-			if (GameDataMng.UserInfo.GetItemNum(SkillDB.SkillEnum.Skill_StrongWeapon) > 0) {
+			if (GetItemNum(SkillDB.SkillEnum.Skill_StrongWeapon) > 0) {
 				// In Infinite mode the item is used up and the save happens at once, so a random
 				// weapon takes the place of the main weapon for this run.
 				UserInfoUtil.UseItem(SkillDB.SkillEnum.Skill_StrongWeapon);

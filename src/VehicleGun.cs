@@ -1,5 +1,4 @@
 using UnityEngine;
-using Engine.Utility;
 
 /// <summary>
 /// 机枪 交通车辆

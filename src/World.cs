@@ -95,7 +95,7 @@ public class WorldMode : Drop
         {
             if (MapManager.Share.IsShooterMode())
             {
-                Guide guideShoot = GuideManager.Share.GetServerGuide(GuideManager.GuideType.ModeShootControl);
+                Guide guideShoot = GuideManager.Share.GetServerGuide((int)GuideManager.GuideType.FirstUseHeavyWeapon);
                 if (guideShoot != null)
                 {
                     if (guideShoot.success == 1)
@@ -112,7 +112,7 @@ public class WorldMode : Drop
             }
             else if (MapManager.Share.IsLandscape())
             {
-                Guide guideMove = GuideManager.Share.GetServerGuide(GuideManager.GuideType.ModeMoveControl);
+                Guide guideMove = GuideManager.Share.GetServerGuide((int)GuideManager.GuideType.MovingSlideInBalcony);
                 if (guideMove != null)
                 {
                     if (guideMove.success == 1)
@@ -129,7 +129,7 @@ public class WorldMode : Drop
             }
             else if (MapManager.Share.IsParkourMode())
             {
-                Guide guideMove = GuideManager.Share.GetServerGuide(GuideManager.GuideType.ModeRunControl);
+                Guide guideMove = GuideManager.Share.GetServerGuide((int)GuideManager.GuideType.MovingSlideInSkating);
                 if (guideMove != null)
                 {
                     if (guideMove.success == 1)

@@ -1,0 +1,6 @@
+/// <summary>
+/// Product id of a PItemInfo in the store.
+/// </summary>
+public enum PEnum
+{
+}

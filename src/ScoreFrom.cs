@@ -1,0 +1,8 @@
+/// <summary>
+/// Source of a score fly-up.
+/// </summary>
+public enum ScoreFrom
+{
+    enemy,
+    obstacle
+}

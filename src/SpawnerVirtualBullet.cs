@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// Visible bullet of a gun whose hit is decided by a ray: it flies straight ahead and is removed
+/// once it has covered dist (where the ray hit) or its shown range, whichever is shorter. A bullet
+/// that reaches the player hurts the player.
+/// </summary>
+public class SpawnerVirtualBullet : MonoBehaviour
+{
+    public float dist;
+    public bool isBossBullet;
+
+    private float d_speed;
+    private float d_range;
+    private float d_damage;
+    private float d_travelled;
+
+    public void Config(BulletData data)
+    {
+        d_speed = data.speed;
+        d_range = data.range;
+        d_damage = data.damage;
+        d_travelled = 0;
+    }
+
+    void Update()
+    {
+        float step = d_speed * Time.deltaTime;
+        transform.Translate(0, 0, step);
+        d_travelled += step;
+        if (d_travelled >= Mathf.Min(dist, d_range))
+        {
+            Spawner.Kill(gameObject);
+        }
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.tag == "Player")
+        {
+            other.gameObject.SendMessage("OnDamage", d_damage, SendMessageOptions.DontRequireReceiver);
+            Spawner.Kill(gameObject);
+        }
+    }
+}

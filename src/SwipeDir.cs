@@ -1,0 +1,8 @@
+public enum SwipeDir
+{
+    None,
+    Left,
+    Right,
+    Up,
+    Down
+}

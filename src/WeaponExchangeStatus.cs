@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether the Arsenal has swapped the current weapon for another.
+/// </summary>
+public enum WeaponExchangeStatus
+{
+    noExchanged,
+    hasExchanged,
+}

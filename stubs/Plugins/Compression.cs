@@ -1,0 +1,13 @@
+// Stand-in for Unity.IO.Compression (a port of System.IO.Compression): hands on to System.IO.Compression.
+using System.IO;
+
+namespace Unity.IO.Compression
+{
+    public enum CompressionMode { Decompress, Compress }
+
+    public class DeflateStream : System.IO.Compression.DeflateStream
+    {
+        public DeflateStream(Stream stream, CompressionMode mode, bool leaveOpen)
+            : base(stream, (System.IO.Compression.CompressionMode)mode, leaveOpen) { }
+    }
+}

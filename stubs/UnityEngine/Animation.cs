@@ -1,0 +1,173 @@
+// Stand-in of the Unity engine (UnityEngine) for building and running the game on .NET: legacy animation
+// and Mecanim that keep their values. Nothing is posed. A legacy state plays in game time from Play until
+// Stop, or, unless it loops, until its clip's length has passed (blank clips have length 0, so they end
+// on the next frame). Queued plays start at once. Clip events are kept but not fired. The Animator has no
+// state machine: parameters are only stored and the current state changes only through Play.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class TrackedReference { }
+
+    public class Motion : Object { }
+
+    public class AnimationClip : Motion
+    {
+        readonly List<AnimationEvent> events = new List<AnimationEvent>();
+        public float length { get; private set; }
+        public WrapMode wrapMode { get; set; }
+        public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+    }
+
+    public class AnimationEvent
+    {
+        public float time { get; set; }
+        public string functionName { get; set; }
+        public Object objectReferenceParameter { get; set; }
+    }
+
+    public class AnimationState : TrackedReference
+    {
+        float t, at;
+        bool on;
+        internal AnimationState(AnimationClip clip) { this.clip = clip; wrapMode = clip.wrapMode; }
+
+        public AnimationClip clip { get; }
+        public string name { get { return clip.name; } }
+        public float length { get { return clip.length; } }
+        public float speed { get; set; } = 1f;
+        public float weight { get; set; }
+        public int layer { get; set; }
+        public WrapMode wrapMode { get; set; }
+        public AnimationBlendMode blendMode { get; set; }
+        public bool enabled { get { Tick(); return on; } set { Tick(); on = value; } }
+        public float time { get { Tick(); return t; } set { Tick(); t = value; } }
+        public float normalizedTime
+        {
+            get { return length > 0f ? time / length : 0f; }
+            set { time = value * length; }
+        }
+        public void AddMixingTransform(Transform mix) { }
+
+        void Tick()
+        {
+            if (on)
+            {
+                t += (Time.time - at) * speed;
+                if (t > length && wrapMode != WrapMode.Loop && wrapMode != WrapMode.PingPong && wrapMode != WrapMode.ClampForever)
+                {
+                    on = false;
+                    t = 0f;
+                }
+            }
+            at = Time.time;
+        }
+    }
+
+    public class Animation : Behaviour
+    {
+        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+
+        public AnimationClip clip { get; set; }
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState s;
+                if (!states.TryGetValue(name, out s))
+                    states[name] = s = new AnimationState(clip != null && clip.name == name ? clip : new AnimationClip { name = name });
+                return s;
+            }
+        }
+
+        public bool isPlaying
+        {
+            get { foreach (AnimationState s in states.Values) if (s.enabled) return true; return false; }
+        }
+
+        public bool IsPlaying(string name) { AnimationState s; return states.TryGetValue(name, out s) && s.enabled; }
+
+        public AnimationClip GetClip(string name) { return this[name].clip; }
+
+        public bool Play() { return clip != null && Play(clip.name); }
+
+        // Stops the other states of the same layer; a state already playing goes on without rewinding.
+        public bool Play(string name)
+        {
+            AnimationState s = this[name];
+            foreach (AnimationState o in states.Values)
+                if (o != s && o.layer == s.layer) { o.enabled = false; o.time = 0f; }
+            if (!s.enabled) { s.time = 0f; s.enabled = true; }
+            return true;
+        }
+
+        public void CrossFade(string name) { Play(name); }
+        public void CrossFade(string name, float fadeLength) { Play(name); }
+        public AnimationState PlayQueued(string name) { return PlayQueued(name, QueueMode.CompleteOthers); }
+        public AnimationState PlayQueued(string name, QueueMode queue) { Play(name); return this[name]; }
+        public AnimationState CrossFadeQueued(string name, float fadeLength) { return PlayQueued(name); }
+        public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue) { return PlayQueued(name, queue); }
+
+        public void Stop() { foreach (AnimationState s in states.Values) { s.enabled = false; s.time = 0f; } }
+        public void Stop(string name) { AnimationState s; if (states.TryGetValue(name, out s)) { s.enabled = false; s.time = 0f; } }
+        public void Sample() { }
+    }
+
+    public class RuntimeAnimatorController : Object { }
+
+    public class AnimatorOverrideController : RuntimeAnimatorController
+    {
+        readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public AnimationClip this[string name]
+        {
+            get { AnimationClip c; clips.TryGetValue(name, out c); return c; }
+            set { clips[name] = value; }
+        }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        public int nameHash { get; internal set; }
+        public float length { get; internal set; }
+        public float normalizedTime { get; internal set; }
+    }
+
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<int, float> values = new Dictionary<int, float>();
+        readonly Dictionary<int, int> current = new Dictionary<int, int>();
+        readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+
+        public float speed { get; set; } = 1f;
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        // FNV-1a: the same name always gives the same hash.
+        public static int StringToHash(string name)
+        {
+            uint h = 2166136261;
+            foreach (char ch in name) h = (h ^ ch) * 16777619;
+            return (int)h;
+        }
+
+        public void SetFloat(int id, float value) { values[id] = value; }
+        public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
+        public float GetFloat(int id) { float v; values.TryGetValue(id, out v); return v; }
+        public void SetInteger(int id, int value) { values[id] = value; }
+        public void SetBool(int id, bool value) { values[id] = value ? 1f : 0f; }
+        public void SetTrigger(int id) { values[id] = 1f; }
+        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+        public void ResetTrigger(int id) { values[id] = 0f; }
+        public void SetLayerWeight(int layer, float weight) { layerWeights[layer] = weight; }
+        public bool IsInTransition(int layer) { return false; }
+        public void Play(int stateNameHash) { current[0] = stateNameHash; }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+        {
+            int h;
+            current.TryGetValue(layer, out h);
+            return new AnimatorStateInfo { nameHash = h };
+        }
+    }
+}
