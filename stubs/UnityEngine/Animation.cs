@@ -114,7 +114,14 @@ namespace UnityEngine
         public void Sample() { }
     }
 
-    public class RuntimeAnimatorController : Object { }
+    // No state machine: the host, which supplies the missing content, names which parameter, once set on,
+    // moves layer 0 to which state.
+    public class RuntimeAnimatorController : Object
+    {
+        internal readonly Dictionary<int, int> transitions = new Dictionary<int, int>();
+
+        public void AddTransition(string parameter, string state) { transitions[Animator.StringToHash(parameter)] = Animator.StringToHash(state); }
+    }
 
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
@@ -139,6 +146,7 @@ namespace UnityEngine
         readonly Dictionary<int, float> values = new Dictionary<int, float>();
         readonly Dictionary<int, int> current = new Dictionary<int, int>();
         readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+        float since;
 
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -155,19 +163,26 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
         public float GetFloat(int id) { float v; values.TryGetValue(id, out v); return v; }
         public void SetInteger(int id, int value) { values[id] = value; }
-        public void SetBool(int id, bool value) { values[id] = value ? 1f : 0f; }
-        public void SetTrigger(int id) { values[id] = 1f; }
+        public void SetBool(int id, bool value) { values[id] = value ? 1f : 0f; if (value) Transit(id); }
+        public void SetTrigger(int id) { values[id] = 1f; Transit(id); }
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void ResetTrigger(int id) { values[id] = 0f; }
         public void SetLayerWeight(int layer, float weight) { layerWeights[layer] = weight; }
         public bool IsInTransition(int layer) { return false; }
-        public void Play(int stateNameHash) { current[0] = stateNameHash; }
+        public void Play(int stateNameHash) { current[0] = stateNameHash; since = Time.time; }
 
+        void Transit(int id)
+        {
+            int state;
+            if (runtimeAnimatorController != null && runtimeAnimatorController.transitions.TryGetValue(id, out state)) Play(state);
+        }
+
+        // A state plays for one second of game time per loop.
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             int h;
             current.TryGetValue(layer, out h);
-            return new AnimatorStateInfo { nameHash = h };
+            return new AnimatorStateInfo { nameHash = h, length = 1f, normalizedTime = h == 0 ? 0f : (Time.time - since) * speed };
         }
     }
 }

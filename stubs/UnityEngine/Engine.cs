@@ -296,6 +296,16 @@ namespace UnityEngine
             return methods[(type, name, argc)] = found;
         }
 
+        // A one-argument message method whose parameter takes arg, as Unity picks among overloads.
+        internal static MethodInfo Method(Type type, string name, object arg)
+        {
+            for (var t = type; arg != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (mi.Name == name && !mi.IsGenericMethodDefinition && mi.GetParameters().Length == 1 && mi.GetParameters()[0].ParameterType.IsInstanceOfType(arg))
+                        return mi;
+            return Method(type, name, 1);
+        }
+
         internal static object Call(MonoBehaviour m, MethodInfo mi, object[] args)
         {
             try { return mi.Invoke(m, args); }

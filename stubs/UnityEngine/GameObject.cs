@@ -145,7 +145,7 @@ namespace UnityEngine
                 foreach (var c in components.ToArray())
                 {
                     if (!(c is MonoBehaviour m) || m.dead) continue;
-                    var mi = (hasArg ? EngineHost.Method(m.GetType(), name, 1) : null) ?? EngineHost.Method(m.GetType(), name, 0);
+                    var mi = (hasArg ? EngineHost.Method(m.GetType(), name, value) : null) ?? EngineHost.Method(m.GetType(), name, 0);
                     if (mi == null) continue;
                     received = true;
                     EngineHost.Call(m, mi, mi.GetParameters().Length == 1 ? new[] { value } : null);

@@ -298,7 +298,7 @@ namespace UnityEngine
         static readonly Dictionary<int, string> names = new Dictionary<int, string>
         {
             { 0, "Default" }, { 1, "TransparentFX" }, { 2, "Ignore Raycast" }, { 4, "Water" }, { 5, "UI" },
-            { 8, "Ground" }, { 9, "Wall" }, { 10, "Rayhit" }, { 11, "HitPlayer" }, { 12, "ModelUI" },
+            { 8, "Ground" }, { 9, "Wall" }, { 10, "Rayhit" }, { 11, "HitPlayer" }, { 12, "ModelUI" }, { 13, "RMB" },
         };
         int mask;
         public int value { get { return mask; } set { mask = value; } }
