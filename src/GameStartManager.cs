@@ -31,6 +31,8 @@ public class GameStartManager : SceneState
 	void Awake()
 	{
 		mShare = this;
+		// The settings and the platform helper that OnEnter and StateAccount read are set up here.
+		MainManager.getInstance();
 	}
 	
 	void Start()
