@@ -1,10 +1,14 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Shared by the tests: a fresh engine, and the errors the game logged while a test ran.
+// Shared by the tests: a fresh engine with the host's scene table, a fresh data folder, the errors the
+// game logged, and the server stand-in on a free loopback port.
 static class Play
 {
     public static readonly List<string> Errors = new List<string>();
@@ -15,9 +19,31 @@ static class Play
         if (!hooked)
         {
             EngineHost.Log += (type, text) => { if (type == LogType.Error || type == LogType.Exception) Errors.Add(text); };
+            SceneTable.Register();
             hooked = true;
         }
         EngineHost.Reset();
+        EngineHost.DataRoot = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Errors.Clear();
+        GameDataMng.UserInfo = null;
+    }
+
+    public static GameServerStandIn Server()
+    {
+        var server = new GameServerStandIn();
+        server.Start(0);
+        Environment.SetEnvironmentVariable("GAME_SERVER", "ws://127.0.0.1:" + server.Port);
+        return server;
+    }
+
+    // Runs frames until done holds, at most about ten seconds.
+    public static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 2000 && !done(); i++)
+        {
+            EngineHost.Frame();
+            Thread.Sleep(5);
+        }
+        Assert.True(done(), "timed out");
     }
 }
