@@ -929,7 +929,7 @@ public class UserInfo
     {
         // These Set* methods act on GameDataMng.UserInfo, not necessarily on this instance. Here
         // the list is cleared on the global instance but then filled on this one.
-        GameDataMng.UserInfo.activeAmountInfos.Clear();
+        activeAmountInfos.Clear();
         ActiveAmountInfo startGame = new ActiveAmountInfo(ActiveAmount.StartGame);
         ActiveAmountInfo itemBuy = new ActiveAmountInfo(ActiveAmount.BuyItem);
         ActiveAmountInfo reviveBuy = new ActiveAmountInfo(ActiveAmount.BuyItem);

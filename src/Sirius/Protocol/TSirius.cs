@@ -211,7 +211,7 @@ namespace Sirius.Protocol
         {
             using (TSiriusProtocol op = new TSiriusProtocol(new TMemoryBuffer()))
             {
-                WriteObject(op, obj, obj.GetType());
+                WriteObject(op, obj, obj?.GetType() ?? typeof(object));
                 return ((TMemoryBuffer)op.Transport).GetBuffer();
             }
         }
