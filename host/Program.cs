@@ -59,7 +59,12 @@ public static class Program
                 EngineHost.Frame();
                 break;
             case "frames":
-                EngineHost.Frames(int.TryParse(arg, out int n) ? n : 1);
+                // Four times real time, so that the server's replies come in on the way.
+                for (int i = int.TryParse(arg, out int n) ? n : 1; i > 0; i--)
+                {
+                    EngineHost.Frame();
+                    Thread.Sleep(4);
+                }
                 break;
             case "tree":
                 foreach (var root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
@@ -87,8 +92,9 @@ public static class Program
     static void Tree(Transform t, int depth)
     {
         if (!t.gameObject.activeInHierarchy) return;
-        var label = t.GetComponent<UILabel>();
-        Console.WriteLine(new string(' ', depth * 2) + t.name + (label != null && !string.IsNullOrEmpty(label.text) ? " \"" + label.text + "\"" : ""));
+        var labels = t.gameObject.GetComponents<UILabel>();
+        string text = labels.Length > 0 ? labels[0].text : null;
+        Console.WriteLine(new string(' ', depth * 2) + t.name + (string.IsNullOrEmpty(text) ? "" : " \"" + text + "\""));
         foreach (Transform c in t) Tree(c, depth + 1);
     }
 }

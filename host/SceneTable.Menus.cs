@@ -1,4 +1,6 @@
 // The scene table, menus: GameStart (sign-in) and MainMenu with their panels and prefabs.
+// Paths name children below a panel or prefab: "a/b", groups "a/{b,c}", and a part starting with '-' is inactive.
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class SceneTable
@@ -6,10 +8,9 @@ public static partial class SceneTable
     static void GameStart()
     {
         var start = Root<GameStartManager>("GameStartManager");
-        start.gameObject.AddComponent<AudioSource>();
-        Children(start.panelAccount, "Anchorbottom/btnDice", "Anchorbottom/BtnIcon", "Anchorbottom/btnEnter", "Anchorbottom/InputAccount",
-            "Anchorbottom/Icon", "PnlLogin/LInputAccount", "PnlLogin/LInputPassword", "PnlLogin/LoginObj", "PnlLogin/LBtnReg",
-            "PnlLogin/LBtnLogin", "Tencent/SpriteQQ", "Tencent/SpriteWeChat");
+        Hold(start.panelAccount);
+        Build(start.panelAccount, "Anchorbottom/{btnDice,BtnIcon,btnEnter,InputAccount,Icon}",
+            "-PnlLogin/{LInputAccount,LInputPassword,LoginObj,LBtnReg,LBtnLogin}", "Tencent/{SpriteQQ,SpriteWeChat}");
     }
 
     static void MainMenu() { Root<MainMenuManager>("MainMenuManager"); }
@@ -17,85 +18,142 @@ public static partial class SceneTable
     static void MenuPrefabs()
     {
         EngineHost.RegisterPrefab("UI/Prefab/pfMainMenu_Portrait", MainMenuUI);
+        Prefab("UI/Prefab/UIprefab/Panel - Confirm", "Button - Confirm", "Button - Cancel", "Label - Confirm");
+        Prefab("UI/Prefab/GuideArrow", "Content");
+        Prefab("UI/Prefab/GuideMask", "Texture");
+        Prefab("UI/Prefab/UIprefab/Panel - GetShowContent", "Collierbg", "Grid", "-SpriteItem/{Sprite,Label}");
+        Prefab("UI/Prefab/UIprefab/Panel - ShowDecorationInfo", "AnchorScale/{Icon,NameLabel,LvLabel,LvLabelAdd,Arrow,DescriptionLabel1,DescriptionLabel2}",
+            "AnchorScale/UpdateBtn/{CurCommonNum/ToggleButton,CurFragmentNum/SpriteCrystal,NeedFragmentNum/SpriteCrystal}",
+            "AnchorScale/{CrystalBallNum,EquipBtn,FullLvDescriptionLabel,MoreFrame,MoreFrameUse,RemainderNum,Cover,EquipLabel,Point,FlagMax,Frame}",
+            "AnchorScale/{CrystalBallTotal,-fx_ui_upup,ballNum}");
+        EngineHost.RegisterPrefab("UI/Prefab/UIprefab/PanelEnergyFinite", go => Build(go.AddComponent<EnergyFiniteBuy>().gameObject, "ButtonReturn", "ButtonBuy"));
+        Prefab("UI/Prefab/TreasureBox", "{-fx_ui_treasure00,-fx_ui_treasure01,-fx_ui_treasure02,-fx_ui_treasure03}");
+        Prefab("UI/Prefab/Test1", "Info", "Name");
     }
+
+    static void Prefab(string path, params string[] paths) { EngineHost.RegisterPrefab(path, go => Build(go, paths)); }
 
     // pfMainMenu_Portrait: UIStateManager, Background and the 27 panel templates with their states.
     static void MainMenuUI(GameObject ui)
     {
         ui.AddComponent<UIStateManager>();
         ui.transform.Find("Background").gameObject.AddComponent<Background>();
+        Build(ui, "Background/Main", "Background/-RoleInfoBG");
+        const string treasure = "mRoot/{buttonAll,TreasureContent/{SmallBackGround,BigBackGround}/Spritebg,-ComposeDecoration/{DecorationGrid/DecorationUI,ToStateDecoration}}";
         Panel<StateLoading>(ui, "panel_Loading");
         Panel<StateComicShow>(ui, "panel_ComicShow", "Caricature1", "-Caricature2", "-Caricature3", "-Caricature4");
         Panel<StateNotice>(ui, "panel_Notice", "NextVersionTime");
         Panel<StateMainMenu>(ui, "panel_MainMenu");
-        Panel<StateHomePage>(ui, "panel_HomePage", "-Guide1/buttonknow", "-Guide2", "MainMenu/PlayerIcon", "MainMenu/PivotOfRole",
-            "MainMenu/RolePiot", "MainMenu/locked", "MainMenu/ButtonLeft", "MainMenu/ButtonRight", "MainMenu/ButtonBuyRole/Label",
-            "MainMenu/ButtonBuyRole/Sprite1", "MainMenu/fx_ui_unlock_y", "MainMenu/Button - ToStageFinite/Stage", "m_buttonRoleInfor/SpriteCap",
-            "MainMenu/InforName", "MainMenu/InforLV", "MainMenu/InforRole", "m_enterShop/Icon", "m_enterRank/RankLabel", "m_enterRank/Message",
-            "MainMenu/ButtonDecoration/Message", "MainMenu/ButtonActivity", "MainMenu/Button - EnterTask/Message", "MainMenu/Button - Skate",
-            "m_buttonTreasure/Message", "m_enterMission/LabelMessage", "m_enterMission/Message");
-        Panel<UIMainCommon>(ui, "panel_Common", "Energy/Button - Energy/Label", "Energy/Button - Energy/label - cd",
-            "Energy/Button - Energy/fx_ui_buy01", "Energy/ExclusivePower/Label", "Button - Golden/fx_ui_buy01", "Button - Diamond/fx_ui_buy01");
-        Panel<StateChooseMode>(ui, "panel_ChooseMode", "AnchorScale/InfiniteMode", "AnchorScale/FiniteMode", "AnchorScale/ButtonReturn");
-        Panel<StatePrepare>(ui, "Panel_Prepare", "AnchorScale/ButtonReturn", "AnchorScale/ButtonStart", "AnchorScale/BottomRandomSkill",
-            "AnchorScale/Grid/-Template_Item", "Test");
-        Panel<StateSetting>(ui, "panel_Setting", "AnchorScale/ButtonMusic/MusicON", "AnchorScale/ButtonVoice/VoiceON",
-            "AnchorScale/ButtonDiamond", "AnchorScale/ClearUserInfo");
+        var home = Panel<StateHomePage>(ui, "panel_HomePage", "-Guide1/buttonknow", "-Guide2", "m_buttonRoleInfor/SpriteCap", "m_enterShop/Icon",
+            "m_enterRank/{RankLabel,Message}", "m_buttonTreasure/Message", "m_enterMission/{LabelMessage,Message}",
+            "MainMenu/{PlayerIcon,PivotOfRole,RolePiot,locked,ButtonLeft,ButtonRight,ButtonBuyRole/{Label,Sprite1},fx_ui_unlock_y}",
+            "MainMenu/{Button - ToStageFinite/Stage,InforName,InforLV,InforRole,ButtonDecoration/Message,ButtonActivity,Button - EnterTask/Message,Button - Skate}");
+        foreach (var button in new[] { "m_enterMission", "m_enterShop", "m_enterHappyTime", "m_enterSettings", "m_enterRank", "m_buttonRoleInfor", "m_enterStage", "m_buttonTreasure" })
+            home.transform.Find(button).SetParent(home.transform.Find("MainMenu"), false);
+        Panel<UIMainCommon>(ui, "panel_Common", "Energy/Button - Energy/{Label,label - cd,fx_ui_buy01}", "Energy/ExclusivePower/Label",
+            "Button - Golden/fx_ui_buy01", "Button - Diamond/fx_ui_buy01");
+        Panel<StateChooseMode>(ui, "panel_ChooseMode", "AnchorScale/{InfiniteMode,FiniteMode,ButtonReturn}");
+        Panel<StatePrepare>(ui, "Panel_Prepare", "AnchorScale/{ButtonReturn,ButtonStart,BottomRandomSkill,-BottomBuyAdd/TextLabel}", "Test",
+            "AnchorScale/Grid/-Template_Item/{Name,Content,Number,PlayerNumber,WishButton,Image,ButtonItem,Reward,BuyingAmount,FX_ui_buy03,MutiplyLabel,Sprite}");
+        Panel<StateSetting>(ui, "panel_Setting", "AnchorScale/{ButtonMusic/MusicON,ButtonVoice/VoiceON,ButtonDiamond,ClearUserInfo}");
         var shop = Panel<StateShop>(ui, "panel_Shop");
+        // StateShop's weaponUpgrade field is the panel-WeaponUpgrade child its Init finds by name.
         shop.GetComponent<StateShop>().weaponUpgrade.name = "panel-WeaponUpgrade";
-        Build(shop, "AnchorScale/Button - Return", "-Guide1", "-Guide2/buttonknow", "Button - Left", "Button - Right", "PosCenter", "PosLeft",
-            "PosRight", "Locations", "-Location", "Weaponshop", "WeaponName", "panel-WeaponUpgrade/Button - Upgrade",
-            "panel-WeaponUpgrade/Button - Lock", "panel-WeaponUpgrade/Button - Weapon/costLabel", "panel-WeaponUpgrade/Button - Weapon/costSprite",
-            "panel-WeaponUpgrade/fx_ui_unlock", "panel-WeaponUpgrade/Button - Equipment", "panel-WeaponUpgrade/SpriteMax",
-            "panel-WeaponUpgrade/Button - ToStateFinite/Stage", "panel-WeaponUpgrade/Spritepromotion", "panel-WeaponUpgrade/SpriteOKbg",
-            "panel-WeaponUpgrade/EffectLabel", "panel-WeaponUpgrade/ShootRateLabel", "panel-WeaponUpgrade/Progress Bar1",
-            "panel-WeaponUpgrade/UpgradeLabel", "panel-WeaponUpgrade/UpgradeSprite", "panel-WeaponUpgrade/LevelLabel",
-            "panel-WeaponUpgrade/WeaponDescription", "panel-WeaponUpgrade/ScoreAddLabel");
-        Panel<StateCharge>(ui, "panel_Charge", "Tip", "AnchorScale/Button - Return", "AnchorScale/Button - BuyGolden", "AnchorScale/Button - BuyDiamond",
-            "AnchorScale/Button - BuyExperience", "AnchorScale/UIGrid/-Template_Item/pIcon", "AnchorScale/UIGrid/Template_Item/pName",
-            "AnchorScale/UIGrid/Template_Item/money", "AnchorScale/UIGrid/Template_Item/price", "AnchorScale/UIGrid/Template_Item/Discount/Label",
-            "AnchorScale/UIGrid/Template_Item/Button - Sell", "AnchorScale/UIGrid/Template_Item/Labelcharge");
-        Panel<StateMission>(ui, "panel_Mission", "AnchorScale/Button - Return", "AnchorScale/Grid/-Template_Item/MissionNumber",
-            "AnchorScale/Grid/Template_Item/Foreward1", "AnchorScale/Grid/Template_Item/MissionContent", "AnchorScale/Grid/Template_Item/MissionTime",
-            "AnchorScale/Grid/Template_Item/underway", "AnchorScale/Grid/Template_Item/ButtonReward", "AnchorScale/Grid/Template_Item/ButtonGo",
-            "mRoot/buttonAll", "mRoot/TreasureContent", "mRoot/-ComposeDecoration/DecorationUI", "mRoot/ComposeDecoration/ToStateDecoration");
-        Panel<StateRank>(ui, "panel_Rank", "AnchorScale/-RankBar", "AnchorScale/Office", "AnchorScale/Lab", "AnchorScale/Gymnasium", "AnchorScale/Grid",
-            "AnchorScale/BtnReturn", "AnchorScale/RewardBtn", "AnchorScale/RankBarPlayer", "mRoot/buttonAll", "mRoot/TreasureContent",
-            "mRoot/-ComposeDecoration/DecorationUI", "mRoot/ComposeDecoration/ToStateDecoration");
-        Panel<StateStation>(ui, "panel_Stage", "-ItemTemplate", "Grid", "BtnStartGame", "BtnBack");
-        Panel<StateTreasure>(ui, "panel_Treasure", "-Guide1", "-Guide2/buttonknow", "AnchorScale/Button - Return", "mRoot",
-            "AnchorScale/UIGrid/-Template/Template_Item", "AnchorScale/UIGrid/Template/Template_Treasure");
-        Panel<StateDecoration>(ui, "panel_Decoration", "AnchorScale/Decoration", "-Guide1", "-Guide2", "AnchorScale/ReturnBtn",
-            "AnchorScale/GetTreasureBox", "AnchorScale/EnterDecorationBtn", "AnchorScale/Frame", "AnchorScale/Grid", "AnchorScale/ballNum");
-        Panel<StateFragment>(ui, "panel_Fragment", "AnchorScale/-ItemFragment", "AnchorScale/Scroll View/Grid", "AnchorScale/DecorationNum",
-            "AnchorScale/BackBtn", "AnchorScale/Normal", "AnchorScale/Legend", "AnchorScale/CrystalBallNum", "AnchorScale/GetTreasureBox",
-            "GuidePosition");
-        Panel<StateAttendance>(ui, "panel_Attendance");
-        Panel<StateCharacterUp>(ui, "panel_CharacterUpgrade");
-        Panel<StateHappyTime>(ui, "panel_HappyTime");
-        Panel<StateActivity>(ui, "Panel_WonderfulActivity");
-        Panel<StateTask>(ui, "panel_Task");
-        Panel<StateStage>(ui, "panel_StateChallenge");
-        Panel<StagePrepare>(ui, "panel_StagePrepare");
-        Panel<StateStarReward>(ui, "panel_StarReward");
-        Panel<StateDrawStar>(ui, "panel_DrawStarReward");
-        Panel<StateSkate>(ui, "panel_Skate");
+        Build(shop, "AnchorScale/Button - Return", "-Guide1", "-Guide2/buttonknow", "{Button - Left,Button - Right,PosCenter,PosLeft,PosRight,Locations,-Location}",
+            "{Weaponshop,WeaponName}", "panel-WeaponUpgrade/{Button - Upgrade,Button - Lock,Button - Weapon/{costLabel,costSprite},fx_ui_unlock,Button - Equipment,SpriteMax}",
+            "panel-WeaponUpgrade/{Button - ToStateFinite/Stage,Spritepromotion,SpriteOKbg,EffectLabel,ShootRateLabel,Progress Bar1,UpgradeLabel}",
+            "panel-WeaponUpgrade/{UpgradeSprite,LevelLabel,WeaponDescription,ScoreAddLabel}");
+        Panel<StateCharge>(ui, "panel_Charge", "-Tip", "AnchorScale/{Button - Return,Button - BuyGolden,Button - BuyDiamond,Button - BuyExperience}",
+            "AnchorScale/UIGrid/-Template_Item/{pIcon,pName,money,price,Discount/Label,Button - Sell,Labelcharge}");
+        Panel<StateMission>(ui, "panel_Mission", "AnchorScale/Button - Return", treasure,
+            "AnchorScale/Grid/-Template_Item/{MissionNumber,Foreward1,MissionContent,MissionTime,underway,ButtonReward,ButtonGo}");
+        Panel<StateRank>(ui, "panel_Rank", "AnchorScale/{Office,Lab,Gymnasium,Grid,BtnReturn,RewardBtn}", treasure,
+            "AnchorScale/{-RankBar,RankBarPlayer}/{PlayerRankLabel,PlayerRankSpirte,PlayerIcon,PlayerName,PlayerSorce,Plane_1-1}");
+        Panel<StateStation>(ui, "panel_Stage", "{Grid,BtnStartGame,BtnBack}",
+            "-ItemTemplate/{MapName/MapNameLabel,MapDescription/MapDescriptionLabel,BtnChoose,SprChoose,LockSprite,Cover,SpriteMapbg}");
+        Panel<StateTreasure>(ui, "panel_Treasure", "-Guide1", "-Guide2/buttonknow", "AnchorScale/Button - Return", treasure,
+            "AnchorScale/UIGrid/-Template/{-Template_Item,-Template_Treasure}/{Icon/PIcon,Name,Description,pName,Button - Sell/{money,price},Amount,TodayReminder/Times}");
+        Panel<StateDecoration>(ui, "panel_Decoration", "AnchorScale/{Decoration,ReturnBtn,GetTreasureBox,EnterDecorationBtn,Grid,ballNum,-Frame/{Icon,LvLabel}}",
+            "-Guide1", "-Guide2");
+        Panel<StateFragment>(ui, "panel_Fragment", "GuidePosition", "AnchorScale/{Scroll View/Grid,DecorationNum,BackBtn,Normal,Legend,CrystalBallNum,GetTreasureBox}",
+            "AnchorScale/-ItemFragment/{Icon,NameLabel,LvLabel,InfoLabel,ItemInfo,EquipBtn}");
+        Panel<StateAttendance>(ui, "panel_Attendance", "AnchorScale/ButtonAll", "AnchorScale/{Day1,Day2,Day3,Day4,Day5,Day6,Day7}/{mask,image,number,flag,Select,effect}");
+        Panel<StateCharacterUp>(ui, "panel_CharacterUpgrade", "-Guide1", "-Guide2/buttonknow", "Test",
+            "AnchorScale/{CharacterName/{LabelMaxLevel,LabelCurrentLevel},roleName,Prop1/HP,Prop2/{Arrow,LabelNew,LabelOld},Prop4/{Arrow,LabelNew,LabelOld}}",
+            "AnchorScale/{roleIntroduceLabel,Button - Return,ButtonUpgrade/{Sprite,Label},PivotOfRole,RolePiot,SpriteMax,SpriteMask,LabelExpect,locked}",
+            "AnchorScale/{Button - ToStageFinite/Stage,fx_ui_unlock_y,Button - RoleBuy/{Sprite,Labelcost},ButtonRight,ButtonLeft,AwesomeUnlock}",
+            "AnchorScale/UIGrid/-Template_Item/{Mask,Unlock/{Spritebg,label,sprite},CostumeSprite,sprite,label}").name = "Panel - CharacterUp";
+        Panel<StateHappyTime>(ui, "panel_HappyTime",
+            "AnchorScale/RewardItem/UIGrid/-Template_Item/{RewardRequire,RewardContent/LabelNumber,RewardButton,Slider,SliderLabel}",
+            "AnchorScale/{Button - Return,RemainderTime/Time,RoleUpgrade,GameScore,WeaponUpgrade,DecorationUpgrade}");
+        var activity = Panel<StateActivity>(ui, "Panel_WonderfulActivity", "AnchorScale/{ReturnButton,Content}");
+        for (int i = 1; i <= 7; i++)
+        {
+            activity.GetComponent<StateActivity>().buttons.Add(activity.transform.Find("AnchorScale/Scroll View/GridTitle/Button" + i).gameObject);
+            activity.GetComponent<StateActivity>().point.Add(activity.transform.Find("AnchorScale/Points/Point" + i).gameObject);
+            Build(activity, "AnchorScale/Scroll View/GridTitle/Button" + i + "/fx_ui_edge");
+        }
+        Panel<StateTask>(ui, "panel_Task", "AnchorScale/{ReturnButton,Mission,Active,MainMission,BackGround,ActivePage/{Slider/Label,RewardButton/RewardLabel}}",
+            "AnchorScale/{Scroll ViewMian,Scroll ViewNormol}/{Grid,-BarItem/{Name,Introduce,ButtonLabel,Icon1/Label,Icon2/Label,GetButton,Contidion/Label}}");
+        var stages = new List<string> { "AnchorScale/{ButtonLastLevel,ButtonNextLevel,StarNumber,ButtonReturn,ButtonReward/Message}" };
+        for (int m = 1; m <= 3; m++)
+        {
+            string map = "AnchorScale/UIGrid/Map" + m + "/";
+            stages.Add(map + "{SpriteMapbg1,SpriteMapbg2,StageReward" + (m * 3 - 3) + ",StageReward" + (m * 3 - 2) + ",StageReward" + (m * 3 - 1) + "}");
+            for (int g = 0; g < 10; g++)
+                stages.Add(map + "Group" + g + "/{Reward" + g + "/{SpriteSelect,ThreeStar/{star1,star2,star3}},unopened,-Spritelock,-flag}");
+        }
+        Panel<StateStage>(ui, "panel_StateChallenge", stages.ToArray());
+        Panel<StagePrepare>(ui, "panel_StagePrepare", "AnchorScale/{Stage,ButtonReturn,IntoGame}",
+            "AnchorScale/UIGrid/-Template_Item/{Condition,SpriteName,RewardContent,Spriteencouragement,Condition1/{SpriteStar1,SpriteStar2,SpriteStar3}}");
+        Panel<StateStarReward>(ui, "panel_StarReward", "AnchorScale/{Grid,BtnBack,StarNumber,-ItemTemplate/{Picture,RewardContent,Condition,ButtonReward}}");
+        Panel<StateDrawStar>(ui, "panel_DrawStarReward", "Reward/{Name,Picture,Amount}", "ButtonAll", "Spritebg");
+        Panel<StateSkate>(ui, "panel_Skate", "AnchorScale/{ReturnButton,Button - Left,Button - Right,Pivot}",
+            "AnchorScale/{EffectLabel1,EffectLabel2}/{LabelCurrent,LabelNext}",
+            "AnchorScale/{SkateDescription,SkateName,LevelLabel,Progress Bar1,FunctionIntroduce,Button - Equipment,ToGetDescription,SpriteOKbg,SpriteMax}",
+            "AnchorScale/{Button - Skate/{costSprite,costLabel},Button - Upgrade/{UpgradeSprite,UpgradeLabel},Button - ToStateFinite}");
     }
 
-    // The panel template named after a UIStateManager field, carrying state T, with named children built
-    // by paths; a part starting with '-' is made inactive.
+    // The panel template named after a UIStateManager field, named as the game names panels, carrying state T.
     static GameObject Panel<T>(GameObject ui, string field, params string[] paths) where T : Component
     {
         var panel = ui.transform.Find(field).gameObject;
+        Hold(panel);
         panel.AddComponent<T>();
+        panel.name = "Panel - " + field.Substring(6);
         Build(panel, paths);
         return panel;
+    }
+
+    // Templates are kept active under an inactive holder, as a prefab keeps them: only the clones that
+    // SceneState.OnEnter makes under the UI root come alive.
+    static void Hold(GameObject panel)
+    {
+        var holder = panel.transform.parent.Find("Panels");
+        holder.gameObject.SetActive(false);
+        panel.transform.SetParent(holder, false);
     }
 
     static void Build(GameObject parent, params string[] paths)
     {
         foreach (var path in paths)
         {
+            int open = path.IndexOf('{');
+            if (open >= 0)
+            {
+                int close = open, depth = 0, from = open + 1;
+                var parts = new List<string>();
+                for (; ; close++)
+                    if (path[close] == '{') depth++;
+                    else if (path[close] == '}' && --depth == 0 || path[close] == ',' && depth == 1)
+                    {
+                        parts.Add(path.Substring(from, close - from));
+                        from = close + 1;
+                        if (depth == 0) break;
+                    }
+                foreach (var part in parts) Build(parent, path.Substring(0, open) + part + path.Substring(close + 1));
+                continue;
+            }
             var t = parent.transform;
             foreach (var part in path.Split('/'))
             {

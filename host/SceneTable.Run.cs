@@ -1,11 +1,268 @@
 // The scene table, the run: PreLoading and ShootLevel_2_1 with the HUD, player and map prefabs.
+// Node paths name children: "a/b", groups "a/{b,c}", and a part starting with '-' is inactive.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 public static partial class SceneTable
 {
+    const int GroundLayer = 8, RayhitLayer = 10;
+    const float MapLength = 300f;
+
+    // Spawn points of a map block's event entries: Entry_1 (enemies or coins) in the middle lane, where the
+    // gun shoots, Entry_2 left, Entry_3 right.
+    static readonly (string, float, float)[] SpawnPoints =
+        { ("Entry_1/A", 0f, 0f), ("Entry_2/A", -2f, 15f), ("Entry_3/A", 2f, 30f), ("Entry_1/B", 0f, 45f) };
+
     static void PreLoading() { Root<PreLoading>("PreLoading"); }
 
-    static void ShootLevel() { }
+    // Managers first: ShootManager's Awake makes the data that PropManager's Awake loads the maps with.
+    static void ShootLevel()
+    {
+        Root<ShootManager>("ShootManager");
+        Root<MapManager>("MapManager");
+        Root<PropManager>("PropManager");
+        var loop = Root<MapLoop>("MapLoop");
+        loop.m_groundLayer = new LayerMask { value = 1 << GroundLayer };
+        loop.m_spawnLength = 5f;
+        var rig = Root<FollowPlayer>("PlayerCenter");
+        var cam = RunNode(rig.rootRotate, "Main Camera");
+        cam.tag = "MainCamera";
+        cam.transform.localPosition = new Vector3(0f, 3f, -6f);
+        cam.AddComponent<Camera>();
+        cam.AddComponent<Animation>();
+    }
 
-    static void RunPrefabs() { }
+    static void RunPrefabs()
+    {
+        EngineHost.RegisterPrefab("UI/Prefab/pfShoot_Portrait", ShootUI);
+        foreach (var costume in new[] { "Hero", "HeroGold", "HeroStar", "Scout", "ScoutCrystal", "Heavy" })
+            EngineHost.RegisterPrefab("Prefabs/Players/" + costume, RunPlayer);
+        foreach (var gun in new[] { "Pistol", "Rifle", "Laser", "Cannon", "Hammer", "Blaster" })
+            EngineHost.RegisterPrefab("Prefabs/Weapons/" + gun, go =>
+            {
+                var w = go.AddComponent<VirtualBulletGun>();
+                w.hitLayers = new LayerMask { value = 1 << RayhitLayer };
+            });
+        Skill<TornadoLauncher, Tornado>("Typhoon", "Tornado");
+        Skill<ThunderLauncher, Thunder>("Thunder", "Thunder");
+        EngineHost.RegisterPrefab("Prefabs/Maps/Map1_1", go => RunMap(go, "Block_Guide", "Block_1_1", "Block_Guide", "Block_1_1"));
+        EngineHost.RegisterPrefab("Prefabs/Maps/Map1_2", go => RunMap(go, "Block_1_1", "Block_1_1", "Block_1_1", "Block_1_1"));
+        for (int i = 1; i <= 10; i++)
+            EngineHost.RegisterPrefab("Prefabs/Maps/Map1_F" + i, go => RunMap(go, "Block_1_1", "Block_1_1", "Block_1_1", "Block_Finish"));
+        EngineHost.RegisterPrefab("Prefabs/Maps/Map1_Boss", go => RunMap(go, "Block_1_1", "Block_Finish"));
+        foreach (var enemy in new[] { "Soldier", "Clow_Small" })
+            EngineHost.RegisterPrefab("Prefabs/Barriers/" + enemy, RunEnemy);
+        Pickup<Score>("DP_Coin");
+        Pickup<ScoreCash>("DP_ScoreCash");
+        Pickup<HpRation>("DP_HpRation");
+        Pickup<Skill>("DP_Magnet");
+        Pickup<SpeedUp>("DP_SpeedUp");
+        Pickup<Terminal>("DP_Terminal");
+        Pickup<WorldMode>("DP_3d");
+        Pickup<GuideBox>("DP_GuideBox");
+    }
+
+    // pfShoot_Portrait: GSStateManager with its UI camera, the HUD anchor and the panel templates (assets, so
+    // that only their copies under the anchor run).
+    static void ShootUI(GameObject ui)
+    {
+        var states = ui.AddComponent<GSStateManager>();
+        var cam = RunNode(ui, "Camera");
+        cam.AddComponent<Camera>().orthographic = true;
+        cam.AddComponent<UICamera>();
+        Swap(ref states.panelGame, Template<GSPanelMain>("Panel - Main", MainPanel));
+        Swap(ref states.panelPause, Template<GSPause>("Panel - Pause", p =>
+        {
+            p.buttonResume.name = "Button - Resume";
+            p.buttonRestart.name = "Button - Restart";
+            p.buttonMainMenu.name = "Button - MainMenu";
+        }));
+        Swap(ref states.panelRelive, Template<GSPanelRelive>("Panel - Relive", p =>
+        {
+            p.buttonRelive.name = "Button - Relive";
+            p.buttonQuit.name = "Button - Quit";
+            RunNodes(p.gameObject, "AnchorScale", "{NumberThree,NumberTwo,NumberOne,Diamond,Label,FreeLabel,LabelLife,Label - Hit}");
+        }));
+        Swap(ref states.panelFinal, Template<StateFinal>("Panel - Final", p => RunNodes(p.gameObject, "AnchorScale", "AllInfos/Info",
+            "{Score,HistoryScore,TotalGold,Mileage,Enemy,Barrier,Gold,Money,Treasure,ScoreBonus,GoldBonus}",
+            "{Button - RoleUpgrade,Button - WeaponUpgrade,Button - MainMenu,Button - SkateUpgrade,Button - Restart}")));
+        Swap(ref states.panelTimer, Template<GSTimer>("Panel - Timer", t =>
+        {
+            t.m_block.SetActive(false);
+            t.m_tween2.enabled = t.m_tween1.enabled = false;
+        }));
+        Swap(ref states.panelMissionSituation, Template<GSMissionSituation>("Panel - MissionSituation", p =>
+        {
+            RunNodes(p.gameObject, "AnchorScale", "{Success,Description,Button - Return,Button - Restart,Button - Return2}",
+                "{StarOne,StarTwo,StarThree}/-SpriteStarM", "Reward/{-Item_Template/{Content,SpriteName},-CoinReward}");
+            p.stars = new[] { RunNode(p.gameObject, "-Star1"), RunNode(p.gameObject, "-Star2"), RunNode(p.gameObject, "-Star3") };
+        }));
+    }
+
+    // The main HUD: distance (m_mileageLabel), score (Score/m_score), hearts, power-up buttons, the skill
+    // button and the stage mission.
+    static void MainPanel(GSPanelMain main)
+    {
+        foreach (UITweener t in new UITweener[] { main.m_tweenHurtHint, main.m_HintBarrierTween, main.m_ShootHeadTween })
+            t.enabled = false;
+        main.m_maskBlack.gameObject.SetActive(false);
+        main.m_panelMission.SetActive(false);
+        RunNodes(main.gameObject, "SliderHP", "AnchorCenter", "EggIcon/EggNum", "EggTexture", "Heart", "Sprite - Frame", "Sprite - Mileage",
+            "{ButtonFastforward,ButtonGuard,ButtonMagnet,ButtonCustomShield}/Block", "ButtonCustomShield/Label");
+        RunNodes(main.m_sliderEnery, "Player");
+        var input = RunNode(main.gameObject, "Input").AddComponent<GSModuleInput>();
+        input.buttonSkillLong.name = "ButtonSkillLong";
+        RunNodes(input.buttonSkillLong, "Block1", "fx_skillbutton", "CountDown");
+        RunNodes(input.guideBox, "Texture");
+        input.spriteArrowHead.SetActive(false);
+        RunNodes(RunNode(main.gameObject, "Score").AddComponent<GSModuleScore>().gameObject, "-GoldenNumber");
+        RunNodes(RunNode(main.gameObject, "StageMission").AddComponent<GSStageMission>().gameObject, "Background", "Label1");
+    }
+
+    // The player: tagged Player, its capsule standing on its feet, the model's Animator going to RunShoot1
+    // when shooting and to Killed when killed, weapons under weaponScale, effects under Effect.
+    static void RunPlayer(GameObject player)
+    {
+        player.tag = "Player";
+        var shoot = player.AddComponent<PlayerShoot>();
+        player.GetComponent<CharacterController>().center = Vector3.up;
+        var controller = new RuntimeAnimatorController();
+        controller.AddTransition("IsShoot", "Base Layer.RunShoot1");
+        controller.AddTransition("IsKill", "Base Layer.Killed");
+        shoot.m_model.AddComponent<Animator>().runtimeAnimatorController = controller;
+        Swap(ref player.AddComponent<PlayerAnimator>().playerModel, shoot.m_model);
+        var skill = player.AddComponent<PlayerSkill>();
+        foreach (var fx in new[] { skill.chargeEffect, skill.plasmaEffect, skill.holyShieldEffect, skill.acquiredEffect })
+            fx.SetActive(false);
+        player.AddComponent<AdornmentAnimator>();
+        player.AddComponent<Arsenal>();
+        RunNodes(player, "weaponScale", "Effect", "P_M_Body");
+    }
+
+    // A skill weapon whose launcher shoots the projectile prefab Prefabs/Skills/<bullet>, which hurts the
+    // bodies (layer Rayhit) of the enemies it meets.
+    static void Skill<TLauncher, TBullet>(string weapon, string bullet) where TLauncher : Launcher where TBullet : SpawnerPhysicalBullet
+    {
+        EngineHost.RegisterPrefab("Prefabs/Skills/" + bullet, go =>
+            go.AddComponent<TBullet>().hitLayers = new LayerMask { value = 1 << RayhitLayer });
+        EngineHost.RegisterPrefab("Prefabs/Weapons/" + weapon, go =>
+            Swap(ref go.AddComponent<TLauncher>().obj, Resources.Load<GameObject>("Prefabs/Skills/" + bullet)));
+    }
+
+    // A map along +z: its path ends at the merge point (where the next map starts), ground below it, and one
+    // inlet segment holding the map blocks (by solution name) every 60 units with their spawn points.
+    static void RunMap(GameObject map, params string[] blocks)
+    {
+        var script = map.AddComponent<MapScript>();
+        script.catmullRomPath.points = new[] { new Vector3(0f, 0f, -MapLength), new Vector3(0f, 0f, -MapLength / 2), Vector3.zero };
+        script.catmullRomPath.offset = script.mergePoint.localPosition = new Vector3(0f, 0f, MapLength);
+        map.AddComponent<MapSection>();
+        var ground = Solid(RunNode(map, "Ground"), GroundLayer, new Vector3(12f, 1f, MapLength + 40f));
+        ground.center = new Vector3(0f, -0.5f, MapLength / 2);
+        var segment = RunNode(map, "Segment_1");
+        segment.AddComponent<MapSegment>().segmentTag = MapSegment.SegmentState.Inlet;
+        RunNodes(segment, "NextMapsLoadTrigger");
+        for (int i = 0; i < blocks.Length; i++)
+        {
+            var block = RunNode(segment, "MapBlock_" + (i + 1)).AddComponent<MapBlock>();
+            block.transform.localPosition = new Vector3(0f, 0f, 50f + 60f * i);
+            block.SolutionName = blocks[i];
+            foreach (var (entry, x, z) in SpawnPoints)
+                RunNode(block.NpcGroup, entry).transform.localPosition = new Vector3(x, 0f, z);
+        }
+    }
+
+    // An enemy standing at rest: aim, guns and skills hit its body (Rayhit), a child that has no Health or
+    // Barrier of its own; its attack box hurts the player.
+    static void RunEnemy(GameObject go)
+    {
+        var enemy = go.AddComponent<StaticEnemy>();
+        var controller = new RuntimeAnimatorController();
+        controller.SetEntry("Base Layer.Idle");
+        enemy.m_model.AddComponent<Animator>().runtimeAnimatorController = controller;
+        var body = Solid(RunNode(go, "Body"), RayhitLayer, new Vector3(1f, 2f, 1f));
+        body.center = Vector3.up;
+        EngineHost.Complete(body.gameObject);
+        enemy.m_bodyBoxes = new[] { body.gameObject };
+        enemy.m_attackBoxes = new[] { Trigger(RunNode(go, "AttackBox"), "AttackBox") };
+        enemy.IdleAction.AddComponent<RestingAction>();
+        Swap(ref enemy.health, go.GetComponent<Health>());
+        Swap(ref enemy.bezierScript, null);
+        Swap(ref enemy.barrierAnimation, null);
+        Swap(ref enemy.barrierAnimator, null);
+    }
+
+    // A pickup: its collect box, a trigger tagged CollectBox at body height.
+    static void Pickup<T>(string name) where T : Drop
+    {
+        EngineHost.RegisterPrefab("Prefabs/Drops/" + name, go => Trigger(go.AddComponent<T>().m_collectBox, "CollectBox"));
+    }
+
+    static GameObject Trigger(GameObject box, string tag)
+    {
+        box.tag = tag;
+        box.transform.localPosition = Vector3.up;
+        box.AddComponent<TriggerBox>();
+        box.AddComponent<BoxCollider>().isTrigger = true;
+        EngineHost.Complete(box);
+        return box;
+    }
+
+    static BoxCollider Solid(GameObject go, int layer, Vector3 size)
+    {
+        go.layer = layer;
+        var box = go.AddComponent<BoxCollider>();
+        box.size = size;
+        return box;
+    }
+
+    // A panel template: a blank asset (not in the scene) carrying state T.
+    static GameObject Template<T>(string name, Action<T> build) where T : Component
+    {
+        var panel = Resources.Load<GameObject>("UI/Prefab/pfShoot_Portrait/" + name);
+        build(panel.AddComponent<T>());
+        return panel;
+    }
+
+    // Points a field at value instead of the blank child made for it.
+    static void Swap<T>(ref T field, T value) where T : Object
+    {
+        Object.DestroyImmediate(field is Component c ? c.gameObject : field);
+        field = value;
+    }
+
+    static GameObject RunNode(GameObject parent, string path)
+    {
+        var t = parent.transform;
+        foreach (var part in path.Split('/'))
+        {
+            t = t.Find(part.TrimStart('-'));
+            if (part[0] == '-') t.gameObject.SetActive(false);
+        }
+        return t.gameObject;
+    }
+
+    static void RunNodes(GameObject parent, params string[] paths)
+    {
+        foreach (var path in paths)
+        {
+            int open = path.IndexOf('{'), close = open, depth = 0;
+            if (open < 0)
+            {
+                RunNode(parent, path);
+                continue;
+            }
+            var parts = new List<int> { open };
+            do
+                if (path[close] == '{') depth++;
+                else if (path[close] == '}') depth--;
+                else if (path[close] == ',' && depth == 1) parts.Add(close);
+            while (depth > 0 && ++close > 0);
+            parts.Add(close);
+            for (int i = 1; i < parts.Count; i++)
+                RunNodes(parent, path.Substring(0, open) + path.Substring(parts[i - 1] + 1, parts[i] - parts[i - 1] - 1) + path.Substring(close + 1));
+        }
+    }
 }

@@ -115,12 +115,15 @@ namespace UnityEngine
     }
 
     // No state machine: the host, which supplies the missing content, names which parameter, once set on,
-    // moves layer 0 to which state.
+    // moves layer 0 to which state, and which state layer 0 starts in.
     public class RuntimeAnimatorController : Object
     {
         internal readonly Dictionary<int, int> transitions = new Dictionary<int, int>();
+        internal int entry;
 
         public void AddTransition(string parameter, string state) { transitions[Animator.StringToHash(parameter)] = Animator.StringToHash(state); }
+
+        public void SetEntry(string state) { entry = Animator.StringToHash(state); }
     }
 
     public class AnimatorOverrideController : RuntimeAnimatorController
@@ -171,17 +174,28 @@ namespace UnityEngine
         public bool IsInTransition(int layer) { return false; }
         public void Play(int stateNameHash) { current[0] = stateNameHash; since = Time.time; }
 
+        // An override controller runs its base controller's graph; a state is not re-entered by its own transition.
+        RuntimeAnimatorController Graph
+        {
+            get
+            {
+                var c = runtimeAnimatorController;
+                while (c is AnimatorOverrideController o && o.runtimeAnimatorController != null) c = o.runtimeAnimatorController;
+                return c;
+            }
+        }
+
         void Transit(int id)
         {
             int state;
-            if (runtimeAnimatorController != null && runtimeAnimatorController.transitions.TryGetValue(id, out state)) Play(state);
+            if (Graph != null && Graph.transitions.TryGetValue(id, out state) && GetCurrentAnimatorStateInfo(0).nameHash != state) Play(state);
         }
 
         // A state plays for one second of game time per loop.
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
         {
             int h;
-            current.TryGetValue(layer, out h);
+            if (!current.TryGetValue(layer, out h) && layer == 0 && Graph != null) h = Graph.entry;
             return new AnimatorStateInfo { nameHash = h, length = 1f, normalizedTime = h == 0 ? 0f : (Time.time - since) * speed };
         }
     }

@@ -56,6 +56,9 @@ namespace UnityEngine
         // The prefab table: what Resources.Load of a GameObject at this path holds (the host builds it).
         public static void RegisterPrefab(string path, Action<GameObject> build) { prefabs[path] = build; }
 
+        // The host built this object complete: GetComponent and Find add nothing to it (not to its children).
+        public static void Complete(GameObject go) { go.placeholder = false; }
+
         public static void UnitySendMessage(string objectName, string method, string text) { native.Add((objectName, method, text)); }
 
         public static void PressKey(KeyCode k) { nextKeys.Add(k); }
