@@ -1,4 +1,5 @@
 using System;
+using Sirius.Protocol;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
@@ -36,14 +37,37 @@ static class Play
         return server;
     }
 
-    // Runs frames until done holds, at most about ten seconds.
+    // Runs frames until done holds, at most about 4000 frames.
     public static void Until(Func<bool> done)
     {
-        for (int i = 0; i < 2000 && !done(); i++)
+        for (int i = 0; i < 4000 && !done(); i++)
         {
             EngineHost.Frame();
-            Thread.Sleep(5);
+            Thread.Sleep(1);
         }
         Assert.True(done(), "timed out");
+    }
+
+    public static void UntilShown(string name) { Until(() => GameObject.Find(name) != null); }
+
+    // Logged in on the server stand-in with a new player who has seen the comic and the guide, in
+    // MainMenu on the screen that chooseModel names.
+    public static GameServerStandIn Menus(int chooseModel)
+    {
+        Fresh();
+        var server = Server();
+        var param = new CommDictParam();
+        param.AddParam("name", "tester");
+        param.AddParam("pass", "pw");
+        NetQuery got = null;
+        QueryManager.instance.Query("AccountLogin", param, x => got = x, typeof(UserInfo));
+        Until(() => got != null);
+        GameDataMng.UserInfo = (UserInfo)got.Ret_obj;
+        GameDataMng.UserInfo = new UserInfo("Tester") { finishComic = true, finishGuide = true };
+        GameRuntimeData.chooseModel = chooseModel;
+        Application.LoadLevel("MainMenu");
+        Until(() => UIStateManager.share != null && UIStateManager.share.mStateCurrent != null);
+        EngineHost.Frames(10);
+        return server;
     }
 }
