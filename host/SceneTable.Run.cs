@@ -7,12 +7,12 @@ using Object = UnityEngine.Object;
 
 public static partial class SceneTable
 {
-    const int GroundLayer = 8, RayhitLayer = 10;
-    const float MapLength = 300f;
+    const int RunGroundLayer = 8, RunRayhitLayer = 10;
+    const float RunMapLength = 300f;
 
     // Spawn points of a map block's event entries: Entry_1 (enemies or coins) in the middle lane, where the
     // gun shoots, Entry_2 left, Entry_3 right.
-    static readonly (string, float, float)[] SpawnPoints =
+    static readonly (string, float, float)[] RunSpawnPoints =
         { ("Entry_1/A", 0f, 0f), ("Entry_2/A", -2f, 15f), ("Entry_3/A", 2f, 30f), ("Entry_1/B", 0f, 45f) };
 
     static void PreLoading() { Root<PreLoading>("PreLoading"); }
@@ -24,7 +24,7 @@ public static partial class SceneTable
         Root<MapManager>("MapManager");
         Root<PropManager>("PropManager");
         var loop = Root<MapLoop>("MapLoop");
-        loop.m_groundLayer = new LayerMask { value = 1 << GroundLayer };
+        loop.m_groundLayer = new LayerMask { value = 1 << RunGroundLayer };
         loop.m_spawnLength = 5f;
         var rig = Root<FollowPlayer>("PlayerCenter");
         var cam = RunNode(rig.rootRotate, "Main Camera");
@@ -36,64 +36,68 @@ public static partial class SceneTable
 
     static void RunPrefabs()
     {
-        EngineHost.RegisterPrefab("UI/Prefab/pfShoot_Portrait", ShootUI);
+        EngineHost.RegisterPrefab("UI/Prefab/pfShoot_Portrait", RunShootUI);
         foreach (var costume in new[] { "Hero", "HeroGold", "HeroStar", "Scout", "ScoutCrystal", "Heavy" })
             EngineHost.RegisterPrefab("Prefabs/Players/" + costume, RunPlayer);
         foreach (var gun in new[] { "Pistol", "Rifle", "Laser", "Cannon", "Hammer", "Blaster" })
             EngineHost.RegisterPrefab("Prefabs/Weapons/" + gun, go =>
             {
                 var w = go.AddComponent<VirtualBulletGun>();
-                w.hitLayers = new LayerMask { value = 1 << RayhitLayer };
+                w.hitLayers = new LayerMask { value = 1 << RunRayhitLayer };
             });
-        Skill<TornadoLauncher, Tornado>("Typhoon", "Tornado");
-        Skill<ThunderLauncher, Thunder>("Thunder", "Thunder");
-        EngineHost.RegisterPrefab("Prefabs/Maps/Map1_1", go => RunMap(go, "Block_Guide", "Block_1_1", "Block_Guide", "Block_1_1"));
-        EngineHost.RegisterPrefab("Prefabs/Maps/Map1_2", go => RunMap(go, "Block_1_1", "Block_1_1", "Block_1_1", "Block_1_1"));
+        RunSkill<TornadoLauncher, Tornado>("Typhoon", "Tornado");
+        RunSkill<ThunderLauncher, Thunder>("Thunder", "Thunder");
+        // Endless maps carry the guide boxes of the first run's tutorial (which locks swipes until it is done).
+        foreach (var map in new[] { "Map1_1", "Map1_2" })
+            EngineHost.RegisterPrefab("Prefabs/Maps/" + map, go => RunMap(go, "Block_1_1", "Block_Guide", "Block_1_1", "Block_Guide"));
         for (int i = 1; i <= 10; i++)
             EngineHost.RegisterPrefab("Prefabs/Maps/Map1_F" + i, go => RunMap(go, "Block_1_1", "Block_1_1", "Block_1_1", "Block_Finish"));
         EngineHost.RegisterPrefab("Prefabs/Maps/Map1_Boss", go => RunMap(go, "Block_1_1", "Block_Finish"));
         foreach (var enemy in new[] { "Soldier", "Clow_Small" })
             EngineHost.RegisterPrefab("Prefabs/Barriers/" + enemy, RunEnemy);
-        Pickup<Score>("DP_Coin");
-        Pickup<ScoreCash>("DP_ScoreCash");
-        Pickup<HpRation>("DP_HpRation");
-        Pickup<Skill>("DP_Magnet");
-        Pickup<SpeedUp>("DP_SpeedUp");
-        Pickup<Terminal>("DP_Terminal");
-        Pickup<WorldMode>("DP_3d");
-        Pickup<GuideBox>("DP_GuideBox");
+        RunPickup<Score>("DP_Coin");
+        RunPickup<ScoreCash>("DP_ScoreCash");
+        RunPickup<HpRation>("DP_HpRation");
+        RunPickup<Skill>("DP_Magnet");
+        RunPickup<SpeedUp>("DP_SpeedUp");
+        RunPickup<Terminal>("DP_Terminal");
+        RunPickup<WorldMode>("DP_3d");
+        RunPickup<GuideBox>("DP_GuideBox");
     }
 
     // pfShoot_Portrait: GSStateManager with its UI camera, the HUD anchor and the panel templates (assets, so
     // that only their copies under the anchor run).
-    static void ShootUI(GameObject ui)
+    static void RunShootUI(GameObject ui)
     {
         var states = ui.AddComponent<GSStateManager>();
+        RunSwap(ref states.panelSettings, null);
+        RunSwap(ref states.panelSuccess, null);
+        RunSwap(ref states.panelFailure, null);
         var cam = RunNode(ui, "Camera");
         cam.AddComponent<Camera>().orthographic = true;
         cam.AddComponent<UICamera>();
-        Swap(ref states.panelGame, Template<GSPanelMain>("Panel - Main", MainPanel));
-        Swap(ref states.panelPause, Template<GSPause>("Panel - Pause", p =>
+        RunSwap(ref states.panelGame, RunTemplate<GSPanelMain>("Panel - Main", RunHud));
+        RunSwap(ref states.panelPause, RunTemplate<GSPause>("Panel - Pause", p =>
         {
             p.buttonResume.name = "Button - Resume";
             p.buttonRestart.name = "Button - Restart";
             p.buttonMainMenu.name = "Button - MainMenu";
         }));
-        Swap(ref states.panelRelive, Template<GSPanelRelive>("Panel - Relive", p =>
+        RunSwap(ref states.panelRelive, RunTemplate<GSPanelRelive>("Panel - Relive", p =>
         {
             p.buttonRelive.name = "Button - Relive";
             p.buttonQuit.name = "Button - Quit";
             RunNodes(p.gameObject, "AnchorScale", "{NumberThree,NumberTwo,NumberOne,Diamond,Label,FreeLabel,LabelLife,Label - Hit}");
         }));
-        Swap(ref states.panelFinal, Template<StateFinal>("Panel - Final", p => RunNodes(p.gameObject, "AnchorScale", "AllInfos/Info",
+        RunSwap(ref states.panelFinal, RunTemplate<StateFinal>("Panel - Final", p => RunNodes(p.gameObject, "AnchorScale", "AllInfos/Info",
             "{Score,HistoryScore,TotalGold,Mileage,Enemy,Barrier,Gold,Money,Treasure,ScoreBonus,GoldBonus}",
             "{Button - RoleUpgrade,Button - WeaponUpgrade,Button - MainMenu,Button - SkateUpgrade,Button - Restart}")));
-        Swap(ref states.panelTimer, Template<GSTimer>("Panel - Timer", t =>
+        RunSwap(ref states.panelTimer, RunTemplate<GSTimer>("Panel - Timer", t =>
         {
             t.m_block.SetActive(false);
             t.m_tween2.enabled = t.m_tween1.enabled = false;
         }));
-        Swap(ref states.panelMissionSituation, Template<GSMissionSituation>("Panel - MissionSituation", p =>
+        RunSwap(ref states.panelMissionSituation, RunTemplate<GSMissionSituation>("Panel - MissionSituation", p =>
         {
             RunNodes(p.gameObject, "AnchorScale", "{Success,Description,Button - Return,Button - Restart,Button - Return2}",
                 "{StarOne,StarTwo,StarThree}/-SpriteStarM", "Reward/{-Item_Template/{Content,SpriteName},-CoinReward}");
@@ -103,7 +107,7 @@ public static partial class SceneTable
 
     // The main HUD: distance (m_mileageLabel), score (Score/m_score), hearts, power-up buttons, the skill
     // button and the stage mission.
-    static void MainPanel(GSPanelMain main)
+    static void RunHud(GSPanelMain main)
     {
         foreach (UITweener t in new UITweener[] { main.m_tweenHurtHint, main.m_HintBarrierTween, main.m_ShootHeadTween })
             t.enabled = false;
@@ -132,7 +136,7 @@ public static partial class SceneTable
         controller.AddTransition("IsShoot", "Base Layer.RunShoot1");
         controller.AddTransition("IsKill", "Base Layer.Killed");
         shoot.m_model.AddComponent<Animator>().runtimeAnimatorController = controller;
-        Swap(ref player.AddComponent<PlayerAnimator>().playerModel, shoot.m_model);
+        RunSwap(ref player.AddComponent<PlayerAnimator>().playerModel, shoot.m_model);
         var skill = player.AddComponent<PlayerSkill>();
         foreach (var fx in new[] { skill.chargeEffect, skill.plasmaEffect, skill.holyShieldEffect, skill.acquiredEffect })
             fx.SetActive(false);
@@ -143,12 +147,12 @@ public static partial class SceneTable
 
     // A skill weapon whose launcher shoots the projectile prefab Prefabs/Skills/<bullet>, which hurts the
     // bodies (layer Rayhit) of the enemies it meets.
-    static void Skill<TLauncher, TBullet>(string weapon, string bullet) where TLauncher : Launcher where TBullet : SpawnerPhysicalBullet
+    static void RunSkill<TLauncher, TBullet>(string weapon, string bullet) where TLauncher : Launcher where TBullet : SpawnerPhysicalBullet
     {
         EngineHost.RegisterPrefab("Prefabs/Skills/" + bullet, go =>
-            go.AddComponent<TBullet>().hitLayers = new LayerMask { value = 1 << RayhitLayer });
+            go.AddComponent<TBullet>().hitLayers = new LayerMask { value = 1 << RunRayhitLayer });
         EngineHost.RegisterPrefab("Prefabs/Weapons/" + weapon, go =>
-            Swap(ref go.AddComponent<TLauncher>().obj, Resources.Load<GameObject>("Prefabs/Skills/" + bullet)));
+            RunSwap(ref go.AddComponent<TLauncher>().obj, Resources.Load<GameObject>("Prefabs/Skills/" + bullet)));
     }
 
     // A map along +z: its path ends at the merge point (where the next map starts), ground below it, and one
@@ -156,20 +160,20 @@ public static partial class SceneTable
     static void RunMap(GameObject map, params string[] blocks)
     {
         var script = map.AddComponent<MapScript>();
-        script.catmullRomPath.points = new[] { new Vector3(0f, 0f, -MapLength), new Vector3(0f, 0f, -MapLength / 2), Vector3.zero };
-        script.catmullRomPath.offset = script.mergePoint.localPosition = new Vector3(0f, 0f, MapLength);
+        script.catmullRomPath.points = new[] { new Vector3(0f, 0f, -RunMapLength), new Vector3(0f, 0f, -RunMapLength / 2), Vector3.zero };
+        script.catmullRomPath.offset = script.mergePoint.localPosition = new Vector3(0f, 0f, RunMapLength);
         map.AddComponent<MapSection>();
-        var ground = Solid(RunNode(map, "Ground"), GroundLayer, new Vector3(12f, 1f, MapLength + 40f));
-        ground.center = new Vector3(0f, -0.5f, MapLength / 2);
-        var segment = RunNode(map, "Segment_1");
-        segment.AddComponent<MapSegment>().segmentTag = MapSegment.SegmentState.Inlet;
-        RunNodes(segment, "NextMapsLoadTrigger");
+        var ground = RunSolid(RunNode(map, "Ground"), RunGroundLayer, new Vector3(12f, 1f, RunMapLength + 40f));
+        ground.center = new Vector3(0f, -0.5f, RunMapLength / 2);
+        var segment = RunNode(map, "Segment_1").AddComponent<MapSegment>();
+        segment.segmentTag = MapSegment.SegmentState.Inlet;
+        RunSwap(ref segment.nextMapsLoadTriggerGO, RunNode(segment.gameObject, "NextMapsLoadTrigger"));
         for (int i = 0; i < blocks.Length; i++)
         {
-            var block = RunNode(segment, "MapBlock_" + (i + 1)).AddComponent<MapBlock>();
+            var block = RunNode(segment.gameObject, "MapBlock_" + (i + 1)).AddComponent<MapBlock>();
             block.transform.localPosition = new Vector3(0f, 0f, 50f + 60f * i);
             block.SolutionName = blocks[i];
-            foreach (var (entry, x, z) in SpawnPoints)
+            foreach (var (entry, x, z) in RunSpawnPoints)
                 RunNode(block.NpcGroup, entry).transform.localPosition = new Vector3(x, 0f, z);
         }
     }
@@ -182,25 +186,25 @@ public static partial class SceneTable
         var controller = new RuntimeAnimatorController();
         controller.SetEntry("Base Layer.Idle");
         enemy.m_model.AddComponent<Animator>().runtimeAnimatorController = controller;
-        var body = Solid(RunNode(go, "Body"), RayhitLayer, new Vector3(1f, 2f, 1f));
+        var body = RunSolid(RunNode(go, "Body"), RunRayhitLayer, new Vector3(1f, 2f, 1f));
         body.center = Vector3.up;
         EngineHost.Complete(body.gameObject);
         enemy.m_bodyBoxes = new[] { body.gameObject };
-        enemy.m_attackBoxes = new[] { Trigger(RunNode(go, "AttackBox"), "AttackBox") };
+        enemy.m_attackBoxes = new[] { RunTrigger(RunNode(go, "AttackBox"), "AttackBox") };
         enemy.IdleAction.AddComponent<RestingAction>();
-        Swap(ref enemy.health, go.GetComponent<Health>());
-        Swap(ref enemy.bezierScript, null);
-        Swap(ref enemy.barrierAnimation, null);
-        Swap(ref enemy.barrierAnimator, null);
+        RunSwap(ref enemy.health, go.GetComponent<Health>());
+        RunSwap(ref enemy.bezierScript, null);
+        RunSwap(ref enemy.barrierAnimation, null);
+        RunSwap(ref enemy.barrierAnimator, null);
     }
 
     // A pickup: its collect box, a trigger tagged CollectBox at body height.
-    static void Pickup<T>(string name) where T : Drop
+    static void RunPickup<T>(string name) where T : Drop
     {
-        EngineHost.RegisterPrefab("Prefabs/Drops/" + name, go => Trigger(go.AddComponent<T>().m_collectBox, "CollectBox"));
+        EngineHost.RegisterPrefab("Prefabs/Drops/" + name, go => RunTrigger(go.AddComponent<T>().m_collectBox, "CollectBox"));
     }
 
-    static GameObject Trigger(GameObject box, string tag)
+    static GameObject RunTrigger(GameObject box, string tag)
     {
         box.tag = tag;
         box.transform.localPosition = Vector3.up;
@@ -210,7 +214,7 @@ public static partial class SceneTable
         return box;
     }
 
-    static BoxCollider Solid(GameObject go, int layer, Vector3 size)
+    static BoxCollider RunSolid(GameObject go, int layer, Vector3 size)
     {
         go.layer = layer;
         var box = go.AddComponent<BoxCollider>();
@@ -219,7 +223,7 @@ public static partial class SceneTable
     }
 
     // A panel template: a blank asset (not in the scene) carrying state T.
-    static GameObject Template<T>(string name, Action<T> build) where T : Component
+    static GameObject RunTemplate<T>(string name, Action<T> build) where T : Component
     {
         var panel = Resources.Load<GameObject>("UI/Prefab/pfShoot_Portrait/" + name);
         build(panel.AddComponent<T>());
@@ -227,7 +231,7 @@ public static partial class SceneTable
     }
 
     // Points a field at value instead of the blank child made for it.
-    static void Swap<T>(ref T field, T value) where T : Object
+    static void RunSwap<T>(ref T field, T value) where T : Object
     {
         Object.DestroyImmediate(field is Component c ? c.gameObject : field);
         field = value;

@@ -927,8 +927,8 @@ public class UserInfo
 
     public void SetActiveAmountInfos()
     {
-        // These Set* methods act on GameDataMng.UserInfo, not necessarily on this instance. Here
-        // the list is cleared on the global instance but then filled on this one.
+        // The other Set* methods act on GameDataMng.UserInfo, not necessarily on this instance; this
+        // one clears and fills this instance's list.
         activeAmountInfos.Clear();
         ActiveAmountInfo startGame = new ActiveAmountInfo(ActiveAmount.StartGame);
         ActiveAmountInfo itemBuy = new ActiveAmountInfo(ActiveAmount.BuyItem);

@@ -2,7 +2,7 @@
 // and Mecanim that keep their values. Nothing is posed. A legacy state plays in game time from Play until
 // Stop, or, unless it loops, until its clip's length has passed (blank clips have length 0, so they end
 // on the next frame). Queued plays start at once. Clip events are kept but not fired. The Animator has no
-// state machine: parameters are only stored and the current state changes only through Play.
+// state machine: parameters are stored, and the state changes through Play and the transitions the content names.
 using System.Collections.Generic;
 
 namespace UnityEngine
