@@ -27,14 +27,15 @@ public static class GameScore
     public static float TolledItemBonusToGold;
     public static float WeaponSpecialBonusToGold;
 
+    // The costume's strength comes from the table as a whole percentage.
     public static float ScoreBonus
     {
-        get { return FashionBonusToScore + RoleBunusToScore + DecorationBonusToScore + TolledItemBonusToScore; }
+        get { return FashionBonusToScore * 0.01f + RoleBunusToScore + DecorationBonusToScore + TolledItemBonusToScore; }
     }
 
     public static float GoldBonus
     {
-        get { return FashionBonusToGold + DecorationBonusToGold + TolledItemBonusToGold + WeaponSpecialBonusToGold; }
+        get { return FashionBonusToGold * 0.01f + DecorationBonusToGold + TolledItemBonusToGold + WeaponSpecialBonusToGold; }
     }
 
     public static int totalScore

@@ -6,20 +6,6 @@ using Xunit;
 
 public class NetworkTests
 {
-    static NetQuery Login(string name)
-    {
-        NetQuery got = null;
-        var param = new CommDictParam();
-        param.AddParam("name", name);
-        param.AddParam("pass", "pw");
-        param.AddParam("deviceid", "dev");
-        param.AddParam("plat", "0");
-        param.AddParam("platid", "");
-        QueryManager.instance.Query("AccountLogin", param, x => got = x, typeof(UserInfo));
-        Play.Until(() => got != null);
-        return got;
-    }
-
     [Fact]
     public void SavedUserComesBackOnTheNextLogin()
     {
@@ -27,7 +13,7 @@ public class NetworkTests
         var server = Play.Server();
         try
         {
-            var first = Login("alice");
+            var first = Play.Login("alice");
             Assert.Equal(0, first.Ret);
             GameDataMng.UserInfo = (UserInfo)first.Ret_obj;
             Assert.True(string.IsNullOrEmpty(GameDataMng.UserInfo.Account));
@@ -41,7 +27,7 @@ public class NetworkTests
             Play.Until(() => saved);
 
             QueryManager.instance.Logout();
-            var again = (UserInfo)Login("alice").Ret_obj;
+            var again = (UserInfo)Play.Login("alice").Ret_obj;
             Assert.Equal("Alice", again.Account);
             Assert.Equal(1234, again.Gold);
             Assert.Equal(user.userItems, again.userItems);
@@ -56,7 +42,7 @@ public class NetworkTests
         var server = Play.Server();
         try
         {
-            Assert.Equal(0, Login("bob").Ret);
+            Assert.Equal(0, Play.Login("bob").Ret);
             bool committed = false;
             var param = new CommDictParam();
             param.AddParam("uid", "u-bob");
@@ -99,7 +85,7 @@ public class NetworkTests
         Play.Fresh();
         var server = Play.Server();
         SceneState.mUIRoot = new GameObject("UIRoot");
-        GameDataMng.UserInfo = (UserInfo)Login("carol").Ret_obj;
+        GameDataMng.UserInfo = (UserInfo)Play.Login("carol").Ret_obj;
         server.Stop();
         UserInfoUtil.Save();
         Play.Until(() => Object.FindObjectOfType<UIMessageBox>() != null);

@@ -50,20 +50,36 @@ static class Play
 
     public static void UntilShown(string name) { Until(() => GameObject.Find(name) != null); }
 
-    // Logged in on the server stand-in with a new player who has seen the comic and the guide, in
-    // MainMenu on the screen that chooseModel names.
-    public static GameServerStandIn Menus(int chooseModel)
+    public static NetQuery Login(string name)
     {
-        Fresh();
-        var server = Server();
-        var param = new CommDictParam();
-        param.AddParam("name", "tester");
-        param.AddParam("pass", "pw");
         NetQuery got = null;
+        var param = new CommDictParam();
+        param.AddParam("name", name);
+        param.AddParam("pass", "pw");
+        param.AddParam("deviceid", "dev");
+        param.AddParam("plat", "0");
+        param.AddParam("platid", "");
         QueryManager.instance.Query("AccountLogin", param, x => got = x, typeof(UserInfo));
         Until(() => got != null);
-        GameDataMng.UserInfo = (UserInfo)got.Ret_obj;
+        return got;
+    }
+
+    // Logged in on the server stand-in as a new player who has seen the comic and the guides.
+    public static GameServerStandIn Player()
+    {
+        Fresh();
+        GuideManager.Share = null;
+        var server = Server();
+        GameDataMng.UserInfo = (UserInfo)Login("tester").Ret_obj;
         GameDataMng.UserInfo = new UserInfo("Tester") { finishComic = true, finishGuide = true };
+        GuideManager.Share.FinishAllGuide();
+        return server;
+    }
+
+    // In MainMenu on the screen that chooseModel names.
+    public static GameServerStandIn Menus(int chooseModel)
+    {
+        var server = Player();
         GameRuntimeData.chooseModel = chooseModel;
         Application.LoadLevel("MainMenu");
         Until(() => UIStateManager.share != null && UIStateManager.share.mStateCurrent != null);
