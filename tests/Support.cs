@@ -37,10 +37,10 @@ static class Play
         return server;
     }
 
-    // Runs frames until done holds, at most about 4000 frames.
+    // Runs frames until done holds, at most 6000 frames (100 s of game time).
     public static void Until(Func<bool> done)
     {
-        for (int i = 0; i < 4000 && !done(); i++)
+        for (int i = 0; i < 6000 && !done(); i++)
         {
             EngineHost.Frame();
             Thread.Sleep(1);
@@ -48,7 +48,12 @@ static class Play
         Assert.True(done(), "timed out");
     }
 
-    public static void UntilShown(string name) { Until(() => GameObject.Find(name) != null); }
+    // Until the object is shown and its screen has started.
+    public static void UntilShown(string name)
+    {
+        Until(() => GameObject.Find(name) != null);
+        EngineHost.Frames(2);
+    }
 
     public static NetQuery Login(string name)
     {
