@@ -38,7 +38,8 @@ public class StartTests
             Run("click ButtonStart");
             Play.Until(() => Application.loadedLevelName == "PreLoading");
             Play.Until(() => Application.loadedLevelName == "ShootLevel_2_1");
-            Play.Until(() => GameScore.Mileage > 5);
+            Play.UntilShown("m_mileageLabel");
+            Play.Until(() => ShootManager.instance.IsRunning() && GameScore.Mileage > 5);
             Assert.Equal(((int)GameScore.Mileage).ToString(), GameObject.Find("m_mileageLabel").GetComponent<UILabel>().text);
 
             Run("click m_pause");
