@@ -1,5 +1,4 @@
 // The scene table, menus: GameStart (sign-in) and MainMenu with their panels and prefabs.
-// Paths name children below a panel or prefab: "a/b", groups "a/{b,c}", and a part starting with '-' is inactive.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -132,34 +131,5 @@ public static partial class SceneTable
         var holder = panel.transform.parent.Find("Panels");
         holder.gameObject.SetActive(false);
         panel.transform.SetParent(holder, false);
-    }
-
-    static void Build(GameObject parent, params string[] paths)
-    {
-        foreach (var path in paths)
-        {
-            int open = path.IndexOf('{');
-            if (open >= 0)
-            {
-                int close = open, depth = 0, from = open + 1;
-                var parts = new List<string>();
-                for (; ; close++)
-                    if (path[close] == '{') depth++;
-                    else if (path[close] == '}' && --depth == 0 || path[close] == ',' && depth == 1)
-                    {
-                        parts.Add(path.Substring(from, close - from));
-                        from = close + 1;
-                        if (depth == 0) break;
-                    }
-                foreach (var part in parts) Build(parent, path.Substring(0, open) + part + path.Substring(close + 1));
-                continue;
-            }
-            var t = parent.transform;
-            foreach (var part in path.Split('/'))
-            {
-                t = t.Find(part.TrimStart('-'));
-                if (part[0] == '-') t.gameObject.SetActive(false);
-            }
-        }
     }
 }

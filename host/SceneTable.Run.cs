@@ -1,7 +1,5 @@
 // The scene table, the run: PreLoading and ShootLevel_2_1 with the HUD, player and map prefabs.
-// Node paths name children: "a/b", groups "a/{b,c}", and a part starting with '-' is inactive.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -27,7 +25,7 @@ public static partial class SceneTable
         loop.m_groundLayer = new LayerMask { value = 1 << RunGroundLayer };
         loop.m_spawnLength = 5f;
         var rig = Root<FollowPlayer>("PlayerCenter");
-        var cam = RunNode(rig.rootRotate, "Main Camera");
+        var cam = Node(rig.rootRotate, "Main Camera");
         cam.tag = "MainCamera";
         cam.transform.localPosition = new Vector3(0f, 3f, -6f);
         cam.AddComponent<Camera>();
@@ -73,7 +71,7 @@ public static partial class SceneTable
         RunSwap(ref states.panelSettings, null);
         RunSwap(ref states.panelSuccess, null);
         RunSwap(ref states.panelFailure, null);
-        var cam = RunNode(ui, "Camera");
+        var cam = Node(ui, "Camera");
         cam.AddComponent<Camera>().orthographic = true;
         cam.AddComponent<UICamera>();
         RunSwap(ref states.panelGame, RunTemplate<GSPanelMain>("Panel - Main", RunHud));
@@ -87,9 +85,9 @@ public static partial class SceneTable
         {
             p.buttonRelive.name = "Button - Relive";
             p.buttonQuit.name = "Button - Quit";
-            RunNodes(p.gameObject, "AnchorScale", "{NumberThree,NumberTwo,NumberOne,Diamond,Label,FreeLabel,LabelLife,Label - Hit}");
+            Build(p.gameObject, "AnchorScale", "{NumberThree,NumberTwo,NumberOne,Diamond,Label,FreeLabel,LabelLife,Label - Hit}");
         }));
-        RunSwap(ref states.panelFinal, RunTemplate<StateFinal>("Panel - Final", p => RunNodes(p.gameObject, "AnchorScale", "AllInfos/Info",
+        RunSwap(ref states.panelFinal, RunTemplate<StateFinal>("Panel - Final", p => Build(p.gameObject, "AnchorScale", "AllInfos/Info",
             "{Score,HistoryScore,TotalGold,Mileage,Enemy,Barrier,Gold,Money,Treasure,ScoreBonus,GoldBonus}",
             "{Button - RoleUpgrade,Button - WeaponUpgrade,Button - MainMenu,Button - SkateUpgrade,Button - Restart}")));
         RunSwap(ref states.panelTimer, RunTemplate<GSTimer>("Panel - Timer", t =>
@@ -99,9 +97,9 @@ public static partial class SceneTable
         }));
         RunSwap(ref states.panelMissionSituation, RunTemplate<GSMissionSituation>("Panel - MissionSituation", p =>
         {
-            RunNodes(p.gameObject, "AnchorScale", "{Success,Description,Button - Return,Button - Restart,Button - Return2}",
+            Build(p.gameObject, "AnchorScale", "{Success,Description,Button - Return,Button - Restart,Button - Return2}",
                 "{StarOne,StarTwo,StarThree}/-SpriteStarM", "Reward/{-Item_Template/{Content,SpriteName},-CoinReward}");
-            p.stars = new[] { RunNode(p.gameObject, "-Star1"), RunNode(p.gameObject, "-Star2"), RunNode(p.gameObject, "-Star3") };
+            p.stars = new[] { Node(p.gameObject, "-Star1"), Node(p.gameObject, "-Star2"), Node(p.gameObject, "-Star3") };
         }));
     }
 
@@ -113,16 +111,16 @@ public static partial class SceneTable
             t.enabled = false;
         main.m_maskBlack.gameObject.SetActive(false);
         main.m_panelMission.SetActive(false);
-        RunNodes(main.gameObject, "SliderHP", "AnchorCenter", "EggIcon/EggNum", "EggTexture", "Heart", "Sprite - Frame", "Sprite - Mileage",
+        Build(main.gameObject, "SliderHP", "AnchorCenter", "EggIcon/EggNum", "EggTexture", "Heart", "Sprite - Frame", "Sprite - Mileage",
             "{ButtonFastforward,ButtonGuard,ButtonMagnet,ButtonCustomShield}/Block", "ButtonCustomShield/Label");
-        RunNodes(main.m_sliderEnery, "Player");
-        var input = RunNode(main.gameObject, "Input").AddComponent<GSModuleInput>();
+        Build(main.m_sliderEnery, "Player");
+        var input = Node(main.gameObject, "Input").AddComponent<GSModuleInput>();
         input.buttonSkillLong.name = "ButtonSkillLong";
-        RunNodes(input.buttonSkillLong, "Block1", "fx_skillbutton", "CountDown");
-        RunNodes(input.guideBox, "Texture");
+        Build(input.buttonSkillLong, "Block1", "fx_skillbutton", "CountDown");
+        Build(input.guideBox, "Texture");
         input.spriteArrowHead.SetActive(false);
-        RunNodes(RunNode(main.gameObject, "Score").AddComponent<GSModuleScore>().gameObject, "-GoldenNumber");
-        RunNodes(RunNode(main.gameObject, "StageMission").AddComponent<GSStageMission>().gameObject, "Background", "Label1");
+        Build(Node(main.gameObject, "Score").AddComponent<GSModuleScore>().gameObject, "-GoldenNumber");
+        Build(Node(main.gameObject, "StageMission").AddComponent<GSStageMission>().gameObject, "Background", "Label1");
     }
 
     // The player: tagged Player, its capsule standing on its feet, the model's Animator going to RunShoot1
@@ -142,7 +140,7 @@ public static partial class SceneTable
             fx.SetActive(false);
         player.AddComponent<AdornmentAnimator>();
         player.AddComponent<Arsenal>();
-        RunNodes(player, "weaponScale", "Effect", "P_M_Body");
+        Build(player, "weaponScale", "Effect", "P_M_Body");
     }
 
     // A skill weapon whose launcher shoots the projectile prefab Prefabs/Skills/<bullet>, which hurts the
@@ -163,18 +161,18 @@ public static partial class SceneTable
         script.catmullRomPath.points = new[] { new Vector3(0f, 0f, -RunMapLength), new Vector3(0f, 0f, -RunMapLength / 2), Vector3.zero };
         script.catmullRomPath.offset = script.mergePoint.localPosition = new Vector3(0f, 0f, RunMapLength);
         map.AddComponent<MapSection>();
-        var ground = RunSolid(RunNode(map, "Ground"), RunGroundLayer, new Vector3(12f, 1f, RunMapLength + 40f));
+        var ground = RunSolid(Node(map, "Ground"), RunGroundLayer, new Vector3(12f, 1f, RunMapLength + 40f));
         ground.center = new Vector3(0f, -0.5f, RunMapLength / 2);
-        var segment = RunNode(map, "Segment_1").AddComponent<MapSegment>();
+        var segment = Node(map, "Segment_1").AddComponent<MapSegment>();
         segment.segmentTag = MapSegment.SegmentState.Inlet;
-        RunSwap(ref segment.nextMapsLoadTriggerGO, RunNode(segment.gameObject, "NextMapsLoadTrigger"));
+        RunSwap(ref segment.nextMapsLoadTriggerGO, Node(segment.gameObject, "NextMapsLoadTrigger"));
         for (int i = 0; i < blocks.Length; i++)
         {
-            var block = RunNode(segment.gameObject, "MapBlock_" + (i + 1)).AddComponent<MapBlock>();
+            var block = Node(segment.gameObject, "MapBlock_" + (i + 1)).AddComponent<MapBlock>();
             block.transform.localPosition = new Vector3(0f, 0f, 50f + 60f * i);
             block.SolutionName = blocks[i];
             foreach (var (entry, x, z) in RunSpawnPoints)
-                RunNode(block.NpcGroup, entry).transform.localPosition = new Vector3(x, 0f, z);
+                Node(block.NpcGroup, entry).transform.localPosition = new Vector3(x, 0f, z);
         }
     }
 
@@ -186,11 +184,11 @@ public static partial class SceneTable
         var controller = new RuntimeAnimatorController();
         controller.SetEntry("Base Layer.Idle");
         enemy.m_model.AddComponent<Animator>().runtimeAnimatorController = controller;
-        var body = RunSolid(RunNode(go, "Body"), RunRayhitLayer, new Vector3(1f, 2f, 1f));
+        var body = RunSolid(Node(go, "Body"), RunRayhitLayer, new Vector3(1f, 2f, 1f));
         body.center = Vector3.up;
         EngineHost.Complete(body.gameObject);
         enemy.m_bodyBoxes = new[] { body.gameObject };
-        enemy.m_attackBoxes = new[] { RunTrigger(RunNode(go, "AttackBox"), "AttackBox") };
+        enemy.m_attackBoxes = new[] { RunTrigger(Node(go, "AttackBox"), "AttackBox") };
         enemy.IdleAction.AddComponent<RestingAction>();
         RunSwap(ref enemy.health, go.GetComponent<Health>());
         RunSwap(ref enemy.bezierScript, null);
@@ -235,38 +233,5 @@ public static partial class SceneTable
     {
         Object.DestroyImmediate(field is Component c ? c.gameObject : field);
         field = value;
-    }
-
-    static GameObject RunNode(GameObject parent, string path)
-    {
-        var t = parent.transform;
-        foreach (var part in path.Split('/'))
-        {
-            t = t.Find(part.TrimStart('-'));
-            if (part[0] == '-') t.gameObject.SetActive(false);
-        }
-        return t.gameObject;
-    }
-
-    static void RunNodes(GameObject parent, params string[] paths)
-    {
-        foreach (var path in paths)
-        {
-            int open = path.IndexOf('{'), close = open, depth = 0;
-            if (open < 0)
-            {
-                RunNode(parent, path);
-                continue;
-            }
-            var parts = new List<int> { open };
-            do
-                if (path[close] == '{') depth++;
-                else if (path[close] == '}') depth--;
-                else if (path[close] == ',' && depth == 1) parts.Add(close);
-            while (depth > 0 && ++close > 0);
-            parts.Add(close);
-            for (int i = 1; i < parts.Count; i++)
-                RunNodes(parent, path.Substring(0, open) + path.Substring(parts[i - 1] + 1, parts[i] - parts[i - 1] - 1) + path.Substring(close + 1));
-        }
     }
 }
