@@ -1,22 +1,17 @@
 // Stand-in of the Unity engine (UnityEngine) for building and running the game on .NET: legacy animation
 // and Mecanim that keep their values. Nothing is posed. A legacy state plays in game time from Play until
 // Stop, or, unless it loops, until its clip's length has passed (blank clips have length 0, so they end
-// on the next frame). Queued plays start at once. Clip events are kept but not fired. The Animator has no
+// on the next frame). Queued plays start at once. Clip events are not fired. The Animator has no
 // state machine: parameters are stored, and the state changes through Play and the transitions the content names.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class TrackedReference { }
-
-    public class Motion : Object { }
-
-    public class AnimationClip : Motion
+    public class AnimationClip : Object
     {
-        readonly List<AnimationEvent> events = new List<AnimationEvent>();
         public float length { get; private set; }
         public WrapMode wrapMode { get; set; }
-        public void AddEvent(AnimationEvent evt) { events.Add(evt); }
+        public void AddEvent(AnimationEvent evt) { }
     }
 
     public class AnimationEvent
@@ -26,14 +21,13 @@ namespace UnityEngine
         public Object objectReferenceParameter { get; set; }
     }
 
-    public class AnimationState : TrackedReference
+    public class AnimationState
     {
         float t, at;
         bool on;
         internal AnimationState(AnimationClip clip) { this.clip = clip; wrapMode = clip.wrapMode; }
 
         public AnimationClip clip { get; }
-        public string name { get { return clip.name; } }
         public float length { get { return clip.length; } }
         public float speed { get; set; } = 1f;
         public float weight { get; set; }
@@ -68,15 +62,12 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
-        public AnimationClip clip { get; set; }
-
         public AnimationState this[string name]
         {
             get
             {
                 AnimationState s;
-                if (!states.TryGetValue(name, out s))
-                    states[name] = s = new AnimationState(clip != null && clip.name == name ? clip : new AnimationClip { name = name });
+                if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState(new AnimationClip { name = name });
                 return s;
             }
         }
@@ -90,14 +81,15 @@ namespace UnityEngine
 
         public AnimationClip GetClip(string name) { return this[name].clip; }
 
-        public bool Play() { return clip != null && Play(clip.name); }
+        // There is no default clip to play.
+        public bool Play() { return false; }
 
         // Stops the other states of the same layer; a state already playing goes on without rewinding.
         public bool Play(string name)
         {
             AnimationState s = this[name];
-            foreach (AnimationState o in states.Values)
-                if (o != s && o.layer == s.layer) { o.enabled = false; o.time = 0f; }
+            foreach (var o in states)
+                if (o.Value != s && o.Value.layer == s.layer) Stop(o.Key);
             if (!s.enabled) { s.time = 0f; s.enabled = true; }
             return true;
         }
@@ -109,7 +101,7 @@ namespace UnityEngine
         public AnimationState CrossFadeQueued(string name, float fadeLength) { return PlayQueued(name); }
         public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue) { return PlayQueued(name, queue); }
 
-        public void Stop() { foreach (AnimationState s in states.Values) { s.enabled = false; s.time = 0f; } }
+        public void Stop() { foreach (string name in states.Keys) Stop(name); }
         public void Stop(string name) { AnimationState s; if (states.TryGetValue(name, out s)) { s.enabled = false; s.time = 0f; } }
         public void Sample() { }
     }
@@ -128,13 +120,8 @@ namespace UnityEngine
 
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
-        readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public AnimationClip this[string name]
-        {
-            get { AnimationClip c; clips.TryGetValue(name, out c); return c; }
-            set { clips[name] = value; }
-        }
+        public AnimationClip this[string name] { set { } }
     }
 
     public struct AnimatorStateInfo
@@ -148,7 +135,6 @@ namespace UnityEngine
     {
         readonly Dictionary<int, float> values = new Dictionary<int, float>();
         readonly Dictionary<int, int> current = new Dictionary<int, int>();
-        readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
         float since;
 
         public float speed { get; set; } = 1f;
@@ -170,7 +156,7 @@ namespace UnityEngine
         public void SetTrigger(int id) { values[id] = 1f; Transit(id); }
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void ResetTrigger(int id) { values[id] = 0f; }
-        public void SetLayerWeight(int layer, float weight) { layerWeights[layer] = weight; }
+        public void SetLayerWeight(int layer, float weight) { }
         public bool IsInTransition(int layer) { return false; }
         public void Play(int stateNameHash) { current[0] = stateNameHash; since = Time.time; }
 

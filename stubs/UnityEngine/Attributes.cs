@@ -11,11 +11,7 @@ namespace UnityEngine
     public sealed class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public Type m_Type0;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-    }
+    public sealed class RequireComponent : Attribute { public RequireComponent(Type requiredComponent) { } }
 
     public sealed class ExecuteInEditMode : Attribute { }
 }

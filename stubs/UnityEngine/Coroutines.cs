@@ -1,5 +1,5 @@
 // Stand-in of the Unity engine (UnityEngine) for building and running the game on .NET: coroutines and what
-// they yield (YieldInstruction, WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate, Coroutine,
+// they yield (WaitForSeconds, WaitForEndOfFrame, WaitForFixedUpdate, Coroutine,
 // AsyncOperation, ResourceRequest).
 using System;
 using System.Collections;
@@ -7,20 +7,18 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForFixedUpdate { }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal bool done;
 
@@ -34,7 +32,7 @@ namespace UnityEngine
         public Object asset { get; internal set; }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal static readonly List<Coroutine> running = new List<Coroutine>();
 

@@ -8,7 +8,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 

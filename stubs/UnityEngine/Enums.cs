@@ -1,7 +1,7 @@
 // Stand-in of the Unity engine (UnityEngine) for building and running the game on .NET: enums, with Unity's values.
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, KeypadEnter = 271, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, JoystickButton0 = 330 }
+    public enum KeyCode { Escape = 27, Space = 32, KeypadEnter = 271, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, JoystickButton0 = 330 }
 
     public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
@@ -9,9 +9,9 @@ namespace UnityEngine
 
     public enum Space { World = 0, Self = 1 }
 
-    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
+    public enum AnimationBlendMode { Blend = 0 }
 
-    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4 }
+    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2 }
 }

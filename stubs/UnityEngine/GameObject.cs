@@ -45,15 +45,7 @@ namespace UnityEngine
         }
 
         // Active in a scene: messages, Update and coroutines run only on such objects.
-        internal bool Live
-        {
-            get
-            {
-                for (var t = transform; ; t = t.parent)
-                    if (!t.gameObject.active) return false;
-                    else if (t.parent == null) return !t.gameObject.asset && !dead;
-            }
-        }
+        internal bool Live { get { return activeInHierarchy && !transform.root.gameObject.asset && !dead; } }
 
         public Animation animation { get { return GetComponent<Animation>(); } }
 

@@ -5,8 +5,7 @@ namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        public void Play() { }
     }
 
     public class ParticleEmitter : Component
@@ -16,13 +15,10 @@ namespace UnityEngine
 
     public class ParticleAnimator : Component
     {
-        bool auto;
         public bool autodestruct
         {
-            get { return auto; }
             set
             {
-                auto = value;
                 ParticleEmitter e = GetComponent<ParticleEmitter>();
                 if (value && (e == null || !e.emit)) Destroy(gameObject);
             }

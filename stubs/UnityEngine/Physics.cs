@@ -1,13 +1,11 @@
 // Stand-in of the Unity engine (UnityEngine) for building and running the game on .NET: plain physics.
-// Colliders are boxes, spheres and capsules at their transforms; queries and trigger messages work from
+// Colliders are boxes, and capsules for character controllers, at their transforms; queries and trigger messages work from
 // those shapes by distance functions. No rigid-body dynamics.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CollisionFlags { None = 0, Below = 4 }
-
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
@@ -27,17 +25,6 @@ namespace UnityEngine
         internal Quaternion rot;
         internal float r;
         internal virtual void Shape() { }
-
-        internal void Capsule(Vector3 center, float radius, float height, Vector3 axis)
-        {
-            Vector3 s = PhysicsWorld.Scale(transform);
-            float sr = Math.Max(Math.Abs(s.x), Math.Abs(s.z)), sh = Math.Abs(s.y);
-            box = false;
-            c = transform.position + transform.rotation * Vector3.Scale(center, s);
-            r = radius * sr;
-            float h = Math.Max(0f, height * sh * 0.5f - r);
-            p1 = c - axis * h; p2 = c + axis * h;
-        }
 
         internal float Distance(Vector3 p)
         {
@@ -63,7 +50,7 @@ namespace UnityEngine
         public Vector3 size { get; set; } = Vector3.one;
         internal override void Shape()
         {
-            Vector3 s = PhysicsWorld.Scale(transform);
+            Vector3 s = transform.lossyScale;
             box = true;
             rot = transform.rotation;
             c = transform.position + rot * Vector3.Scale(center, s);
@@ -72,39 +59,23 @@ namespace UnityEngine
         }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        internal override void Shape()
-        {
-            Vector3 s = PhysicsWorld.Scale(transform);
-            box = false;
-            p1 = p2 = c = transform.position + transform.rotation * Vector3.Scale(center, s);
-            r = radius * Math.Max(Math.Abs(s.y), Math.Max(Math.Abs(s.x), Math.Abs(s.z)));
-        }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        internal override void Shape() { Capsule(center, radius, height, transform.rotation * Vector3.up); }
-    }
-
-    public class Rigidbody : Component { }
-
-    // Upright capsule; Move stops on the first solid collider below it and reports it as ground.
+    // Upright capsule of radius 0.5; Move stops on the first solid collider below it and reports it as ground.
     public class CharacterController : Collider
     {
         public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public bool isGrounded { get; private set; }
-        internal override void Shape() { Capsule(center, radius, height, Vector3.up); }
+        internal override void Shape()
+        {
+            Vector3 s = transform.lossyScale;
+            box = false;
+            c = transform.position + transform.rotation * Vector3.Scale(center, s);
+            r = 0.5f * Math.Max(Math.Abs(s.x), Math.Abs(s.z));
+            float h = Math.Max(0f, height * Math.Abs(s.y) * 0.5f - r);
+            p1 = c - Vector3.up * h; p2 = c + Vector3.up * h;
+        }
 
-        public CollisionFlags Move(Vector3 motion)
+        public void Move(Vector3 motion)
         {
             const float skin = 0.08f;
             isGrounded = false;
@@ -120,7 +91,6 @@ namespace UnityEngine
                 }
             }
             transform.position += motion;
-            return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
         }
     }
 
@@ -170,24 +140,6 @@ namespace UnityEngine
     {
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        // Components of type T on active objects in the scene (not on loaded prefabs).
-        internal static List<T> InScene<T>()
-        {
-            var list = new List<T>();
-            foreach (GameObject go in GameObject.all)
-                if (go.Live)
-                    foreach (Component c in go.components)
-                        if (c is T t) list.Add(t);
-            return list;
-        }
-
-        internal static Vector3 Scale(Transform t)
-        {
-            Vector3 s = Vector3.one;
-            for (; t != null; t = t.parent) s = Vector3.Scale(t.localScale, s);
-            return s;
-        }
-
         internal static float SegmentDistance(Vector3 p, Vector3 a, Vector3 b)
         {
             Vector3 ab = b - a;
@@ -199,7 +151,7 @@ namespace UnityEngine
         internal static List<Collider> Colliders(int layerMask)
         {
             var list = new List<Collider>();
-            foreach (Collider col in InScene<Collider>())
+            foreach (Collider col in Object.FindObjectsOfType<Collider>())
                 if (col.enabled && (layerMask & (1 << col.gameObject.layer)) != 0)
                 {
                     col.Shape();
@@ -249,14 +201,6 @@ namespace UnityEngine
             return false;
         }
 
-        static bool HasBody(Collider col)
-        {
-            if (col is CharacterController) return true;
-            for (Transform t = col.transform; t != null; t = t.parent)
-                if (t.GetComponent<Rigidbody>() != null) return true;
-            return false;
-        }
-
         static bool Overlap(Collider a, Collider b)
         {
             if ((a.c - b.c).magnitude > a.r + b.r + (a.p2 - a.p1).magnitude + (b.p2 - b.p1).magnitude) return false;
@@ -287,22 +231,20 @@ namespace UnityEngine
         }
 
         // Once a frame: OnTriggerEnter/OnTriggerExit to both sides of pairs where one collider is a trigger
-        // and one side has a Rigidbody or CharacterController. Pairs whose collider went away end silently.
+        // and one is a CharacterController. Pairs whose collider went away end silently.
         internal static void Step()
         {
             List<Collider> all = Colliders(-1);
-            var bodies = new Dictionary<Collider, bool>();
-            foreach (Collider col in all) bodies[col] = HasBody(col);
             var now = new HashSet<(Collider, Collider)>();
             foreach (Collider a in all)
-                if (bodies[a])
+                if (a is CharacterController)
                     foreach (Collider b in all)
                         if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && Overlap(a, b))
                             now.Add(a.GetHashCode() < b.GetHashCode() ? (a, b) : (b, a));
             var events = new List<(string, Collider, Collider)>();
             foreach (var p in now) if (!touching.Contains(p)) events.Add(("OnTriggerEnter", p.Item1, p.Item2));
             foreach (var p in touching)
-                if (!now.Contains(p) && bodies.ContainsKey(p.Item1) && bodies.ContainsKey(p.Item2)) events.Add(("OnTriggerExit", p.Item1, p.Item2));
+                if (!now.Contains(p) && all.Contains(p.Item1) && all.Contains(p.Item2)) events.Add(("OnTriggerExit", p.Item1, p.Item2));
             touching.Clear();
             touching.UnionWith(now);
             foreach (var (msg, a, b) in events)

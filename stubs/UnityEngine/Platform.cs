@@ -9,15 +9,14 @@ using System.Text;
 
 namespace UnityEngine
 {
-    // A 720x1280 portrait phone; landscape orientations swap width and height.
+    // A 720x1280 portrait phone.
     public static class Screen
     {
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
         public static bool autorotateToLandscapeLeft { get; set; }
         public static bool autorotateToLandscapeRight { get; set; }
-        static bool Landscape { get { return orientation == ScreenOrientation.LandscapeLeft || orientation == ScreenOrientation.LandscapeRight; } }
-        public static int width { get { return Landscape ? 1280 : 720; } }
-        public static int height { get { return Landscape ? 720 : 1280; } }
+        public static int width { get { return 720; } }
+        public static int height { get { return 1280; } }
     }
 
     public static class SystemInfo
@@ -33,9 +32,20 @@ namespace UnityEngine
         }
     }
 
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaClass
     {
-        internal Type type;
+        readonly Type type;
+
+        public AndroidJavaClass(string className)
+        {
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                if ((type = a.GetType(className)) != null) return;
+            // The plug-ins' assembly may not be loaded yet: look in what the loaded ones reference.
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (AssemblyName n in a.GetReferencedAssemblies())
+                    try { if ((type = Assembly.Load(n).GetType(className)) != null) return; }
+                    catch (System.IO.IOException) { }
+        }
 
         public void CallStatic(string methodName, params object[] args) { Invoke(methodName, args); }
 
@@ -57,22 +67,6 @@ namespace UnityEngine
                 ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 throw;
             }
-        }
-
-        public void Dispose() { }
-    }
-
-    public class AndroidJavaClass : AndroidJavaObject
-    {
-        public AndroidJavaClass(string className)
-        {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-                if ((type = a.GetType(className)) != null) return;
-            // The plug-ins' assembly may not be loaded yet: look in what the loaded ones reference.
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-                foreach (AssemblyName n in a.GetReferencedAssemblies())
-                    try { if ((type = Assembly.Load(n).GetType(className)) != null) return; }
-                    catch (System.IO.IOException) { }
         }
     }
 }

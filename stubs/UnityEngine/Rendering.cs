@@ -43,15 +43,8 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        readonly List<Vector3> points = new List<Vector3>();
-        public float startWidth { get; private set; }
-        public float endWidth { get; private set; }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetPosition(int index, Vector3 position)
-        {
-            while (points.Count <= index) points.Add(Vector3.zero);
-            points[index] = position;
-        }
+        public void SetWidth(float start, float end) { }
+        public void SetPosition(int index, Vector3 position) { }
     }
 
     // Looks along its transform's forward; perspective by fieldOfView, or orthographic by orthographicSize.
@@ -74,7 +67,7 @@ namespace UnityEngine
             get
             {
                 Camera first = null;
-                foreach (Camera cam in PhysicsWorld.InScene<Camera>())
+                foreach (Camera cam in FindObjectsOfType<Camera>())
                 {
                     if (!cam.enabled) continue;
                     if (cam.gameObject.tag == "MainCamera") return cam;

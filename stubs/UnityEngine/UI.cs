@@ -5,26 +5,14 @@ namespace UnityEngine
     public class RectTransform : Transform { }
 }
 
-namespace UnityEngine.EventSystems
-{
-    public class UIBehaviour : MonoBehaviour { }
-}
-
 namespace UnityEngine.UI
 {
-    public class Selectable : EventSystems.UIBehaviour { }
-
-    public class Slider : Selectable
+    public class Slider : MonoBehaviour
     {
-        float v;
-        public float value { get { return v; } set { v = Mathf.Clamp01(value); } }
+        public float value { get; set; }
     }
 
-    public class Graphic : EventSystems.UIBehaviour { }
-
-    public class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : MonoBehaviour
     {
         public string text { get; set; }
     }
