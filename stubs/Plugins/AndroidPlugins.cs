@@ -12,9 +12,6 @@ namespace com.lorberen.platform
         const string Receiver = "MainManager";
         static string session = "";
 
-        // Only tests set this: then Buy answers paid instead of unpaid.
-        public static bool TestPaid { get; set; }
-
         public static void InitSDK() { session = ""; }
 
         // The session is this machine's user name; the game passes it on verbatim as "platid".
@@ -38,9 +35,10 @@ namespace com.lorberen.platform
 
         public static bool GetDebugMode() { return false; }
 
+        // No payment can be made on this machine: every order is answered unpaid.
         public static void Buy(string orderId, float amount)
         {
-            EngineHost.UnitySendMessage(Receiver, TestPaid ? "OnPaySucceed" : "OnPayFailed", orderId);
+            EngineHost.UnitySendMessage(Receiver, "OnPayFailed", orderId);
         }
 
         public static void QuitGame() { Application.Quit(); }

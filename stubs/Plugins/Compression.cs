@@ -3,7 +3,7 @@ using System.IO;
 
 namespace Unity.IO.Compression
 {
-    public enum CompressionMode { Decompress, Compress }
+    public enum CompressionMode { Compress = 1 }
 
     public class DeflateStream : System.IO.Compression.DeflateStream
     {

@@ -27,9 +27,9 @@ public class EventDelegate
 
 public static class NGUITools
 {
-    public static GameObject AddChild(GameObject parent, GameObject prefab = null)
+    public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = prefab != null ? (GameObject)Object.Instantiate(prefab) : new GameObject();
+        GameObject go = (GameObject)Object.Instantiate(prefab);
         Transform t = go.transform;
         t.parent = parent.transform;
         t.localPosition = Vector3.zero;
@@ -56,8 +56,6 @@ public class UIEventListener : MonoBehaviour
     bool Live { get { return System.Array.TrueForAll(gameObject.GetComponents<UIButton>(), b => b.isEnabled); } }
 
     void OnClick() { if (onClick != null && Live) onClick(gameObject); }
-    void OnPress(bool pressed) { if (onPress != null && Live) onPress(gameObject, pressed); }
-    void OnKey(KeyCode key) { if (onKey != null) onKey(gameObject, key); }
 
     public static UIEventListener Get(GameObject go)
     {
@@ -68,7 +66,7 @@ public class UIEventListener : MonoBehaviour
 
 public class UICamera : MonoBehaviour
 {
-    public enum ClickNotification { None, Always, BasedOnDelta }
+    public enum ClickNotification { None, Always }
     public class MouseOrTouch { public ClickNotification clickNotification = ClickNotification.Always; }
 
     static readonly List<UICamera> list = new List<UICamera>();
@@ -187,13 +185,9 @@ public class UIInput : MonoBehaviour
     }
 }
 
-// Lays out the active children in rows (Horizontal) or columns (Vertical) of maxPerLine cells (0: one line).
+// Lays out the active children in one row, cellWidth apart.
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
     public bool repositionNow;
@@ -213,13 +207,7 @@ public class UIGrid : MonoBehaviour
         for (int c = 0; c < transform.childCount; c++)
         {
             Transform t = transform.GetChild(c);
-            if (!t.gameObject.activeSelf) continue;
-            int a = maxPerLine > 0 ? i % maxPerLine : i;
-            int b = maxPerLine > 0 ? i / maxPerLine : 0;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(a * cellWidth, -b * cellHeight, t.localPosition.z)
-                : new Vector3(b * cellWidth, -a * cellHeight, t.localPosition.z);
-            i++;
+            if (t.gameObject.activeSelf) t.localPosition = new Vector3(i++ * cellWidth, 0f, t.localPosition.z);
         }
     }
 }
@@ -233,25 +221,11 @@ public class UIScrollView : MonoBehaviour
     void Awake() { start = transform.localPosition; }
 
     public void ResetPosition() { transform.localPosition = start; }
-
-    public void Drag(Vector2 delta)
-    {
-        if (onDragStarted != null) onDragStarted();
-        transform.localPosition += new Vector3(delta.x, delta.y, 0f);
-        UICenterOnChild c = GetComponentInChildren<UICenterOnChild>();
-        if (c != null) c.Recenter();
-    }
 }
 
 public class UIDragScrollView : MonoBehaviour
 {
     public UIScrollView scrollView { get; set; }
-
-    void OnDrag(Vector2 delta)
-    {
-        UIScrollView sv = scrollView != null ? scrollView : GetComponentInParent<UIScrollView>();
-        if (sv != null) sv.Drag(delta);
-    }
 }
 
 // Moves the scroll view above it so that a child sits where the view started (its centre).
@@ -271,22 +245,5 @@ public class UICenterOnChild : MonoBehaviour
         }
         centeredObject = target.gameObject;
         if (onCenter != null) onCenter(centeredObject);
-    }
-
-    public void Recenter()
-    {
-        UIScrollView sv = GetComponentInParent<UIScrollView>();
-        Vector3 centre = sv.start - sv.transform.localPosition;
-        Transform best = null;
-        float min = float.MaxValue;
-        for (int c = 0; c < transform.childCount; c++)
-        {
-            Transform t = transform.GetChild(c);
-            if (!t.gameObject.activeSelf) continue;
-            Vector3 d = sv.transform.InverseTransformPoint(t.position) - centre;
-            float dist = d.x * d.x + d.y * d.y;
-            if (dist < min) { min = dist; best = t; }
-        }
-        if (best != null) CenterOn(best);
     }
 }

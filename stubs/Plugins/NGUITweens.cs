@@ -1,62 +1,35 @@
 // Stand-in for NGUI 3.x tweens (UITweener, TweenAlpha/Position/Scale/Rotation/Color): each frame moves its value
-// from `from` to `to` over `duration` after `delay`, then disables itself and runs its finish callbacks.
+// from `from` to `to` over `duration` (unscaled time), then disables itself and runs its finish callbacks.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public bool ignoreTimeScale = true;
-    public float delay;
     public float duration = 1f;
     [System.NonSerialized] public List<EventDelegate> onFinished = new List<EventDelegate>();
     public GameObject eventReceiver { get; set; }
     public string callWhenFinished;
 
-    bool mStarted;
-    float mWait;
     float mFactor;
-    float mDir = 1f;
 
     protected abstract void Sample(float factor);
 
     void Update()
     {
-        float dt = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        if (!mStarted)
-        {
-            mStarted = true;
-            mWait = delay;
-        }
-        if (mWait > 0f)
-        {
-            mWait -= dt;
-            return;
-        }
-        mFactor += duration > 0f ? mDir * dt / duration : mDir;
-        bool done = mDir > 0f ? mFactor >= 1f : mFactor <= 0f;
-        mFactor = Mathf.Clamp01(mFactor);
+        mFactor = Mathf.Clamp01(mFactor + (duration > 0f ? Time.unscaledDeltaTime / duration : 1f));
         Sample(mFactor);
-        if (!done) return;
+        if (mFactor < 1f) return;
         enabled = false;
         EventDelegate.Execute(onFinished);
         if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
             eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
     }
 
-    public void Play(bool forward)
-    {
-        mDir = forward ? 1f : -1f;
-        enabled = true;
-    }
-
-    public void PlayForward() { Play(true); }
-
-    public void PlayReverse() { Play(false); }
+    public void PlayForward() { enabled = true; }
 
     public void ResetToBeginning()
     {
-        mStarted = false;
-        mFactor = mDir > 0f ? 0f : 1f;
+        mFactor = 0f;
         Sample(mFactor);
     }
 
@@ -66,9 +39,7 @@ public abstract class UITweener : MonoBehaviour
     {
         T t = go.GetComponent<T>();
         if (t == null) t = go.AddComponent<T>();
-        t.mStarted = false;
         t.mFactor = 0f;
-        t.mDir = 1f;
         t.duration = duration;
         t.enabled = true;
         return t;
@@ -129,22 +100,13 @@ public class TweenScale : UITweener
     }
 }
 
+// Named by the game only as types: nothing sets their ends, so they have nothing to move.
 public class TweenRotation : UITweener
 {
-    public Vector3 from;
-    public Vector3 to;
-
-    protected override void Sample(float f) { transform.localRotation = Quaternion.Euler(Vector3.Lerp(from, to, f)); }
+    protected override void Sample(float f) { }
 }
 
 public class TweenColor : UITweener
 {
-    public Color from = Color.white;
-    public Color to = Color.white;
-
-    protected override void Sample(float f)
-    {
-        UIWidget w = GetComponent<UIWidget>();
-        if (w != null) w.color = Color.Lerp(from, to, f);
-    }
+    protected override void Sample(float f) { }
 }

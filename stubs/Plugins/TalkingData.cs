@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public enum AccountType { ANONYMOUS, REGISTERED }
+public enum AccountType { REGISTERED }
 
 public static class TalkingDataGA
 {

@@ -10,8 +10,7 @@ public class iTween : MonoBehaviour
 
     string kind;
     Hashtable args;
-    float time = 1f;
-    float delay;
+    float time;
     float t;
     bool started;
     bool local;
@@ -43,19 +42,13 @@ public class iTween : MonoBehaviour
         iTween it = target.AddComponent<iTween>();
         it.kind = kind;
         it.args = args;
-        if (args.Contains("time")) it.time = Convert.ToSingle(args["time"]);
-        if (args.Contains("delay")) it.delay = Convert.ToSingle(args["delay"]);
+        it.time = Convert.ToSingle(args["time"]);
         if (args.Contains("easetype")) it.ease = (EaseType)args["easetype"];
         it.local = args.Contains("islocal") && (bool)args["islocal"];
     }
 
     void Update()
     {
-        if (delay > 0f)
-        {
-            delay -= Time.deltaTime;
-            return;
-        }
         if (!started)
         {
             started = true;

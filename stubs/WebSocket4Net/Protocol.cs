@@ -26,21 +26,7 @@ namespace WebSocket4Net.Protocol
         public byte[] MaskKey { get; internal set; }
     }
 
-    public interface ICloseStatusCode
-    {
-        short NormalClosure { get; }
-        short ProtocolError { get; }
-        short NoStatusCode { get; }
-    }
-
-    public interface IProtocolProcessor
-    {
-        ICloseStatusCode CloseStatusCode { get; }
-        bool VerifyHandshake(WebSocket websocket, WebSocketCommandInfo handshakeInfo, out string description);
-        void SendPong(WebSocket websocket, string pong);
-    }
-
-    class CloseStatusCodeRfc6455 : ICloseStatusCode
+    class CloseStatusCodeRfc6455
     {
         public short NormalClosure { get { return 1000; } }
         public short ProtocolError { get { return 1002; } }
@@ -50,18 +36,13 @@ namespace WebSocket4Net.Protocol
     /// <summary>
     /// RFC 6455 client side: the upgrade request and its check, masked frames out, frames in.
     /// </summary>
-    class Rfc6455Processor : IProtocolProcessor
+    class Rfc6455Processor
     {
         const string Magic = "258EAFA5-E914-47DA-95CA-C5AB0DC85B11";
 
         private string m_Key;
 
-        public Rfc6455Processor()
-        {
-            CloseStatusCode = new CloseStatusCodeRfc6455();
-        }
-
-        public ICloseStatusCode CloseStatusCode { get; private set; }
+        public CloseStatusCodeRfc6455 CloseStatusCode { get; } = new CloseStatusCodeRfc6455();
 
         public byte[] CreateHandshake(Uri uri, string subProtocol)
         {

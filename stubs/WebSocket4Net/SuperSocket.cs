@@ -1,5 +1,5 @@
 // Stand-in for the parts of SuperSocket.ClientEngine that src/SuperSocket and src/WebSocket4Net use:
-// command interfaces, ErrorEventArgs and the segment list base (replacement, not the library's code).
+// command interfaces and the segment list base (replacement, not the library's code).
 using System;
 using System.Collections.Generic;
 
@@ -7,16 +7,6 @@ namespace SuperSocket.ClientEngine
 {
     public interface IClientSession
     {
-    }
-
-    public class ErrorEventArgs : EventArgs
-    {
-        public ErrorEventArgs(Exception exception)
-        {
-            Exception = exception;
-        }
-
-        public Exception Exception { get; private set; }
     }
 }
 

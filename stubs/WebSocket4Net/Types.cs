@@ -1,7 +1,5 @@
-// Stand-in for the parts of WebSocket4Net that name versions, states, opcodes and the message event
+// Stand-in for the parts of WebSocket4Net that name versions, states and opcodes
 // (replacement, not the library's code).
-using System;
-
 namespace WebSocket4Net
 {
     /// <summary>
@@ -17,7 +15,6 @@ namespace WebSocket4Net
         None = -1,
         Connecting = 0,
         Open = 1,
-        Closing = 2,
         Closed = 3
     }
 
@@ -42,15 +39,5 @@ namespace WebSocket4Net
         public const int Close = 8;
         public const int Ping = 9;
         public const int Pong = 10;
-    }
-
-    public class MessageReceivedEventArgs : EventArgs
-    {
-        public MessageReceivedEventArgs(string message)
-        {
-            Message = message;
-        }
-
-        public string Message { get; private set; }
     }
 }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
-using SuperSocket.ClientEngine;
 using SuperSocket.ClientEngine.Protocol;
 using WebSocket4Net.Command;
 using WebSocket4Net.Protocol;
@@ -29,14 +28,8 @@ namespace WebSocket4Net
         private readonly object m_SendLock = new object();
         private TcpClient m_Client;
         private volatile int m_StateCode = WebSocketStateConst.None;
-        private short m_CloseCode;
-        private string m_CloseReason;
 
-        public event EventHandler Opened;
-        public event EventHandler<ClosedEventArgs> Closed;
-        public event EventHandler<ErrorEventArgs> Error;
         public event EventHandler<DataReceivedEventArgs> DataReceived;
-        public event EventHandler<MessageReceivedEventArgs> MessageReceived;
 
         public WebSocket(string uri, string subProtocol, WebSocketVersion version)
         {
@@ -62,7 +55,7 @@ namespace WebSocket4Net
 
         public DateTime LastActiveTime { get; private set; }
 
-        internal IProtocolProcessor ProtocolProcessor
+        internal Rfc6455Processor ProtocolProcessor
         {
             get { return m_Processor; }
         }
@@ -80,8 +73,6 @@ namespace WebSocket4Net
 
                 m_StateCode = WebSocketStateConst.Connecting;
                 Handshaked = false;
-                m_CloseCode = 0;
-                m_CloseReason = string.Empty;
                 LastActiveTime = DateTime.Now;
                 client = m_Client = new TcpClient { NoDelay = true };
             }
@@ -130,10 +121,8 @@ namespace WebSocket4Net
                         Execute(new WebSocketCommandInfo(frame));
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                if (client == m_Client)
-                    FireError(e.GetBaseException());
             }
             finally
             {
@@ -168,9 +157,8 @@ namespace WebSocket4Net
                     client.GetStream().Write(data, 0, data.Length);
                 LastActiveTime = DateTime.Now;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                FireError(e);
                 Lost(client);
             }
         }
@@ -195,8 +183,6 @@ namespace WebSocket4Net
                 if (client == null || m_StateCode == WebSocketStateConst.Closing)
                     return;
 
-                m_CloseCode = (short)statusCode;
-                m_CloseReason = reason;
                 handshake = m_StateCode == WebSocketStateConst.Open;
                 if (handshake)
                     m_StateCode = WebSocketStateConst.Closing;
@@ -218,7 +204,7 @@ namespace WebSocket4Net
         }
 
         /// <summary>
-        /// Ends the given connection if it is still the current one: Closed state, then the Closed event.
+        /// Ends the given connection if it is still the current one.
         /// </summary>
         void Lost(TcpClient client)
         {
@@ -233,10 +219,6 @@ namespace WebSocket4Net
             }
 
             client.Dispose();
-
-            var handler = Closed;
-            if (handler != null)
-                handler(this, new ClosedEventArgs(m_CloseCode, m_CloseReason));
         }
 
         internal void OnHandshaked()
@@ -250,10 +232,6 @@ namespace WebSocket4Net
                 m_StateCode = WebSocketStateConst.Open;
                 LastActiveTime = DateTime.Now;
             }
-
-            var handler = Opened;
-            if (handler != null)
-                handler(this, EventArgs.Empty);
         }
 
         internal void FireDataReceived(byte[] data)
@@ -263,19 +241,10 @@ namespace WebSocket4Net
                 handler(this, new DataReceivedEventArgs(data));
         }
 
-        internal void FireMessageReceived(string message)
-        {
-            var handler = MessageReceived;
-            if (handler != null)
-                handler(this, new MessageReceivedEventArgs(message));
-        }
+        // Text frames and errors have no listener in the game: they are dropped.
+        internal void FireMessageReceived(string message) { }
 
-        internal void FireError(Exception e)
-        {
-            var handler = Error;
-            if (handler != null)
-                handler(this, new ErrorEventArgs(e));
-        }
+        internal void FireError(Exception e) { }
 
         public void Dispose()
         {

@@ -87,7 +87,6 @@ namespace Sirius.Protocol
         public override void ReadFieldEnd() { }
         public override void ReadMapEnd() { }
         public override void ReadListEnd() { }
-        public override void ReadSetEnd() { }
 
         public override TField ReadFieldBegin()
         {
@@ -106,12 +105,6 @@ namespace Sirius.Protocol
         {
             TType type = (TType)ReadBytes(1);
             return new TList(type, ReadI32());
-        }
-
-        public override TSet ReadSetBegin()
-        {
-            TType type = (TType)ReadBytes(1);
-            return new TSet(type, ReadI32());
         }
 
         public override bool ReadBool() { return ReadBytes(1) != 0; }

@@ -54,8 +54,6 @@ namespace Thrift.Protocol
         public abstract void ReadMapEnd();
         public abstract TList ReadListBegin();
         public abstract void ReadListEnd();
-        public abstract TSet ReadSetBegin();
-        public abstract void ReadSetEnd();
         public abstract bool ReadBool();
         public abstract sbyte ReadByte();
         public abstract short ReadI16();

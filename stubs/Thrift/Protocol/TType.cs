@@ -1,4 +1,4 @@
-// Replacement of the Thrift 0.9 C# API: TType, TField, TStruct, TList, TMap, TSet.
+// Replacement of the Thrift 0.9 C# API: TType, TField, TStruct, TList, TMap.
 namespace Thrift.Protocol
 {
     public enum TType : byte
@@ -13,7 +13,6 @@ namespace Thrift.Protocol
         String = 11,
         Struct = 12,
         Map = 13,
-        Set = 14,
         List = 15,
     }
 
@@ -25,12 +24,10 @@ namespace Thrift.Protocol
     {
         public TField(string name, TType type, short id)
         {
-            Name = name;
             Type = type;
             ID = id;
         }
 
-        public string Name { get; }
         public TType Type { get; }
         public short ID { get; }
     }
@@ -38,18 +35,6 @@ namespace Thrift.Protocol
     public struct TList
     {
         public TList(TType elementType, int count)
-        {
-            ElementType = elementType;
-            Count = count;
-        }
-
-        public TType ElementType { get; }
-        public int Count { get; }
-    }
-
-    public struct TSet
-    {
-        public TSet(TType elementType, int count)
         {
             ElementType = elementType;
             Count = count;
