@@ -25,24 +25,16 @@ public class CatmullRomSpline : MonoBehaviour
 
     public Vector3 GetPoint(float t)
     {
-        int i;
-        float u = Locate(t, out i);
-        Vector3 p0 = points[Mathf.Max(i - 1, 0)];
-        Vector3 p1 = points[i];
-        Vector3 p2 = points[i + 1];
-        Vector3 p3 = points[Mathf.Min(i + 2, points.Length - 1)];
+        Vector3 p0, p1, p2, p3;
+        float u = Locate(t, out p0, out p1, out p2, out p3);
         return offset + 0.5f * (2f * p1 + (p2 - p0) * u + (2f * p0 - 5f * p1 + 4f * p2 - p3) * u * u
                                 + (3f * p1 - p0 - 3f * p2 + p3) * u * u * u);
     }
 
     public Vector3 GetDirection(float t)
     {
-        int i;
-        float u = Locate(t, out i);
-        Vector3 p0 = points[Mathf.Max(i - 1, 0)];
-        Vector3 p1 = points[i];
-        Vector3 p2 = points[i + 1];
-        Vector3 p3 = points[Mathf.Min(i + 2, points.Length - 1)];
+        Vector3 p0, p1, p2, p3;
+        float u = Locate(t, out p0, out p1, out p2, out p3);
         Vector3 d = 0.5f * ((p2 - p0) + 2f * (2f * p0 - 5f * p1 + 4f * p2 - p3) * u
                             + 3f * (3f * p1 - p0 - 3f * p2 + p3) * u * u);
         return d.normalized;
@@ -70,13 +62,17 @@ public class CatmullRomSpline : MonoBehaviour
     }
 
     /// <summary>
-    /// Segment index i and the time u within it for the path time t.
+    /// The four control points of the segment that holds the path time t, and the time u within it.
     /// </summary>
-    private float Locate(float t, out int i)
+    private float Locate(float t, out Vector3 p0, out Vector3 p1, out Vector3 p2, out Vector3 p3)
     {
         int segments = points.Length - 1;
         float f = Mathf.Clamp01(t) * segments;
-        i = Mathf.Min((int)f, segments - 1);
+        int i = Mathf.Min((int)f, segments - 1);
+        p0 = points[Mathf.Max(i - 1, 0)];
+        p1 = points[i];
+        p2 = points[i + 1];
+        p3 = points[Mathf.Min(i + 2, segments)];
         return f - i;
     }
 

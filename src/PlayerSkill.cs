@@ -241,7 +241,6 @@ public class PlayerSkill : MonoBehaviour
         player.d_isCharging = false;
         player.ClearCharge = false;
         isChargeStatusReallyOver = true;
-        isChangeWorldType = false;
         MapLoop.instance.SkillSpeed = 1;
         GetComponent<ChargeDamage>().enabled = false;
         HideCharging();

@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Reward popup on the "Panel - GetShowContent" prefab: lists the items added, and a tap on the
-/// backdrop closes it and calls back.
+/// Reward popup on the "Panel - GetShowContent" prefab: lists the items added; a tap on the
+/// backdrop closes it (StateShowContent) and calls back.
 /// </summary>
-public class RewardShow : MonoBehaviour
+public class RewardShow : StateShowContent<Dictionary<int, int>>
 {
-    Action onClose;
     readonly Dictionary<int, int> items = new Dictionary<int, int>();
 
     public static RewardShow Create(GameObject parent)
@@ -19,7 +18,12 @@ public class RewardShow : MonoBehaviour
 
     public void Init(Action onClose)
     {
-        this.onClose = onClose;
+        base.Init(items);
+        UIEventListener.Get(colliderBox).onClick += (go) =>
+        {
+            if (onClose != null)
+                onClose();
+        };
     }
 
     public void AddItem(int id, int num)
@@ -31,10 +35,9 @@ public class RewardShow : MonoBehaviour
 
     public void ShowReward()
     {
-        GameObject grid = GenericHelper.FindChildByName(gameObject, "Grid", true);
-        GameObject itemPrefab = GenericHelper.FindChildByName(gameObject, "SpriteItem", true);
         foreach (KeyValuePair<int, int> reward in items)
         {
+            rewardNum++;
             GameObject item = NGUITools.AddChild(grid, itemPrefab);
             item.SetActive(true);
             ItemConfig config;
@@ -42,13 +45,6 @@ public class RewardShow : MonoBehaviour
                 GenericHelper.FindChildWidgetByName<UISprite>(item, "Sprite").spriteName = config.Image;
             GenericHelper.FindChildWidgetByName<UILabel>(item, "Label").text = "x" + reward.Value;
         }
-        // Centres the row as StateShowContent does: 113 to the left for each item after the first.
-        grid.transform.localPosition = new Vector3(-113 * (items.Count - 1), 0, 0);
-        UIEventListener.Get(GenericHelper.FindChildByName(gameObject, "Collierbg", true)).onClick = (go) =>
-        {
-            Destroy(gameObject);
-            if (onClose != null)
-                onClose();
-        };
+        SetGridPos();
     }
 }

@@ -14,6 +14,7 @@ public class SpawnerVirtualBullet : MonoBehaviour
     private float d_range;
     private float d_damage;
     private float d_travelled;
+    protected string d_hitMessage = "OnDamage";
 
     public void Config(BulletData data)
     {
@@ -23,7 +24,7 @@ public class SpawnerVirtualBullet : MonoBehaviour
         d_travelled = 0;
     }
 
-    void Update()
+    protected virtual void Update()
     {
         float step = d_speed * Time.deltaTime;
         transform.Translate(0, 0, step);
@@ -38,7 +39,7 @@ public class SpawnerVirtualBullet : MonoBehaviour
     {
         if (other.tag == "Player")
         {
-            other.gameObject.SendMessage("OnDamage", d_damage, SendMessageOptions.DontRequireReceiver);
+            other.gameObject.SendMessage(d_hitMessage, d_damage, SendMessageOptions.DontRequireReceiver);
             Spawner.Kill(gameObject);
         }
     }

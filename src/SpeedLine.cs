@@ -7,7 +7,6 @@ using UnityEngine;
 public class SpeedLine : MonoBehaviour
 {
     private static SpeedLine s_instance;
-    private bool d_show;
 
     public static SpeedLine instance
     {
@@ -23,10 +22,8 @@ public class SpeedLine : MonoBehaviour
 
     public bool showLine
     {
-        get { return d_show; }
         set
         {
-            d_show = value;
             for (int i = 0; i < transform.childCount; i++)
             {
                 transform.GetChild(i).gameObject.SetActive(value);
