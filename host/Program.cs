@@ -2,6 +2,7 @@
 // typed commands from standard input, one a line (see README).
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -12,7 +13,7 @@ public static class Program
     {
         EngineHost.Log += (type, text) =>
         {
-            if (type == LogType.Error || type == LogType.Exception) Console.Error.WriteLine(type + ": " + text);
+            if (type == LogType.Error || type == LogType.Exception || text.StartsWith("TalkingData: ")) Console.Error.WriteLine(type + ": " + text);
         };
         SceneTable.Register();
         Application.LoadLevel(SceneTable.First);
@@ -82,11 +83,33 @@ public static class Program
         }
     }
 
+    // An object by name or path; a part "name#N" picks the Nth (from 1) active object of that name there,
+    // in the order of the hierarchy ("Grid/Template_Item(Clone)#2/ButtonItem": the second row's button).
     static GameObject Target(string name)
     {
-        var go = GameObject.Find(name);
+        var go = name.Contains('#') ? Nth(name) : GameObject.Find(name);
         if (go == null) Console.WriteLine("no active object " + name);
         return go;
+    }
+
+    static GameObject Nth(string path)
+    {
+        List<Transform> found = null;
+        foreach (var part in path.Split('/'))
+        {
+            int hash = part.LastIndexOf('#');
+            string name = hash > 0 && int.TryParse(part.Substring(hash + 1), out _) ? part.Substring(0, hash) : part;
+            var below = found == null ? UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).SelectMany(Below)
+                : found.SelectMany(t => t.Cast<Transform>());
+            found = below.Where(t => t.name == name && t.gameObject.activeInHierarchy).ToList();
+            if (name != part) found = found.Skip(int.Parse(part.Substring(hash + 1)) - 1).Take(1).ToList();
+        }
+        return found.Count > 0 ? found[0].gameObject : null;
+    }
+
+    static IEnumerable<Transform> Below(Transform t)
+    {
+        return new[] { t }.Concat(t.Cast<Transform>().SelectMany(Below));
     }
 
     static void Tree(Transform t, int depth)

@@ -92,8 +92,10 @@ public static partial class SceneTable
             activity.GetComponent<StateActivity>().point.Add(activity.transform.Find("AnchorScale/Points/Point" + i).gameObject);
             Build(activity, "AnchorScale/Scroll View/GridTitle/Button" + i + "/fx_ui_edge");
         }
-        Panel<StateTask>(ui, "panel_Task", "AnchorScale/{ReturnButton,Mission,Active,MainMission,BackGround,ActivePage/{Slider/Label,RewardButton/RewardLabel}}",
+        var task = Panel<StateTask>(ui, "panel_Task", "AnchorScale/{ReturnButton,Mission,Active,MainMission,BackGround,ActivePage/{Slider/Label,RewardButton/RewardLabel}}",
             "AnchorScale/{Scroll ViewMian,Scroll ViewNormol}/{Grid,-BarItem/{Name,Introduce,ButtonLabel,Icon1/Label,Icon2/Label,GetButton,Contidion/Label}}");
+        // The activity page's labels, one for each deed of UserInfo.activeAmountInfos.
+        for (int i = 1; i <= 7; i++) task.GetComponent<StateTask>().labels.Add(Node(task, "AnchorScale/ActivePage/Labels/Label" + i));
         var stages = new List<string> { "AnchorScale/{ButtonLastLevel,ButtonNextLevel,StarNumber,ButtonReturn,ButtonReward/Message}" };
         for (int m = 1; m <= 3; m++)
         {

@@ -17,7 +17,7 @@ public class Setting
 
 	public float AudioVolume = 1;
 	public float MusicVolume = 1;
-    private bool autologin = true;
+    public bool autologin = true;
 	
 	public static Setting Load()
 	{

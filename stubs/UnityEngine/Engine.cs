@@ -359,9 +359,9 @@ namespace UnityEngine
     {
         public static int targetFrameRate { get; set; }
 
-        // A desktop player on this machine: AppInfo then keeps its files under persistentDataPath, and
-        // OnAndroidBack (an Android-only back button) stays idle.
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        // The game is an Android game: AppInfo keeps its files under persistentDataPath, and OnAndroidBack
+        // hands Escape (the back key) to the platform plug-in.
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
         public static bool isEditor { get { return false; } }
 
