@@ -45,25 +45,76 @@ public class MenuTests
         finally { server.Stop(); }
     }
 
-    [Fact]
-    public void GoldBoughtWithDiamondsChangesBothByTheTablesPrice()
+    [Theory]
+    [InlineData(ChargeType.NewGold)]
+    [InlineData(3)]
+    public void GoldOrEnergyBoughtWithDiamondsChangesBothByTheTablesPrice(int product)
     {
         var server = Play.Menus(0);
         try
         {
             var user = GameDataMng.UserInfo;
-            int diamonds = user.Diamond, gold = user.Gold;
+            int diamonds = user.Diamond, gold = user.Gold, energy = EnergyHelper.Energy;
             ChargeConfig first = null;
             foreach (var config in GameDataMng.GameInfo.ChargeConfig.Values)
-                if (config.ProductID == 1 && first == null) first = config;
-            UIStateManager.share.ToStateCharge(ChargeType.NewGold);
+                if (config.ProductID == product && first == null) first = config;
+            UIStateManager.share.ToStateCharge(product);
             EngineHost.Frames(5);
             Program.Run("click Template_Item(Clone)/Button - Sell");
             Program.Run("click Button - Confirm");
             EngineHost.Frames(5);
             Assert.Equal(diamonds - first.PriceNum, user.Diamond);
-            Assert.Equal(gold + first.ProductNum, user.Gold);
+            Assert.Equal(product == 3 ? gold : gold + first.ProductNum, user.Gold);
+            Assert.Equal(product == 3 ? energy + first.ProductNum : energy, EnergyHelper.Energy);
             Assert.Empty(Play.Errors);
+        }
+        finally { server.Stop(); }
+    }
+
+    [Fact]
+    public void TheRoleCarouselShowsTheNextRolesModel()
+    {
+        var server = Play.Menus(0);
+        try
+        {
+            Program.Run("click ButtonRight");
+            EngineHost.Frames(200);
+            var pivot = GameObject.Find("MainMenu/PivotOfRole").transform;
+            Assert.Equal(1, pivot.childCount);
+            Assert.Equal("CharacterScout(Clone)", pivot.GetChild(0).name);
+            Assert.Empty(Play.Errors);
+        }
+        finally { server.Stop(); }
+    }
+
+    [Fact]
+    public void ActivityPointsOfAllSevenDeedsEarnTheRewardOnce()
+    {
+        var server = Play.Menus(0);
+        try
+        {
+            var user = GameDataMng.UserInfo;
+            foreach (var deed in user.activeAmountInfos) deed.isFinish = true;
+            UIStateManager.share.ToStateTask();
+            EngineHost.Frames(5);
+            Program.Run("click Active");
+            Assert.Equal("100/100", GameObject.Find("ActivePage/Slider/Label").GetComponent<UILabel>().text);
+            Program.Run("click RewardButton");
+            Assert.True(user.isRewardActive);
+            Assert.Equal("已领取", GameObject.Find("RewardButton/RewardLabel").GetComponent<UILabel>().text);
+            Assert.Empty(Play.Errors);
+        }
+        finally { server.Stop(); }
+    }
+
+    [Fact]
+    public void TheBackKeyEndsTheGameThroughThePlatformPlugIn()
+    {
+        var server = Play.Menus(0);
+        try
+        {
+            Program.Run("key Escape");
+            Assert.True(EngineHost.QuitRequested);
         }
         finally { server.Stop(); }
     }

@@ -13,12 +13,14 @@ public class SaveTests
         setting.SetMusic(false);
         setting.SetAudio(true);
         setting.SetRate(0.3f);
+        setting.SetAutoLogin(false);
         setting.Save();
 
         var back = Setting.Load();
         Assert.False(back.IsMusicEnable());
         Assert.True(back.IsAudioEnable());
         Assert.Equal(0.3f, back.xRate);
+        Assert.False(back.IsAutoLogin());
     }
 
     [Fact]
