@@ -91,7 +91,15 @@ public static partial class SceneTable
             activity.GetComponent<StateActivity>().buttons.Add(activity.transform.Find("AnchorScale/Scroll View/GridTitle/Button" + i).gameObject);
             activity.GetComponent<StateActivity>().point.Add(activity.transform.Find("AnchorScale/Points/Point" + i).gameObject);
             Build(activity, "AnchorScale/Scroll View/GridTitle/Button" + i + "/fx_ui_edge");
+            activity.GetComponent<StateActivity>().buttons[i - 1].AddComponent<UICenterOnClick>();
         }
+        // The content hides all its children on each tab, so its bottom bar (labels and claim buttons) sits beside it.
+        var content = Node(activity, "AnchorScale/Content").AddComponent<UIActivity>();
+        content.anchorBottom.transform.SetParent(content.transform.parent, false);
+        Build(activity, "AnchorScale/anchorBottom/{ActivityTimeLabel,IntroduceLabel,bottom/{ReChargeButton,PhysicalPowerButton,SignButton,SignRepairButton}/Label}",
+            "AnchorScale/Content/{ScrollRun,ScrollLand,ScrollRecharge,ScrollDraw}/{Grid,-Item/{ConditionLabel,RewardButton/RewardLabel,Reward/Label,Slider,SliderLabel}}",
+            "AnchorScale/Content/ScrollSgin/Grid/-Item/{Sprite/NumLabel,Label,-fx_ui_edge}",
+            "AnchorScale/Content/{ReChargeReward1,ReChargeReward2,ReChargeReward3,ReChargeReward4,PhysicalPowerReward}/Label");
         var task = Panel<StateTask>(ui, "panel_Task", "AnchorScale/{ReturnButton,Mission,Active,MainMission,BackGround,ActivePage/{Slider/Label,RewardButton/RewardLabel}}",
             "AnchorScale/{Scroll ViewMian,Scroll ViewNormol}/{Grid,-BarItem/{Name,Introduce,ButtonLabel,Icon1/Label,Icon2/Label,GetButton,Contidion/Label}}");
         // The activity page's labels, one for each deed of UserInfo.activeAmountInfos.

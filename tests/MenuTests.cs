@@ -67,4 +67,34 @@ public class MenuTests
         }
         finally { server.Stop(); }
     }
+
+    [Fact]
+    public void ActivityTabsShowTheirActivityAndSignInClaimsTodayAndMakesUpADay()
+    {
+        var server = Play.Menus(0);
+        try
+        {
+            var user = GameDataMng.UserInfo;
+            UIStateManager.share.ToStateActivity();
+            EngineHost.Frames(5);
+            // It opens on the first tab, the run activity.
+            Assert.Equal(GameDataMng.GameInfo.ActivityConfigs[1].secondContent, GameObject.Find("IntroduceLabel").GetComponent<UILabel>().text);
+            Assert.Equal(3, GameObject.Find("ScrollRun/Grid").transform.childCount);
+            // Noon on the 15th of next month, so that days before today can be made up.
+            var next = DateTime.Now.AddMonths(1);
+            int noon = (int)new DateTimeOffset(new DateTime(next.Year, next.Month, 15, 12, 0, 0)).ToUnixTimeSeconds();
+            int gold = user.Gold, diamonds = user.Diamond;
+            ServerTime.SetSyncSecond(noon);
+            Program.Run("click Button7");
+            ServerTime.SetSyncSecond(noon);
+            Program.Run("click SignButton");
+            Program.Run("click SignRepairButton");
+            // Day 1 gives 200 gold, day 2 (made up for 20 diamonds) 5 diamonds.
+            Assert.Equal("本月签到 : 2次", GameObject.Find("ActivityTimeLabel").GetComponent<UILabel>().text);
+            Assert.Equal(gold + 200, user.Gold);
+            Assert.Equal(diamonds - 20 + 5, user.Diamond);
+            Assert.Empty(Play.Errors);
+        }
+        finally { server.Stop(); }
+    }
 }

@@ -228,12 +228,26 @@ public class UIDragScrollView : MonoBehaviour
     public UIScrollView scrollView { get; set; }
 }
 
-// Moves the scroll view above it so that a child sits where the view started (its centre).
+// Moves the scroll view above it so that a child sits where the view started (its centre); on Start it
+// centres on the active child nearest that centre, as NGUI does.
 public class UICenterOnChild : MonoBehaviour
 {
     public delegate void OnCenterCallback(GameObject centeredObject);
     [System.NonSerialized] public OnCenterCallback onCenter;
     public GameObject centeredObject { get; private set; }
+
+    void Start()
+    {
+        UIScrollView sv = GetComponentInParent<UIScrollView>();
+        Vector3 centre = sv != null ? sv.transform.parent.TransformPoint(sv.start) : transform.position;
+        Transform nearest = null;
+        for (int c = 0; c < transform.childCount; c++)
+        {
+            Transform t = transform.GetChild(c);
+            if (t.gameObject.activeSelf && (nearest == null || Vector3.Distance(t.position, centre) < Vector3.Distance(nearest.position, centre))) nearest = t;
+        }
+        if (nearest != null) CenterOn(nearest);
+    }
 
     public void CenterOn(Transform target)
     {
@@ -246,4 +260,10 @@ public class UICenterOnChild : MonoBehaviour
         centeredObject = target.gameObject;
         if (onCenter != null) onCenter(centeredObject);
     }
+}
+
+// On a child of a UICenterOnChild: a tap centres on it.
+public class UICenterOnClick : MonoBehaviour
+{
+    void OnClick() { GetComponentInParent<UICenterOnChild>().CenterOn(transform); }
 }
