@@ -1,5 +1,6 @@
 // The scene table, the run: PreLoading and ShootLevel_2_1 with the HUD, player and map prefabs.
 using System;
+using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -117,10 +118,23 @@ public static partial class SceneTable
         var input = Node(main.gameObject, "Input").AddComponent<GSModuleInput>();
         input.buttonSkillLong.name = "ButtonSkillLong";
         Build(input.buttonSkillLong, "Block1", "fx_skillbutton", "CountDown");
+        input.buttonSkillLong.AddComponent<SkillButtonTap>();
         Build(input.guideBox, "Texture");
         input.spriteArrowHead.SetActive(false);
         Build(Node(main.gameObject, "Score").AddComponent<GSModuleScore>().gameObject, "-GoldenNumber");
+        Node(main.gameObject, "HpEnergy").AddComponent<GSModuleHpEnergy>();
         Build(Node(main.gameObject, "StageMission").AddComponent<GSStageMission>().gameObject, "Background", "Label1");
+    }
+
+    // The skill button's wiring in the HUD prefab (an event delegate on PlayerShoot's SwitchWeapon, which is not
+    // public): a tap switches the player to the costume's skill weapon, and back. A message to the player's
+    // object would reach Arsenal.SwitchWeapon as well, and switch twice.
+    class SkillButtonTap : MonoBehaviour
+    {
+        void OnClick()
+        {
+            typeof(PlayerShoot).GetMethod("SwitchWeapon", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(PlayerShoot.instance, null);
+        }
     }
 
     // The player: tagged Player, its capsule standing on its feet, the model's Animator going to RunShoot1
@@ -184,6 +198,8 @@ public static partial class SceneTable
         var controller = new RuntimeAnimatorController();
         controller.SetEntry("Base Layer.Idle");
         enemy.m_model.AddComponent<Animator>().runtimeAnimatorController = controller;
+        // The rig's bones that kill effects hang on.
+        Build(enemy.m_model, "Bip001 Pelvis/Bip001 Head");
         var body = RunSolid(Node(go, "Body"), RunRayhitLayer, new Vector3(1f, 2f, 1f));
         body.center = Vector3.up;
         EngineHost.Complete(body.gameObject);

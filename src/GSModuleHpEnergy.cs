@@ -47,6 +47,8 @@ public class GSModuleHpEnergy : MonoBehaviour
 			}
 			
 			m_slider.value = Mathf.Max(0f, d_displayHP / hpMax);
+			// The hearts show the same share of HP, each heart an equal part of it.
+			GSPanelMain.instance.UpdateHealthPoint(Mathf.CeilToInt(d_displayHP * GameScore.HpAmountMax / hpMax));
 			if (d_displayHP < hpMax * 0.25f)
 				m_label.text = "[FF2211]" + (int)d_displayHP + "/" + hpMax + "[-]";
 			else

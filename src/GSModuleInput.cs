@@ -175,7 +175,11 @@ public class GSModuleInput : MonoBehaviour{
 			GenericHelper.FindChildByName(instance.buttonSkillLong, "Block1", true).SetActive(false);
 			GenericHelper.FindChildByName(instance.buttonSkillLong, "CountDown", true).SetActive(false);
 			PlayerSkill.Share.isSkillColdTime = false;
-			
+			// The guide ends with the tap on the skill button: time comes back with the guide, input here.
+			UIEventListener.Get(instance.buttonSkillLong).onClick += (go) => {
+				GameRuntimeData.isGuidingFromPause = false;
+				ShooterInput.Instance.AcceptInput = true;
+			};
 		}
 		
 	}

@@ -64,7 +64,7 @@ public class RunTests
     }
 
     [Fact]
-    public void SkillProjectileLowersAHealthItHits()
+    public void TheSkillButtonFiresTheCostumesSkillWhoseProjectileHurts()
     {
         var server = Run();
         try
@@ -72,15 +72,15 @@ public class RunTests
             var player = PlayerShoot.instance.transform;
             var target = new GameObject("Target").AddComponent<Health>();
             target.HealthValue = 100;
-            target.transform.position = player.position + player.forward * 2f;
+            target.transform.position = player.position + player.forward * 4f;
             var body = new GameObject("Body");
             body.layer = 10;
             body.AddComponent<BoxCollider>();
             body.transform.SetParent(target.transform, false);
-            var tornado = Spawner.Spawn("Prefabs/Skills/Tornado", player.position, Quaternion.identity).GetComponent<Tornado>();
-            tornado.Config(WeaponInfo.Create(100));
-            EngineHost.Frames(2);
-            Assert.True(target.HealthValue < 100);
+            Program.Run("click ButtonSkillLong");
+            Assert.IsType<TornadoLauncher>(Arsenal.instance.equipedWeapon);
+            Play.Until(() => target.HealthValue < 100);
+            Assert.Empty(Play.Errors);
         }
         finally { server.Stop(); }
     }
