@@ -21,10 +21,14 @@ public static partial class SceneTable
         Prefab("UI/Prefab/GuideArrow", "Content");
         Prefab("UI/Prefab/GuideMask", "Texture");
         Prefab("UI/Prefab/UIprefab/Panel - GetShowContent", "Collierbg", "Grid", "-SpriteItem/{Sprite,Label}");
-        Prefab("UI/Prefab/UIprefab/Panel - ShowDecorationInfo", "AnchorScale/{Icon,NameLabel,LvLabel,LvLabelAdd,Arrow,DescriptionLabel1,DescriptionLabel2}",
+        EngineHost.RegisterPrefab("UI/Prefab/UIprefab/Panel - ShowDecorationInfo", go =>
+        {
+            Build(go, "AnchorScale/{Icon,NameLabel,LvLabel,LvLabelAdd,Arrow,DescriptionLabel1,DescriptionLabel2}",
             "AnchorScale/UpdateBtn/{CurCommonNum/ToggleButton,CurFragmentNum/SpriteCrystal,NeedFragmentNum/SpriteCrystal}",
             "AnchorScale/{CrystalBallNum,EquipBtn,FullLvDescriptionLabel,MoreFrame,MoreFrameUse,RemainderNum,Cover,EquipLabel,Point,FlagMax,Frame}",
             "AnchorScale/{CrystalBallTotal,-fx_ui_upup,ballNum}");
+            Node(go, "AnchorScale/UpdateBtn/CurCommonNum/ToggleButton").AddComponent<UIToggle>();
+        });
         EngineHost.RegisterPrefab("UI/Prefab/UIprefab/PanelEnergyFinite", go => Build(go.AddComponent<EnergyFiniteBuy>().gameObject, "ButtonReturn", "ButtonBuy"));
         Prefab("UI/Prefab/TreasureBox", "{-fx_ui_treasure00,-fx_ui_treasure01,-fx_ui_treasure02,-fx_ui_treasure03}");
         Prefab("UI/Prefab/Test1", "Info", "Name");

@@ -151,7 +151,7 @@ public class StateShowDecorationInfo : MonoBehaviour
 
             // Ornament not owned yet: show fragment progress and the option to fill it from common
             // fragments instead of upgrading.
-            if(GameRuntimeData.decorationState == DecorationState.noen)
+            if(GameRuntimeData.decorationState == DecorationState.fragement)
             {
                 updateBtn.SetActive(false);
                 moreFrame.SetActive(true);

@@ -67,4 +67,28 @@ public class MenuTests
         }
         finally { server.Stop(); }
     }
+
+    [Fact]
+    public void CommonFragmentsComposeTheCrownThenTheToggleSwitchesThemOnForUpgrades()
+    {
+        var server = Play.Menus(0);
+        try
+        {
+            var user = GameDataMng.UserInfo;
+            user.CommonFragment = 30;
+            GameRuntimeData.enterType = EnterType.enterButton;
+            UIStateManager.share.ToStateFragment();
+            EngineHost.Frames(5);
+            Program.Run("click Legend");
+            Program.Run("click ItemFragment(Clone)");
+            Program.Run("click MoreFrameUse");
+            // The crown (20) takes 20 fragments.
+            Assert.Equal(10, user.CommonFragment);
+            Assert.True(user.decorationInfos.ContainsKey(20));
+            Program.Run("click ToggleButton");
+            Assert.True(GameObject.Find("ToggleButton").GetComponent<UIToggle>().value);
+            Assert.Empty(Play.Errors);
+        }
+        finally { server.Stop(); }
+    }
 }
