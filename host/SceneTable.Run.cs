@@ -48,18 +48,21 @@ public static partial class SceneTable
         RunSkill<ThunderLauncher, Thunder>("Thunder", "Thunder");
         // Endless maps carry the guide boxes of the first run's tutorial (which locks swipes until it is done).
         foreach (var map in new[] { "Map1_1", "Map1_2" })
-            EngineHost.RegisterPrefab("Prefabs/Maps/" + map, go => RunMap(go, "Block_1_1", "Block_Guide", "Block_1_1", "Block_Guide"));
-        for (int i = 1; i <= 10; i++)
+            EngineHost.RegisterPrefab("Prefabs/Maps/" + map, go => RunMap(go, "Block_1_1", "Block_Guide", "Block_1_1", "Block_Guide", "Block_Wall"));
+        // Stage 1 asks for soldiers: one in each of its first four blocks' spawn points, then the stage's end.
+        EngineHost.RegisterPrefab("Prefabs/Maps/Map1_F1", go => RunMap(go, "Block_Soldiers", "Block_Soldiers", "Block_Soldiers", "Block_Soldiers", "Block_Finish"));
+        for (int i = 2; i <= 10; i++)
             EngineHost.RegisterPrefab("Prefabs/Maps/Map1_F" + i, go => RunMap(go, "Block_1_1", "Block_1_1", "Block_1_1", "Block_Finish"));
         EngineHost.RegisterPrefab("Prefabs/Maps/Map1_Boss", go => RunMap(go, "Block_1_1", "Block_Finish"));
         foreach (var enemy in new[] { "Soldier", "Clow_Small" })
             EngineHost.RegisterPrefab("Prefabs/Barriers/" + enemy, RunEnemy);
+        EngineHost.RegisterPrefab("Prefabs/Barriers/Wall", RunWall);
         RunPickup<Score>("DP_Coin");
         RunPickup<ScoreCash>("DP_ScoreCash");
         RunPickup<HpRation>("DP_HpRation");
         RunPickup<Skill>("DP_Magnet");
         RunPickup<SpeedUp>("DP_SpeedUp");
-        RunPickup<Terminal>("DP_Terminal");
+        RunPickup<Terminal>("DP_Terminal", 12f);
         RunPickup<WorldMode>("DP_3d");
         RunPickup<GuideBox>("DP_GuideBox");
     }
@@ -167,8 +170,10 @@ public static partial class SceneTable
             RunSwap(ref go.AddComponent<TLauncher>().obj, Resources.Load<GameObject>("Prefabs/Skills/" + bullet)));
     }
 
-    // A map along +z: its path ends at the merge point (where the next map starts), ground below it, and one
-    // inlet segment holding the map blocks (by solution name) every 60 units with their spawn points.
+    // A map along +z: its path ends at the merge point (where the next map starts), ground below it, and two
+    // segments holding the map blocks (by solution name) every 50 units with their spawn points: the inlet the
+    // first half, the outlet the rest. The player meets each segment's load trigger (across the lanes) before its
+    // blocks: the inlet's loads the outlet, the outlet's despawns the inlet, which the player has passed.
     static void RunMap(GameObject map, params string[] blocks)
     {
         var script = map.AddComponent<MapScript>();
@@ -177,17 +182,27 @@ public static partial class SceneTable
         map.AddComponent<MapSection>();
         var ground = RunSolid(Node(map, "Ground"), RunGroundLayer, new Vector3(12f, 1f, RunMapLength + 40f));
         ground.center = new Vector3(0f, -0.5f, RunMapLength / 2);
-        var segment = Node(map, "Segment_1").AddComponent<MapSegment>();
-        segment.segmentTag = MapSegment.SegmentState.Inlet;
-        RunSwap(ref segment.nextMapsLoadTriggerGO, Node(segment.gameObject, "NextMapsLoadTrigger"));
-        for (int i = 0; i < blocks.Length; i++)
+        var inlet = RunSegment(map, "Segment_1", MapSegment.SegmentState.Inlet, blocks, 0, (blocks.Length + 1) / 2);
+        inlet.nextSegments = new[] { RunSegment(map, "Segment_2", MapSegment.SegmentState.Outlet, blocks, (blocks.Length + 1) / 2, blocks.Length).gameObject };
+    }
+
+    static MapSegment RunSegment(GameObject map, string name, MapSegment.SegmentState tag, string[] blocks, int from, int to)
+    {
+        var segment = Node(map, name).AddComponent<MapSegment>();
+        segment.segmentTag = tag;
+        var trigger = RunTrigger(Node(segment.gameObject, "NextMapsLoadTrigger"), "Untagged");
+        trigger.transform.localPosition = new Vector3(0f, 1f, from == 0 ? 10f : 50f + 50f * from);
+        trigger.GetComponent<BoxCollider>().size = new Vector3(12f, 2f, 1f);
+        RunSwap(ref segment.nextMapsLoadTriggerGO, trigger);
+        for (int i = from; i < to; i++)
         {
             var block = Node(segment.gameObject, "MapBlock_" + (i + 1)).AddComponent<MapBlock>();
-            block.transform.localPosition = new Vector3(0f, 0f, 50f + 60f * i);
+            block.transform.localPosition = new Vector3(0f, 0f, 50f + 50f * i);
             block.SolutionName = blocks[i];
             foreach (var (entry, x, z) in RunSpawnPoints)
                 Node(block.NpcGroup, entry).transform.localPosition = new Vector3(x, 0f, z);
         }
+        return segment;
     }
 
     // An enemy standing at rest: aim, guns and skills hit its body (Rayhit), a child that has no Health or
@@ -212,10 +227,23 @@ public static partial class SceneTable
         RunSwap(ref enemy.barrierAnimator, null);
     }
 
-    // A pickup: its collect box, a trigger tagged CollectBox at body height.
-    static void RunPickup<T>(string name) where T : Drop
+    // An obstacle in a lane: nothing to shoot at, its attack box costs the player the table's damage.
+    static void RunWall(GameObject go)
     {
-        EngineHost.RegisterPrefab("Prefabs/Drops/" + name, go => RunTrigger(go.AddComponent<T>().m_collectBox, "CollectBox"));
+        var wall = go.AddComponent<StaticBarrier>();
+        wall.m_bodyBoxes = new GameObject[0];
+        wall.m_attackBoxes = new[] { RunTrigger(Node(go, "AttackBox"), "AttackBox") };
+        RunSwap(ref wall.health, go.GetComponent<Health>());
+        RunSwap(ref wall.bezierScript, null);
+        RunSwap(ref wall.barrierAnimation, null);
+        RunSwap(ref wall.barrierAnimator, null);
+    }
+
+    // A pickup: its collect box, a trigger tagged CollectBox at body height (the stage's end across the lanes).
+    static void RunPickup<T>(string name, float width = 1f) where T : Drop
+    {
+        EngineHost.RegisterPrefab("Prefabs/Drops/" + name, go =>
+            RunTrigger(go.AddComponent<T>().m_collectBox, "CollectBox").GetComponent<BoxCollider>().size = new Vector3(width, 1f, 1f));
     }
 
     static GameObject RunTrigger(GameObject box, string tag)

@@ -4,9 +4,14 @@ using Xunit;
 // The run (ShootLevel_2_1) as the host's scene table holds it, for a player who has done the guides.
 public class RunTests
 {
-    static GameServerStandIn Run()
+    static GameServerStandIn Run(int finiteStage = 0)
     {
         var server = Play.Player();
+        if (finiteStage > 0)
+        {
+            GameRuntimeData.stageIDFinite = finiteStage;
+            GameDataMng.UserInfo.StageMode = StageModeType.Finite;
+        }
         Application.LoadLevel("ShootLevel_2_1");
         EngineHost.Frames(60);
         return server;
@@ -95,6 +100,75 @@ public class RunTests
             Play.UntilShown("Panel - Relive(Clone)");
             Play.UntilShown("Panel - Final(Clone)");
             Assert.False(ShootManager.instance.IsRunning());
+            Assert.Empty(Play.Errors);
+        }
+        finally { server.Stop(); }
+    }
+
+    [Fact]
+    public void ALaserKillHangsItsEffectOnTheEnemysBone()
+    {
+        Play.Fresh();
+        var server = Play.Player();
+        try
+        {
+            UserInfoUtil.AddWeapon(WeaponInfo.Create(2));
+            GameDataMng.UserInfo.MainWeapon = 2;
+            Application.LoadLevel("ShootLevel_2_1");
+            Play.Until(() => ShootManager.instance != null && ShootManager.instance.IsRunning());
+            Assert.Equal(2, Arsenal.instance.GetCurrentWeaponData().id);
+            int kills = GameScore.Kills;
+            Play.Until(() => GameScore.Kills > kills);
+            EngineHost.Frames(10);
+            Assert.Empty(Play.Errors);
+        }
+        finally { server.Stop(); }
+    }
+
+    [Fact]
+    public void TheHudShowsHpAndItsHeartsFallOnContact()
+    {
+        var server = Run();
+        try
+        {
+            var label = GameObject.Find("HpEnergy/m_label").GetComponent<UILabel>();
+            Assert.Equal((int)GameScore.HpMax + "/" + GameScore.HpMax, label.text);
+            PlayerShoot.instance.SendMessage("OnDamage", GameScore.HpMax / 2 + 1, SendMessageOptions.DontRequireReceiver);
+            Play.Until(() => label.text == (int)GameScore.Hp + "/" + GameScore.HpMax);
+            var hearts = GSPanelMain.instance.HpList;
+            Assert.Equal((hearts.Count + 1) / 2, hearts.FindAll(h => h.showedIcon.activeSelf).Count);
+        }
+        finally { server.Stop(); }
+    }
+
+    [Fact]
+    public void FiniteStageOneEndsInASideLaneWithAStarThatUnlocksStageTwo()
+    {
+        var server = Run(1);
+        try
+        {
+            Play.Until(() => PlayerShoot.instance.transform.position.z > 200f);
+            Program.Run("swipe left");
+            Play.UntilShown("Panel - MissionSituation(Clone)");
+            Assert.Equal(-2f, PlayerShoot.instance.transform.position.x, 1);
+            Assert.True(UserInfoUtil.GetStageMissionInfo(1).star >= 1);
+            Assert.Equal(1, UserInfoUtil.GetStageMissionInfo(2).locked);
+            Assert.Empty(Play.Errors);
+        }
+        finally { server.Stop(); }
+    }
+
+    // The walls stand in each map's outlet segment, which the inlet's trigger loads as the player passes.
+    [Fact]
+    public void AnUndodgedRunMeetsTheWallsOfLaterSegmentsAndEnds()
+    {
+        var server = Run();
+        try
+        {
+            GameDataMng.Random = new System.Random(1);
+            Play.UntilShown("Panel - Relive(Clone)");
+            Assert.True(GameScore.Mileage > 200);
+            Play.UntilShown("Panel - Final(Clone)");
             Assert.Empty(Play.Errors);
         }
         finally { server.Stop(); }

@@ -42,6 +42,19 @@ public class StartTests
             Play.Until(() => ShootManager.instance.IsRunning() && GameScore.Mileage > 5);
             Assert.Equal(((int)GameScore.Mileage).ToString(), GameObject.Find("m_mileageLabel").GetComponent<UILabel>().text);
 
+            // The first run's guide stops time for each move, the last for the skill button; a pause after it resumes.
+            foreach (var move in new[] { "swipe left", "swipe right", "swipe up", "click ButtonSkillLong" })
+            {
+                Play.Until(() => Time.timeScale == 0f);
+                Run(move);
+                Play.Until(() => Time.timeScale == 1f);
+            }
+            Assert.IsType<TornadoLauncher>(Arsenal.instance.equipedWeapon);
+            Run("click m_pause");
+            Run("click Button - Resume");
+            float mileage = GameScore.Mileage;
+            Play.Until(() => GameScore.Mileage > mileage + 10);
+
             Run("click m_pause");
             Assert.Equal(0f, Time.timeScale);
             Run("click Button - MainMenu");
