@@ -162,10 +162,10 @@ public class RunTests
     [Fact]
     public void AnUndodgedRunMeetsTheWallsOfLaterSegmentsAndEnds()
     {
+        GameDataMng.Random = new System.Random(1);
         var server = Run();
         try
         {
-            GameDataMng.Random = new System.Random(1);
             Play.UntilShown("Panel - Relive(Clone)");
             Assert.True(GameScore.Mileage > 200);
             Play.UntilShown("Panel - Final(Clone)");
