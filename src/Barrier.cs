@@ -812,7 +812,7 @@ public class Barrier : MonoBehaviour
 		}
 	}
 
-    private void SetGameMission()
+    protected void SetGameMission()
     {
         // The isDead latch ensures the stage mission is counted once per enemy.
         if (!isDead)

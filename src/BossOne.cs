@@ -155,6 +155,7 @@ public class BossOne : Boss {
         DisplayBody(false, true, true);
         DisplayHpBar(false);
         GameScore.Kills++;
+        SetGameMission();
         bossStatus = BossStatus.Dead;
         d_state = BarrierState.Dead;
     }

@@ -161,6 +161,7 @@ public class Hostage : Barrier {
         // Setting d_saved switches CustomIdle to the drop branch on later frames.
         d_saved = true;
         GameRuntimeData.SetDailyMission("Hostage", 1);
+        SetGameMission();
     }
 
     IEnumerator DestroyCage()

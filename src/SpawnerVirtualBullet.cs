@@ -27,7 +27,8 @@ public class SpawnerVirtualBullet : MonoBehaviour
     protected virtual void Update()
     {
         float step = d_speed * Time.deltaTime;
-        transform.Translate(0, 0, step);
+        // A boss's bullets fly back towards the player (the boss fires them with no turn of their own).
+        transform.Translate(0, 0, isBossBullet ? -step : step);
         d_travelled += step;
         if (d_travelled >= Mathf.Min(dist, d_range))
         {
