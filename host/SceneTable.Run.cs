@@ -65,6 +65,7 @@ public static partial class SceneTable
         RunPickup<Terminal>("DP_Terminal", 12f);
         RunPickup<WorldMode>("DP_3d");
         RunPickup<GuideBox>("DP_GuideBox");
+        RunWeaponsPrefabs();
     }
 
     // pfShoot_Portrait: GSStateManager with its UI camera, the HUD anchor and the panel templates (assets, so
@@ -141,11 +142,13 @@ public static partial class SceneTable
     }
 
     // The player: tagged Player, its capsule standing on its feet, the model's Animator going to RunShoot1
-    // when shooting and to Killed when killed, weapons under weaponScale, effects under Effect.
+    // when shooting and to Killed when killed, weapons under weaponScale, effects under Effect, the model
+    // named Model (RollAttack moves it).
     static void RunPlayer(GameObject player)
     {
         player.tag = "Player";
         var shoot = player.AddComponent<PlayerShoot>();
+        shoot.m_model.name = "Model";
         player.GetComponent<CharacterController>().center = Vector3.up;
         var controller = new RuntimeAnimatorController();
         controller.AddTransition("IsShoot", "Base Layer.RunShoot1");
@@ -205,8 +208,8 @@ public static partial class SceneTable
         return segment;
     }
 
-    // An enemy standing at rest: aim, guns and skills hit its body (Rayhit), a child that has no Health or
-    // Barrier of its own; its attack box hurts the player.
+    // An enemy standing at rest: aim, guns and skills hit its body (Rayhit), a child tagged EnemyBodyBox (what
+    // rockets burst on) that has no Health or Barrier of its own; its attack box hurts the player.
     static void RunEnemy(GameObject go)
     {
         var enemy = go.AddComponent<StaticEnemy>();
@@ -216,6 +219,7 @@ public static partial class SceneTable
         // The rig's bones that kill effects hang on.
         Build(enemy.m_model, "Bip001 Pelvis/Bip001 Head");
         var body = RunSolid(Node(go, "Body"), RunRayhitLayer, new Vector3(1f, 2f, 1f));
+        body.tag = "EnemyBodyBox";
         body.center = Vector3.up;
         EngineHost.Complete(body.gameObject);
         enemy.m_bodyBoxes = new[] { body.gameObject };

@@ -94,7 +94,7 @@ public class GatlinGun : Weapon
 				// A fresh WeaponData carries only the computed damage into OnDamage.
 				WeaponData weaponData = new WeaponData();
 				weaponData.damage = num;
-				Health component = ((Component)raycastHit.transform).GetComponent<Health>();
+				Health component = ((Component)raycastHit.transform).GetComponent<Health>() ?? raycastHit.transform.parent.GetComponent<Health>();
 				if ((bool)component)
 				{
 					component.OnDamage(weaponData, -d_laserTF.forward, raycastHit.point);

@@ -108,7 +108,7 @@ public class LaserGun : Weapon
         {
             if (hit.transform)
             {
-                Health health = hit.transform.GetComponent<Health>();
+                Health health = hit.transform.GetComponent<Health>() ?? hit.transform.parent.GetComponent<Health>();
                 if (health)
                 {
                     // Expects the hit transform to have a parent; the Barrier may sit on either

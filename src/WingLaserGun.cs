@@ -127,7 +127,7 @@ public class WingLaserGun : Weapon
 		{
 			if (hitInfo.transform)
 			{
-				Health h = hitInfo.transform.GetComponent<Health>();
+				Health h = hitInfo.transform.GetComponent<Health>() ?? hitInfo.transform.parent.GetComponent<Health>();
 				if (h)
 				{
 					h.OnDamage(weaponData.GetDamage() * Time.deltaTime * weaponData.GetRate(), -tf.forward , hitInfo.point, true);
