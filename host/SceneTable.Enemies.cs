@@ -180,6 +180,7 @@ public static partial class SceneTable
     static GameObject EnemiesBody(GameObject go, Vector3 size)
     {
         var body = RunSolid(Node(go, "Body"), RunRayhitLayer, size);
+        body.tag = "EnemyBodyBox";
         body.center = new Vector3(0f, size.y / 2, 0f);
         EngineHost.Complete(body.gameObject);
         return body.gameObject;
