@@ -65,6 +65,7 @@ public static partial class SceneTable
         RunPickup<Terminal>("DP_Terminal", 12f);
         RunPickup<WorldMode>("DP_3d");
         RunPickup<GuideBox>("DP_GuideBox");
+        RunSkillsPrefabs();
     }
 
     // pfShoot_Portrait: GSStateManager with its UI camera, the HUD anchor and the panel templates (assets, so
