@@ -67,6 +67,7 @@ public static partial class SceneTable
         RunPickup<GuideBox>("DP_GuideBox");
         RunEnemiesPrefabs();
         RunWeaponsPrefabs();
+        RunSkillsPrefabs();
     }
 
     // pfShoot_Portrait: GSStateManager with its UI camera, the HUD anchor and the panel templates (assets, so
