@@ -65,6 +65,7 @@ public static partial class SceneTable
         RunPickup<Terminal>("DP_Terminal", 12f);
         RunPickup<WorldMode>("DP_3d");
         RunPickup<GuideBox>("DP_GuideBox");
+        RunPickupsPrefabs();
     }
 
     // pfShoot_Portrait: GSStateManager with its UI camera, the HUD anchor and the panel templates (assets, so
@@ -127,6 +128,7 @@ public static partial class SceneTable
         Build(Node(main.gameObject, "Score").AddComponent<GSModuleScore>().gameObject, "-GoldenNumber");
         Node(main.gameObject, "HpEnergy").AddComponent<GSModuleHpEnergy>();
         Build(Node(main.gameObject, "StageMission").AddComponent<GSStageMission>().gameObject, "Background", "Label1");
+        RunPickupsMissionPanel(main.m_panelMission);
     }
 
     // The skill button's wiring in the HUD prefab (an event delegate on PlayerShoot's SwitchWeapon, which is not

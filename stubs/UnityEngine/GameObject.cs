@@ -92,8 +92,10 @@ namespace UnityEngine
 
         public Component GetComponent(string type)
         {
+            // A component of the named type or of a type derived from it, as GetComponent(Type) finds.
             foreach (var c in components)
-                if (c.GetType().Name == type) return c;
+                for (var t = c.GetType(); t != null; t = t.BaseType)
+                    if (t.Name == type) return c;
             return null;
         }
 
