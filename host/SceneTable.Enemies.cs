@@ -27,12 +27,6 @@ public static partial class SceneTable
                 if (block.SolutionName == "Block_Enemies_Boss")
                     Node(block.NpcGroup, "Entry_4/A").transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
         });
-        EngineHost.RegisterPrefab("Prefabs/Drops/DP_BossMode", go =>
-        {
-            var mode = go.AddComponent<WorldMode>();
-            mode.worldType = WorldType.BossMode;
-            RunTrigger(mode.m_collectBox, "CollectBox");
-        });
 
         EngineHost.RegisterPrefab("Prefabs/Bullets/EnemyBullet", go => EnemiesBullet(go.AddComponent<SpawnerVirtualBullet>()));
         EngineHost.RegisterPrefab("Prefabs/Bullets/EnemyMissile", go => EnemiesBullet(go.AddComponent<SpawnerMissile>()));

@@ -68,6 +68,7 @@ public static partial class SceneTable
         RunEnemiesPrefabs();
         RunWeaponsPrefabs();
         RunSkillsPrefabs();
+        RunPickupsPrefabs();
     }
 
     // pfShoot_Portrait: GSStateManager with its UI camera, the HUD anchor and the panel templates (assets, so
@@ -131,6 +132,7 @@ public static partial class SceneTable
         Node(main.gameObject, "HpEnergy").AddComponent<GSModuleHpEnergy>();
         Build(Node(main.gameObject, "StageMission").AddComponent<GSStageMission>().gameObject, "Background", "Label1");
         EnemiesHud(main);
+        RunPickupsMissionPanel(main.m_panelMission);
     }
 
     // The skill button's wiring in the HUD prefab (an event delegate on PlayerShoot's SwitchWeapon, which is not
