@@ -55,8 +55,9 @@ public static partial class SceneTable
             EngineHost.RegisterPrefab("Prefabs/Maps/Map1_F" + i, go => RunMap(go, "Block_1_1", "Block_1_1", "Block_1_1", "Block_Finish"));
         EngineHost.RegisterPrefab("Prefabs/Maps/Map1_Boss", go => RunMap(go, "Block_1_1", "Block_Finish"));
         foreach (var enemy in new[] { "Soldier", "Clow_Small" })
-            EngineHost.RegisterPrefab("Prefabs/Barriers/" + enemy, RunEnemy);
-        EngineHost.RegisterPrefab("Prefabs/Barriers/Wall", RunWall);
+            EnemiesPrefab<StaticEnemy, RestingAction>(enemy, null);
+        // An obstacle in a lane: nothing to shoot at, its attack box costs the player the table's damage.
+        EnemiesPrefab<StaticBarrier, RestingAction>("Wall", null, body: false, animator: false);
         RunPickup<Score>("DP_Coin");
         RunPickup<ScoreCash>("DP_ScoreCash");
         RunPickup<HpRation>("DP_HpRation");
@@ -211,41 +212,6 @@ public static partial class SceneTable
                 Node(block.NpcGroup, entry).transform.localPosition = new Vector3(x, 0f, z);
         }
         return segment;
-    }
-
-    // An enemy standing at rest: aim, guns and skills hit its body (Rayhit), a child tagged EnemyBodyBox (what
-    // rockets burst on) that has no Health or Barrier of its own; its attack box hurts the player.
-    static void RunEnemy(GameObject go)
-    {
-        var enemy = go.AddComponent<StaticEnemy>();
-        var controller = new RuntimeAnimatorController();
-        controller.SetEntry("Base Layer.Idle");
-        enemy.m_model.AddComponent<Animator>().runtimeAnimatorController = controller;
-        // The rig's bones that kill effects hang on.
-        Build(enemy.m_model, "Bip001 Pelvis/Bip001 Head");
-        var body = RunSolid(Node(go, "Body"), RunRayhitLayer, new Vector3(1f, 2f, 1f));
-        body.tag = "EnemyBodyBox";
-        body.center = Vector3.up;
-        EngineHost.Complete(body.gameObject);
-        enemy.m_bodyBoxes = new[] { body.gameObject };
-        enemy.m_attackBoxes = new[] { RunTrigger(Node(go, "AttackBox"), "AttackBox") };
-        enemy.IdleAction.AddComponent<RestingAction>();
-        RunSwap(ref enemy.health, go.GetComponent<Health>());
-        RunSwap(ref enemy.bezierScript, null);
-        RunSwap(ref enemy.barrierAnimation, null);
-        RunSwap(ref enemy.barrierAnimator, null);
-    }
-
-    // An obstacle in a lane: nothing to shoot at, its attack box costs the player the table's damage.
-    static void RunWall(GameObject go)
-    {
-        var wall = go.AddComponent<StaticBarrier>();
-        wall.m_bodyBoxes = new GameObject[0];
-        wall.m_attackBoxes = new[] { RunTrigger(Node(go, "AttackBox"), "AttackBox") };
-        RunSwap(ref wall.health, go.GetComponent<Health>());
-        RunSwap(ref wall.bezierScript, null);
-        RunSwap(ref wall.barrierAnimation, null);
-        RunSwap(ref wall.barrierAnimator, null);
     }
 
     // A pickup: its collect box, a trigger tagged CollectBox at body height (the stage's end across the lanes).
