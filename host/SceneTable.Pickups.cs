@@ -33,14 +33,8 @@ public static partial class SceneTable
         RunPickupsMode("DP_Factory", WorldType.FactoryMode, new Vector3(0f, 4f, -7f), new Vector3(10f, 0f, 0f), 60f);
         RunPickupsMode("DP_BossMode", WorldType.BossMode, new Vector3(0f, 3.5f, -8f), new Vector3(5f, 0f, 0f), 60f);
         RunPickupsMode("DP_Bonus", WorldType.BonusMode, new Vector3(0f, 2.5f, -5f), new Vector3(10f, 0f, 0f), 65f);
-        RunPickupsVehicle<Motor, VehicleGun>("DP_Motor", gun => RunSwap(ref gun.bulletPrefab, Resources.Load<GameObject>("Prefabs/Pickups/MotorBullet")));
-        RunPickupsVehicle<Wing, WingLaserGun>("DP_Wing", gun =>
-        {
-            gun.laserSpark.AddComponent<Spark>();
-            gun.laserBeam.AddComponent<LaserController>();
-            gun.laserBeamOff.AddComponent<LaserController>();
-        });
-        EngineHost.RegisterPrefab("Prefabs/Pickups/MotorBullet", go => go.AddComponent<SpawnerVirtualBullet>());
+        RunPickupsVehicle<Motor, VehicleGun>("DP_Motor", RunMotorGun);
+        RunPickupsVehicle<Wing, WingLaserGun>("DP_Wing", RunWingGun);
         // The tank the player turns into: lane changes as Animator triggers, a gun that shoots the enemies' bodies.
         EngineHost.RegisterPrefab("Prefabs/Players/Tank", go =>
         {
@@ -49,10 +43,8 @@ public static partial class SceneTable
             controller.AddTransition("IsRunRight", "Base Layer.RunRight");
             go.AddComponent<Animator>().runtimeAnimatorController = controller;
             var gun = Node(go, "Gun").AddComponent<VehicleGun>();
-            gun.hitLayers = new LayerMask { value = 1 << RunRayhitLayer };
-            RunSwap(ref gun.bulletPrefab, Resources.Load<GameObject>("Prefabs/Pickups/MotorBullet"));
+            RunMotorGun(gun);
             gun.gameObject.AddComponent<PickupsGunData>().weaponId = 300;
-            gun.spawnPoint.localPosition = new Vector3(0f, 1f, 1f);
         });
 
         // The endless run goes on from the guide's map (Map1_1) to these (StageInfinite.bytes).
@@ -131,13 +123,10 @@ public static partial class SceneTable
     {
         EngineHost.RegisterPrefab("Prefabs/Drops/" + name, go =>
         {
-            var weapon = go.AddComponent<TGun>();
-            var hit = typeof(TGun).GetField("hitLayers");
-            hit.SetValue(weapon, new LayerMask { value = 1 << RunRayhitLayer });
-            gun(weapon);
+            gun(go.AddComponent<TGun>());
             var vehicle = go.AddComponent<TVehicle>();
             RunTrigger(vehicle.m_collectBox, "CollectBox");
-            var model = vehicle.m_model.AddComponent<VehicleAnimation>();
+            vehicle.m_model.AddComponent<VehicleAnimation>();
             vehicle.m_model.AddComponent<Animation>();
             RunTrigger(Node(go, "VehicleBox"), "Vehicle").GetComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
             go.AddComponent<PickupsRide>();
@@ -186,20 +175,29 @@ public static partial class SceneTable
             transform.position = PlayerShoot.instance.transform.position;
             if (Time.time < leaveAt && ShootManager.instance.IsRunning())
                 return;
-            weapon.OnStopFire();
-            if (vehicle is Motor motor) motor.ReleaseFS(); else ((Wing)vehicle).ReleaseFS();
-            vehicle.OnAnimateEnd();
+            Leave();
             transform.position = boardedAt;
             vehicle.DropVehicle();
             Node(gameObject, "VehicleBox").SetActive(true);
+        }
+
+        // The ride ends: the vehicle's gun stops and the player's comes back.
+        void Leave()
+        {
+            weapon.OnStopFire();
+            if (vehicle is Motor motor) motor.ReleaseFS(); else ((Wing)vehicle).ReleaseFS();
+            vehicle.OnAnimateEnd();
             PlayerShoot.instance.VehicleName = null;
             if (!MapManager.Share.IsParkourMode() && !MapManager.Share.IsLandscape() && !MapManager.Share.IsBonusMode())
                 Arsenal.instance.EquipWeapon();
             riding = null;
         }
 
+        // The map that holds the vehicle goes away during the ride: the ride ends with it.
         void OnDestroy()
         {
+            if (riding == this && PlayerShoot.instance && Arsenal.instance)
+                Leave();
             if (riding == this)
                 riding = null;
         }

@@ -1,5 +1,5 @@
 // The scene table, the guns: each Prefabs/Weapons/<name> of the weapon table carries its gun class, with the
-// children, bullet prefabs and hit layers (the enemies' bodies, Rayhit) that the class looks up.
+// children, bullet prefabs and hit layers (the enemies' bodies, Rayhit) that the class looks up; and the vehicles' guns.
 using System;
 using UnityEngine;
 
@@ -70,23 +70,25 @@ public static partial class SceneTable
             RunMuzzle(w.effectBeam.transform);
         });
         RunGun<RollAttack>("Roller", w => w.hitLayers = RunHits);
+    }
 
-        // The vehicles' guns: a Wing drop carries a WingLaserGun, a Motor drop a VehicleGun, on its own object.
-        RunGun<WingLaserGun>("WingGun", w =>
-        {
-            w.hitLayers = RunHits;
-            RunSwap(ref w.laserSpark, RunAsset("Effects/LaserSpark"));
-            RunSwap(ref w.groundFire, RunAsset("Effects/GroundFire"));
-            RunMuzzle(w.laserBeam.AddComponent<LaserController>(), -0.8f);
-            RunMuzzle(w.laserBeamOff.AddComponent<LaserController>(), 0.8f);
-        });
-        RunGun<VehicleGun>("MotorGun", w =>
-        {
-            w.hitLayers = RunHits;
-            RunSwap(ref w.bulletPrefab, RunAsset("Bullets/Bullet"));
-            RunMuzzle(w.spawnPoint, -0.3f);
-            RunMuzzle(w.spawnPointOff, 0.3f);
-        });
+    // The vehicles' guns, on the vehicle drops (Motor and Wing find them on their own object) and the tank: the wing's
+    // twin beams, the motorbike's twin bullets.
+    static void RunWingGun(WingLaserGun w)
+    {
+        w.hitLayers = RunHits;
+        RunSwap(ref w.laserSpark, RunAsset("Effects/LaserSpark"));
+        RunSwap(ref w.groundFire, RunAsset("Effects/GroundFire"));
+        RunMuzzle(w.laserBeam.AddComponent<LaserController>(), -0.8f);
+        RunMuzzle(w.laserBeamOff.AddComponent<LaserController>(), 0.8f);
+    }
+
+    static void RunMotorGun(VehicleGun w)
+    {
+        w.hitLayers = RunHits;
+        RunSwap(ref w.bulletPrefab, RunAsset("Bullets/Bullet"));
+        RunMuzzle(w.spawnPoint, -0.3f);
+        RunMuzzle(w.spawnPointOff, 0.3f);
     }
 
     static void RunGun<T>(string name, Action<T> build) where T : Weapon
