@@ -56,6 +56,8 @@ public class EnemiesTests
             });
             Assert.True(skills.Overlaps(new[] { Boss.BossStatus.SkillCrash, Boss.BossStatus.Shoot, Boss.BossStatus.SkillObstacle }));
             Assert.True(Boss.instance == null);
+            // The map loaded after the boss map is one that stage 10's row names (its maps loop like other stages').
+            Assert.All(Object.FindObjectsOfType<MapScript>(), m => Assert.StartsWith("Map1_", m.name));
             Assert.True(UserInfoUtil.GetStageMissionInfo(10).star >= 1);
             Assert.Empty(Play.Errors);
         }
