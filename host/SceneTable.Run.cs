@@ -38,12 +38,6 @@ public static partial class SceneTable
         EngineHost.RegisterPrefab("UI/Prefab/pfShoot_Portrait", RunShootUI);
         foreach (var costume in new[] { "Hero", "HeroGold", "HeroStar", "Scout", "ScoutCrystal", "Heavy" })
             EngineHost.RegisterPrefab("Prefabs/Players/" + costume, RunPlayer);
-        foreach (var gun in new[] { "Pistol", "Rifle", "Laser", "Cannon", "Hammer", "Blaster" })
-            EngineHost.RegisterPrefab("Prefabs/Weapons/" + gun, go =>
-            {
-                var w = go.AddComponent<VirtualBulletGun>();
-                w.hitLayers = new LayerMask { value = 1 << RunRayhitLayer };
-            });
         RunSkill<TornadoLauncher, Tornado>("Typhoon", "Tornado");
         RunSkill<ThunderLauncher, Thunder>("Thunder", "Thunder");
         // Endless maps carry the guide boxes of the first run's tutorial (which locks swipes until it is done).
@@ -51,9 +45,6 @@ public static partial class SceneTable
             EngineHost.RegisterPrefab("Prefabs/Maps/" + map, go => RunMap(go, "Block_1_1", "Block_Guide", "Block_1_1", "Block_Guide", "Block_Wall"));
         // Stage 1 asks for soldiers: one in each of its first four blocks' spawn points, then the stage's end.
         EngineHost.RegisterPrefab("Prefabs/Maps/Map1_F1", go => RunMap(go, "Block_Soldiers", "Block_Soldiers", "Block_Soldiers", "Block_Soldiers", "Block_Finish"));
-        for (int i = 2; i <= 10; i++)
-            EngineHost.RegisterPrefab("Prefabs/Maps/Map1_F" + i, go => RunMap(go, "Block_1_1", "Block_1_1", "Block_1_1", "Block_Finish"));
-        EngineHost.RegisterPrefab("Prefabs/Maps/Map1_Boss", go => RunMap(go, "Block_1_1", "Block_Finish"));
         foreach (var enemy in new[] { "Soldier", "Clow_Small" })
             EnemiesPrefab<StaticEnemy, RestingAction>(enemy, null);
         // An obstacle in a lane: nothing to shoot at, its attack box costs the player the table's damage.
@@ -167,16 +158,6 @@ public static partial class SceneTable
         player.AddComponent<AdornmentAnimator>();
         player.AddComponent<Arsenal>();
         Build(player, "weaponScale", "Effect", "P_M_Body");
-    }
-
-    // A skill weapon whose launcher shoots the projectile prefab Prefabs/Skills/<bullet>, which hurts the
-    // bodies (layer Rayhit) of the enemies it meets.
-    static void RunSkill<TLauncher, TBullet>(string weapon, string bullet) where TLauncher : Launcher where TBullet : SpawnerPhysicalBullet
-    {
-        EngineHost.RegisterPrefab("Prefabs/Skills/" + bullet, go =>
-            go.AddComponent<TBullet>().hitLayers = new LayerMask { value = 1 << RunRayhitLayer });
-        EngineHost.RegisterPrefab("Prefabs/Weapons/" + weapon, go =>
-            RunSwap(ref go.AddComponent<TLauncher>().obj, Resources.Load<GameObject>("Prefabs/Skills/" + bullet)));
     }
 
     // A map along +z: its path ends at the merge point (where the next map starts), ground below it, and two

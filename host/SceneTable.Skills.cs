@@ -41,14 +41,15 @@ public static partial class SceneTable
         });
     }
 
-    // RunSkill, with what a launcher or its projectile holds beyond the plain ones.
-    static void RunSkill<TLauncher, TBullet>(string weapon, string bullet, System.Action<TBullet> bulletBuild, System.Action<TLauncher> build = null)
+    // A skill weapon whose launcher shoots the projectile prefab Prefabs/Skills/<bullet>, which hurts the bodies
+    // (layer Rayhit) of the enemies it meets; with what a launcher or its projectile holds beyond the plain ones.
+    static void RunSkill<TLauncher, TBullet>(string weapon, string bullet, System.Action<TBullet> bulletBuild = null, System.Action<TLauncher> build = null)
         where TLauncher : Launcher where TBullet : SpawnerPhysicalBullet
     {
         EngineHost.RegisterPrefab("Prefabs/Skills/" + bullet, go =>
         {
             var b = go.AddComponent<TBullet>();
-            b.hitLayers = new LayerMask { value = 1 << RunRayhitLayer };
+            b.hitLayers = RunHits;
             bulletBuild?.Invoke(b);
         });
         EngineHost.RegisterPrefab("Prefabs/Weapons/" + weapon, go =>
