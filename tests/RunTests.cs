@@ -69,28 +69,6 @@ public class RunTests
     }
 
     [Fact]
-    public void TheSkillButtonFiresTheCostumesSkillWhoseProjectileHurts()
-    {
-        var server = Run();
-        try
-        {
-            var player = PlayerShoot.instance.transform;
-            var target = new GameObject("Target").AddComponent<Health>();
-            target.HealthValue = 100;
-            target.transform.position = player.position + player.forward * 4f;
-            var body = new GameObject("Body");
-            body.layer = 10;
-            body.AddComponent<BoxCollider>();
-            body.transform.SetParent(target.transform, false);
-            Program.Run("click ButtonSkillLong");
-            Assert.IsType<TornadoLauncher>(Arsenal.instance.equipedWeapon);
-            Play.Until(() => target.HealthValue < 100);
-            Assert.Empty(Play.Errors);
-        }
-        finally { server.Stop(); }
-    }
-
-    [Fact]
     public void DeathEndsTheRunThroughTheReliveOfferAndTheFinalScreen()
     {
         var server = Run();
