@@ -63,7 +63,7 @@ public static partial class SceneTable
         // StateShop's weaponUpgrade field is the panel-WeaponUpgrade child its Init finds by name.
         shop.GetComponent<StateShop>().weaponUpgrade.name = "panel-WeaponUpgrade";
         Build(shop, "AnchorScale/Button - Return", "-Guide1", "-Guide2/buttonknow", "{Button - Left,Button - Right,PosCenter,PosLeft,PosRight,Locations,-Location}",
-            "{Weaponshop,WeaponName}", "panel-WeaponUpgrade/{Button - Upgrade,Button - Lock,Button - Weapon/{costLabel,costSprite},fx_ui_unlock,Button - Equipment,SpriteMax}",
+            "{Weaponshop,WeaponName}", "panel-WeaponUpgrade/{Button - Upgrade,Button - Lock,Button - Weapon/{costLabel,costSprite},fx_ui_unlock,-Button - Equipment,SpriteMax}",
             "panel-WeaponUpgrade/{Button - ToStateFinite/Stage,Spritepromotion,SpriteOKbg,EffectLabel,ShootRateLabel,Progress Bar1,UpgradeLabel}",
             "panel-WeaponUpgrade/{UpgradeSprite,LevelLabel,WeaponDescription,ScoreAddLabel}");
         Panel<StateCharge>(ui, "panel_Charge", "-Tip", "AnchorScale/{Button - Return,Button - BuyGolden,Button - BuyDiamond,Button - BuyExperience}",
@@ -79,7 +79,7 @@ public static partial class SceneTable
         Panel<StateDecoration>(ui, "panel_Decoration", "AnchorScale/{Decoration,ReturnBtn,GetTreasureBox,EnterDecorationBtn,Grid,ballNum,-Frame/{Icon,LvLabel}}",
             "-Guide1", "-Guide2");
         Panel<StateFragment>(ui, "panel_Fragment", "GuidePosition", "AnchorScale/{Scroll View/Grid,DecorationNum,BackBtn,Normal,Legend,CrystalBallNum,GetTreasureBox}",
-            "AnchorScale/-ItemFragment/{Icon,NameLabel,LvLabel,InfoLabel,ItemInfo,EquipBtn}");
+            "AnchorScale/-ItemFragment/{Icon,NameLabel,-LvLabel,-InfoLabel,ItemInfo,-EquipBtn}");
         Panel<StateAttendance>(ui, "panel_Attendance", "AnchorScale/ButtonAll", "AnchorScale/{Day1,Day2,Day3,Day4,Day5,Day6,Day7}/{mask,image,number,flag,Select,effect}");
         Panel<StateCharacterUp>(ui, "panel_CharacterUpgrade", "-Guide1", "-Guide2/buttonknow", "Test",
             "AnchorScale/{CharacterName/{LabelMaxLevel,LabelCurrentLevel},roleName,Prop1/HP,Prop2/{Arrow,LabelNew,LabelOld},Prop4/{Arrow,LabelNew,LabelOld}}",
@@ -106,8 +106,13 @@ public static partial class SceneTable
             "AnchorScale/Content/{ReChargeReward1,ReChargeReward2,ReChargeReward3,ReChargeReward4,PhysicalPowerReward}/Label");
         var task = Panel<StateTask>(ui, "panel_Task", "AnchorScale/{ReturnButton,Mission,Active,MainMission,BackGround,ActivePage/{Slider/Label,RewardButton/RewardLabel}}",
             "AnchorScale/{Scroll ViewMian,Scroll ViewNormol}/{Grid,-BarItem/{Name,Introduce,ButtonLabel,Icon1/Label,Icon2/Label,GetButton,Contidion/Label}}");
-        // The activity page's labels, one for each deed of UserInfo.activeAmountInfos.
-        for (int i = 1; i <= 7; i++) task.GetComponent<StateTask>().labels.Add(Node(task, "AnchorScale/ActivePage/Labels/Label" + i));
+        // The activity page's labels, one for each deed of UserInfo.activeAmountInfos, with its points.
+        var deeds = new[] { "Start a run +10", "Buy an item +15", "Log in today +15", "Upgrade a weapon +15", "Upgrade a role +15", "Upgrade an ornament +15", "Buy a chest +15" };
+        for (int i = 1; i <= 7; i++)
+        {
+            task.GetComponent<StateTask>().labels.Add(Node(task, "AnchorScale/ActivePage/Labels/Label" + i));
+            task.GetComponent<StateTask>().labels[i - 1].GetComponent<UILabel>().text = deeds[i - 1];
+        }
         var stages = new List<string> { "AnchorScale/{ButtonLastLevel,ButtonNextLevel,StarNumber,ButtonReturn,ButtonReward/Message}" };
         for (int m = 1; m <= 3; m++)
         {
@@ -121,10 +126,15 @@ public static partial class SceneTable
             "AnchorScale/UIGrid/-Template_Item/{Condition,SpriteName,RewardContent,Spriteencouragement,Condition1/{SpriteStar1,SpriteStar2,SpriteStar3}}");
         Panel<StateStarReward>(ui, "panel_StarReward", "AnchorScale/{Grid,BtnBack,StarNumber,-ItemTemplate/{Picture,RewardContent,Condition,ButtonReward}}");
         Panel<StateDrawStar>(ui, "panel_DrawStarReward", "Reward/{Name,Picture,Amount}", "ButtonAll", "Spritebg");
-        Panel<StateSkate>(ui, "panel_Skate", "AnchorScale/{ReturnButton,Button - Left,Button - Right,Pivot}",
+        var skate = Panel<StateSkate>(ui, "panel_Skate", "AnchorScale/{ReturnButton,Button - Left,Button - Right,Pivot}",
             "AnchorScale/{EffectLabel1,EffectLabel2}/{LabelCurrent,LabelNext}",
             "AnchorScale/{SkateDescription,SkateName,LevelLabel,Progress Bar1,FunctionIntroduce,Button - Equipment,ToGetDescription,SpriteOKbg,SpriteMax}",
             "AnchorScale/{Button - Skate/{costSprite,costLabel},Button - Upgrade/{UpgradeSprite,UpgradeLabel},Button - ToStateFinite}");
+        // Equip plays the button's tween: it slides from ItemSkate's place for a skate not worn to the worn one's.
+        var equip = Node(skate, "AnchorScale/Button - Equipment").AddComponent<TweenPosition>();
+        equip.from = new Vector3(130f, 0f, 0f);
+        equip.to = new Vector3(-130f, 0f, 0f);
+        equip.enabled = false;
     }
 
     // The panel template named after a UIStateManager field, named as the game names panels, carrying state T.

@@ -38,7 +38,7 @@ public class MenuTests
             Program.Run("click Button - Confirm");
             EngineHost.Frames(5);
             // The SDK's failure answer comes back through MainManager.OnPayFailed to the store helper.
-            Assert.Contains(UnityEngine.Object.FindObjectsOfType<UIMessageBox>(), box => box.mdata.body == GameRuntimeData.orderId);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<UIMessageBox>(), box => box.mdata.body == "Payment failed");
             Assert.Equal(diamonds, GameDataMng.UserInfo.Diamond);
             Assert.Empty(Play.Errors);
         }
@@ -71,17 +71,59 @@ public class MenuTests
         finally { server.Stop(); }
     }
 
+    // A gun's page offers Equip once the gun is owned, and Equip makes it the next run's gun.
     [Fact]
-    public void TheRoleCarouselShowsTheNextRolesModel()
+    public void TheShopsRifleIsEquippedOnceBought()
+    {
+        var server = Play.Menus(2);
+        try
+        {
+            GameDataMng.UserInfo.Gold = 2000;
+            Program.Run("click Button - Right");
+            EngineHost.Frames(60);
+            Assert.Null(GameObject.Find("Button - Equipment"));
+            Program.Run("click Button - Weapon");
+            Program.Run("click Button - Equipment");
+            Assert.Equal(1, GameDataMng.UserInfo.MainWeapon);
+            Assert.Empty(Play.Errors);
+        }
+        finally { server.Stop(); }
+    }
+
+    // A skate bought in the skate screen is worn through its Equip button.
+    [Fact]
+    public void TheRocketSkateIsWornOnceBought()
+    {
+        var server = Play.Menus(4);
+        try
+        {
+            GameDataMng.UserInfo.Diamond = 100;
+            Program.Run("click Button - Right");
+            EngineHost.Frames(60);
+            Program.Run("click Button - Skate");
+            Program.Run("click Button - Equipment");
+            Assert.Equal(2, GameDataMng.UserInfo.currentSkate);
+            Assert.Empty(Play.Errors);
+        }
+        finally { server.Stop(); }
+    }
+
+    // An owned role switched to on the home page is the one the role screen opens on.
+    [Fact]
+    public void TheRoleCarouselShowsTheNextRolesModelAndTheRoleScreenOpensOnIt()
     {
         var server = Play.Menus(0);
         try
         {
+            UserInfoUtil.GetOneRoleInfo(1).IsLock = 1;
             Program.Run("click ButtonRight");
             EngineHost.Frames(200);
             var pivot = GameObject.Find("MainMenu/PivotOfRole").transform;
             Assert.Equal(1, pivot.childCount);
             Assert.Equal("CharacterScout(Clone)", pivot.GetChild(0).name);
+            Program.Run("click m_buttonRoleInfor");
+            EngineHost.Frames(10);
+            Assert.Equal(UserInfoUtil.GetOneRoleInfo(1).GetNameUI(), GameObject.Find("roleName").GetComponent<UILabel>().text);
             Assert.Empty(Play.Errors);
         }
         finally { server.Stop(); }

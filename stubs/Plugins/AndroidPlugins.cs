@@ -35,10 +35,10 @@ namespace com.lorberen.platform
 
         public static bool GetDebugMode() { return false; }
 
-        // No payment can be made on this machine: every order is answered unpaid.
+        // No payment can be made on this machine: every order is answered unpaid, with a note the game shows.
         public static void Buy(string orderId, float amount)
         {
-            EngineHost.UnitySendMessage(Receiver, "OnPayFailed", orderId);
+            EngineHost.UnitySendMessage(Receiver, "OnPayFailed", "Payment failed");
         }
 
         public static void QuitGame() { Application.Quit(); }

@@ -81,6 +81,8 @@ namespace UnityEngine
                 if (go) go.SendMessage(method, text, SendMessageOptions.RequireReceiver);
                 else Debug.LogError("UnitySendMessage: object " + obj + " not found");
             }
+            // What a tap between frames destroyed goes as that tap's frame ends, before what it created starts.
+            DestroyDue();
             foreach (var m in behaviours.ToArray())
                 if (m.live && !m.started)
                 {
@@ -100,10 +102,7 @@ namespace UnityEngine
             }
             Broadcast("LateUpdate");
             Coroutine.Resume(2);
-            var due = toDestroy.FindAll(d => d.at <= time);
-            toDestroy.RemoveAll(d => d.at <= time);
-            foreach (var d in due) DestroyNow(d.obj);
-            Purge();
+            DestroyDue();
             if (pendingScene != null)
             {
                 if (pendingLoad != null && !pendingLoad.allowSceneActivation) pendingLoad.progress = 0.9f;
@@ -121,6 +120,14 @@ namespace UnityEngine
             frameCount++;
             keys.Clear();
             inFrame = false;
+        }
+
+        static void DestroyDue()
+        {
+            var due = toDestroy.FindAll(d => d.at <= time);
+            toDestroy.RemoveAll(d => d.at <= time);
+            foreach (var d in due) DestroyNow(d.obj);
+            Purge();
         }
 
         static void Broadcast(string message)
