@@ -82,7 +82,7 @@ public static partial class SceneTable
         // Soldiers: a mortar, a turret that fires bursts, a bomber that runs at the player, an empty slot.
         EnemiesPrefab<ArmedStaticEnemy, RestingAction>("Soldier_Mortar", e => EnemiesGun(e, "Prefabs/Bullets/EnemyMissile"));
         EnemiesPrefab<StaticBarrier, ShootAction>("Turret", e => EnemiesGun(e, "Prefabs/Bullets/EnemyBullet"), attack: false);
-        EnemiesPrefab<ExplosiveEnemy, RunAction>("Clow_Bomber", null);
+        EnemiesPrefab<ExplosiveEnemy, RunAction>("Clow_Bomber", e => e.calculateBezier = true);
         EnemiesPrefab<ExplodeEnemy, RestingAction>("Roller", null, animator: false);
         EnemiesPrefab<NullEnemy, RestingAction>("NullEnemy", null, body: false, attack: false, animator: false);
         // The boss and its obstacles.

@@ -42,6 +42,37 @@ public class EnemiesTests
         finally { server.Stop(); }
     }
 
+    // Stage 8's bomber, left unshot, runs at the player along the track and blows up on contact, hurting the player.
+    [Fact]
+    public void TheBomberRunsAtThePlayerAndBlowsUpOnContact()
+    {
+        var server = Play.Player();
+        try
+        {
+            var start = new System.Collections.Generic.Dictionary<ExplosiveEnemy, float>();
+            float ran = 0, hp = 0;
+            bool hurt = false;
+            PlayStage(8, () =>
+            {
+                foreach (var b in Object.FindObjectsOfType<ExplosiveEnemy>())
+                {
+                    b.GetComponent<Health>().invincible = true;
+                    if (!start.ContainsKey(b)) start[b] = b.transform.position.z;
+                    if (ran == 0 && b.transform.position.z < start[b] && !b.m_bodyBoxes[0].activeSelf)
+                    {
+                        ran = start[b] - b.transform.position.z;
+                        hurt = GameScore.Hp < hp;
+                    }
+                }
+                hp = GameScore.Hp;
+            });
+            Assert.True(ran > 5f, "ran " + ran);
+            Assert.True(hurt);
+            Assert.Empty(Play.Errors);
+        }
+        finally { server.Stop(); }
+    }
+
     // Stage 10 leads on to the boss map: the boss shows its HP bar, uses its skills and dies, and the stage ends with its star.
     [Fact]
     public void TheBossFightsAndItsDeathWinsTheBossStage()
