@@ -35,6 +35,7 @@ public static partial class SceneTable
         // shooting from a side step, walking up to the player.
         EnemiesPrefab<FlyingClowBarrier, FlyingAction>("FlyingClow", e =>
         {
+            e.calculateBezier = true;
             e.maxHeight = 1f;
             e.LowToHighTime = e.HighToLowTime = 1f;
             e.stableFlyHighTime = e.stableFlyLowTime = 1f;
