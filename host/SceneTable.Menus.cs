@@ -25,7 +25,7 @@ public static partial class SceneTable
         {
             Build(go, "AnchorScale/{Icon,NameLabel,LvLabel,LvLabelAdd,Arrow,DescriptionLabel1,DescriptionLabel2}",
             "AnchorScale/UpdateBtn/{CurCommonNum/ToggleButton,CurFragmentNum/SpriteCrystal,NeedFragmentNum/SpriteCrystal}",
-            "AnchorScale/{CrystalBallNum,EquipBtn,FullLvDescriptionLabel,MoreFrame,MoreFrameUse,RemainderNum,Cover,EquipLabel,Point,FlagMax,Frame}",
+            "AnchorScale/{CrystalBallNum,EquipBtn,FullLvDescriptionLabel,MoreFrame/{MoreFrameUse,-RemainderNum},Cover,EquipLabel,Point,-FlagMax,Frame}",
             "AnchorScale/{CrystalBallTotal,-fx_ui_upup,ballNum}");
             Node(go, "AnchorScale/UpdateBtn/CurCommonNum/ToggleButton").AddComponent<UIToggle>();
         });
@@ -63,8 +63,8 @@ public static partial class SceneTable
         // StateShop's weaponUpgrade field is the panel-WeaponUpgrade child its Init finds by name.
         shop.GetComponent<StateShop>().weaponUpgrade.name = "panel-WeaponUpgrade";
         Build(shop, "AnchorScale/Button - Return", "-Guide1", "-Guide2/buttonknow", "{Button - Left,Button - Right,PosCenter,PosLeft,PosRight,Locations,-Location}",
-            "{Weaponshop,WeaponName}", "panel-WeaponUpgrade/{Button - Upgrade,Button - Lock,Button - Weapon/{costLabel,costSprite},fx_ui_unlock,-Button - Equipment,SpriteMax}",
-            "panel-WeaponUpgrade/{Button - ToStateFinite/Stage,Spritepromotion,SpriteOKbg,EffectLabel,ShootRateLabel,Progress Bar1,UpgradeLabel}",
+            "{Weaponshop,WeaponName}", "panel-WeaponUpgrade/{Button - Upgrade,Button - Lock,Button - Weapon/{costLabel,costSprite},fx_ui_unlock,SpriteMax}",
+            "panel-WeaponUpgrade/{Button - ToStateFinite/Stage,Spritepromotion,SpriteOKbg/-Button - Equipment,EffectLabel,ShootRateLabel,Progress Bar1,UpgradeLabel}",
             "panel-WeaponUpgrade/{UpgradeSprite,LevelLabel,WeaponDescription,ScoreAddLabel}");
         Panel<StateCharge>(ui, "panel_Charge", "-Tip", "AnchorScale/{Button - Return,Button - BuyGolden,Button - BuyDiamond,Button - BuyExperience}",
             "AnchorScale/UIGrid/-Template_Item/{pIcon,pName,money,price,Discount/Label,Button - Sell,Labelcharge}");
@@ -128,10 +128,10 @@ public static partial class SceneTable
         Panel<StateDrawStar>(ui, "panel_DrawStarReward", "Reward/{Name,Picture,Amount}", "ButtonAll", "Spritebg");
         var skate = Panel<StateSkate>(ui, "panel_Skate", "AnchorScale/{ReturnButton,Button - Left,Button - Right,Pivot}",
             "AnchorScale/{EffectLabel1,EffectLabel2}/{LabelCurrent,LabelNext}",
-            "AnchorScale/{SkateDescription,SkateName,LevelLabel,Progress Bar1,FunctionIntroduce,Button - Equipment,ToGetDescription,SpriteOKbg,SpriteMax}",
+            "AnchorScale/{SkateDescription,SkateName,LevelLabel,Progress Bar1,FunctionIntroduce,ToGetDescription,SpriteOKbg/Button - Equipment,SpriteMax}",
             "AnchorScale/{Button - Skate/{costSprite,costLabel},Button - Upgrade/{UpgradeSprite,UpgradeLabel},Button - ToStateFinite}");
         // Equip plays the button's tween: it slides from ItemSkate's place for a skate not worn to the worn one's.
-        var equip = Node(skate, "AnchorScale/Button - Equipment").AddComponent<TweenPosition>();
+        var equip = Node(skate, "AnchorScale/SpriteOKbg/Button - Equipment").AddComponent<TweenPosition>();
         equip.from = new Vector3(130f, 0f, 0f);
         equip.to = new Vector3(-130f, 0f, 0f);
         equip.enabled = false;

@@ -104,8 +104,6 @@ public class UIEquipmentItemUpgrade : MonoBehaviour
     void ShowWeapon()
     {
         sprOnSale.SetActive(false);
-        // Only an owned weapon's page turns the equip button back on; the page is shared by every weapon.
-        buttonEquipment.SetActive(false);
 
         // A null weapon means the player does not own it. A temporary WeaponInfo is built only to
         // display its stats and price.

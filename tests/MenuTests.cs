@@ -90,7 +90,7 @@ public class MenuTests
         finally { server.Stop(); }
     }
 
-    // A skate bought in the skate screen is worn through its Equip button.
+    // A skate is worn through its Equip button once bought, and not before.
     [Fact]
     public void TheRocketSkateIsWornOnceBought()
     {
@@ -100,6 +100,8 @@ public class MenuTests
             GameDataMng.UserInfo.Diamond = 100;
             Program.Run("click Button - Right");
             EngineHost.Frames(60);
+            // Not bought yet: its page offers no Equip.
+            Assert.Null(GameObject.Find("Button - Equipment"));
             Program.Run("click Button - Skate");
             Program.Run("click Button - Equipment");
             Assert.Equal(2, GameDataMng.UserInfo.currentSkate);
