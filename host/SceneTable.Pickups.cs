@@ -134,8 +134,9 @@ public static partial class SceneTable
     }
 
     // The seat of a vehicle (the receiver of the player's boarding, which the game's code sends as OnMotor/OnWing
-    // with no receiver): the collect box boards it; the vehicle's gun fires in place of the player's for the drop's
-    // duration, then the vehicle is dropped back on the track (Vehicle.DropVehicle) and the player's gun returns.
+    // with no receiver): the collect box boards it, while the VehicleBox's CustomVehicle keeps the vehicle under
+    // MapManager past its map; the vehicle's gun fires in place of the player's for the drop's duration, then the
+    // vehicle is dropped back on the track (Vehicle.DropVehicle) and the player's gun returns.
     class PickupsRide : MonoBehaviour
     {
         static PickupsRide riding;
@@ -159,7 +160,6 @@ public static partial class SceneTable
             boardedAt = transform.position;
             leaveAt = Time.time + vehicle.dropData.duration;
             vehicle.m_model.SetActive(false);
-            Node(gameObject, "VehicleBox").SetActive(false);
             PlayerShoot.instance.VehicleName = vehicle.vehicleName;
             Arsenal.instance.DischargeWeapon();
             vehicle.OnAnimateStart();
@@ -178,7 +178,6 @@ public static partial class SceneTable
             Leave();
             transform.position = boardedAt;
             vehicle.DropVehicle();
-            Node(gameObject, "VehicleBox").SetActive(true);
         }
 
         // The ride ends: the vehicle's gun stops and the player's comes back.
@@ -191,15 +190,6 @@ public static partial class SceneTable
             if (!MapManager.Share.IsParkourMode() && !MapManager.Share.IsLandscape() && !MapManager.Share.IsBonusMode())
                 Arsenal.instance.EquipWeapon();
             riding = null;
-        }
-
-        // The map that holds the vehicle goes away during the ride: the ride ends with it.
-        void OnDestroy()
-        {
-            if (riding == this && PlayerShoot.instance && Arsenal.instance)
-                Leave();
-            if (riding == this)
-                riding = null;
         }
     }
 
