@@ -1,6 +1,7 @@
 // Plain stand-in of the game's server: a WebSocket server on 127.0.0.1 that answers AccountLogin,
 // AccountRegister, UsrSavSet, RankGetRange and RankCommit from what it is sent, keeping accounts,
-// saved users and rank boards in memory while it runs. It decodes with the game's own TSirius.
+// saved users and rank boards in one file in the game's data folder (GAME_DATA_DIR or its default),
+// written when they change and read when it starts. It decodes with the game's own TSirius.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,17 +26,35 @@ public class GameServerStandIn
         public UserInfo User;
     }
 
+    // What the file holds, in the game's own encoding.
+    class Saved
+    {
+        public Dictionary<string, Account> Accounts;
+        public Dictionary<int, List<SRankItem>> Boards;
+    }
+
     TcpListener listener_;
     readonly List<TcpClient> clients_ = new List<TcpClient>();
     readonly Dictionary<string, Account> accounts_ = new Dictionary<string, Account>();
     readonly Dictionary<string, Account> sessions_ = new Dictionary<string, Account>();
     readonly Dictionary<int, List<SRankItem>> boards_ = new Dictionary<int, List<SRankItem>>();
 
+    string file_;
+
     public int Port { get; private set; }
 
     /// <summary>Listens on 127.0.0.1:port; port 0 takes a free one (see Port).</summary>
     public void Start(int port)
     {
+        file_ = Path.Combine(UnityEngine.EngineHost.DataRoot, "GameServer.dat");
+        if (File.Exists(file_))
+        {
+            Saved saved = TSirius.DesirializeObject<Saved>(File.ReadAllBytes(file_));
+            foreach (KeyValuePair<string, Account> p in saved.Accounts)
+                accounts_[p.Key] = p.Value;
+            foreach (KeyValuePair<int, List<SRankItem>> p in saved.Boards)
+                boards_[p.Key] = p.Value;
+        }
         listener_ = new TcpListener(IPAddress.Loopback, port);
         listener_.Start();
         Port = ((IPEndPoint)listener_.LocalEndpoint).Port;
@@ -160,6 +179,7 @@ public class GameServerStandIn
         string msg = string.Empty;
         object result = null;
         string newSession = null;
+        bool changed = false;
         try
         {
             switch (name)
@@ -173,7 +193,10 @@ public class GameServerStandIn
                         string pass = p.GetValueOrDefault("pass", "");
                         Account acc;
                         if (!accounts_.TryGetValue(key, out acc))
+                        {
                             accounts_[key] = acc = new Account { Pass = pass };
+                            changed = true;
+                        }
                         if (acc.Pass != pass)
                         {
                             ret = 1;
@@ -195,6 +218,7 @@ public class GameServerStandIn
                             break;
                         }
                         accounts_[p["name"]] = new Account { Pass = p["pass"] };
+                        changed = true;
                         result = new UserInfo();
                     }
                     break;
@@ -209,6 +233,7 @@ public class GameServerStandIn
                             break;
                         }
                         acc.User = TSirius.DesirializeObject<UserInfo>(save);
+                        changed = true;
                     }
                     break;
                 case "RankGetRange":
@@ -231,6 +256,7 @@ public class GameServerStandIn
                         board.Sort((a, b) => b.Score.CompareTo(a.Score));
                         for (int i = 0; i < board.Count; i++)
                             board[i].Rank = i;
+                        changed = true;
                     }
                     break;
                 default:
@@ -244,6 +270,11 @@ public class GameServerStandIn
             ret = QueryManager.kNetErr_Exception;
             msg = e.Message;
             result = null;
+        }
+        if (changed)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(file_));
+            File.WriteAllBytes(file_, TSirius.SerializeObject(new Saved { Accounts = accounts_, Boards = boards_ }));
         }
 
         TSiriusProtocol op = new TSiriusProtocol(new TMemoryBuffer());
