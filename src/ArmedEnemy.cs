@@ -101,7 +101,7 @@ public class ArmedEnemy : Barrier
 
         if (Transverse)
         {
-            if (Time.time > lossTime + Time.deltaTime)
+            if (Time.time > lossTime)
             {
                 if (initiateRight)
                 {
