@@ -184,6 +184,11 @@ public class Barrier : MonoBehaviour
 	public string GetOneDrop(BarrierData dat)
 	{
 		int totalWeight = 0;
+		int[] weights = new int[dat.dropWeights.Count];
+		for (int i = 0; i < weights.Length; i++)
+		{
+			weights[i] = dat.dropWeights[i];
+		}
 		//如果技能有效
 		if (GSPanelMain.instance.hasDropTreasureIncreased)
 		{
@@ -193,32 +198,27 @@ public class Barrier : MonoBehaviour
 			{
 				if (dat.dropNames[i].Contains("DP_FreeTreasure"))
 				{
-					// Divide then multiply by (1+rate), clamping 0 up to 1 in between. With weight
-					// 10 and rate 0.5: 10/1.5 -> 6, then 6*1.5 -> 9.
-					dat.dropWeights[i] = (int)(dat.dropWeights[i] / (1 + dropItmeRate));
-					if (dat.dropWeights[i] == 0)
-					{
-						dat.dropWeights[i] = 1;
-					}
-					dat.dropWeights[i] = (int)(dat.dropWeights[i] * (1 + dropItmeRate));
+					// Multiply a local copy by (1+rate), clamping 0 up to 1 first. With weight
+					// 10 and rate 0.5: 10*1.5 -> 15.
+					weights[i] = (int)(Mathf.Max(1, weights[i]) * (1 + dropItmeRate));
 					break;
 				}
 			}
 		}
-		foreach(int w in dat.dropWeights)
+		foreach(int w in weights)
 		{
 			totalWeight += w;
 		}
 		
 		int r = Random.Range(0, totalWeight);
-		for (int i=0; i < dat.dropWeights.Count; i++)
+		for (int i=0; i < weights.Length; i++)
 		{
-			if ( dat.dropWeights[i] > r )
+			if ( weights[i] > r )
 			{
 				return dat.dropNames[i];
 			}
 			
-			r -= dat.dropWeights[i];
+			r -= weights[i];
 		}
 		
 		return null;
@@ -381,9 +381,8 @@ public class Barrier : MonoBehaviour
         {
             if (PlayerShoot.instance.isDeadOrEnd())
             {
-                // _animator is dereferenced without a null check, so Idle enemies need an Animator
-                // on m_model.
-                if (_animator.speed != 0.0f && !isBoss)
+                // Models without an Animator skip the speed changes.
+                if (_animator && _animator.speed != 0.0f && !isBoss)
                 {
                     _animator.speed = 0.0f;
                 }
@@ -391,7 +390,7 @@ public class Barrier : MonoBehaviour
             }
             if (enemyAction)
             {
-                if (_animator.speed != 1.0f)
+                if (_animator && _animator.speed != 1.0f)
                 {
                     _animator.speed = 1.0f;
                 }
@@ -627,8 +626,8 @@ public class Barrier : MonoBehaviour
 
                 _health.OnDamage(PlayerSkill.Share.chargeDamage, false);
             }
-			// Bosses are not bumped away on contact.
-			if(!isBoss)
+			// Bosses, and enemies the charge has just killed, are not bumped away on contact.
+			if(!isBoss && d_state != BarrierState.Dead)
 			{
 				OnBump();
 			}
