@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 /// <summary>
@@ -51,27 +52,27 @@ public class BarrierData
         id = int.Parse(gc.data[cursor++]);
         name = gc.data[cursor++];
         condition = gc.data[cursor++];
-        hp = float.Parse(gc.data[cursor++]);
+        hp = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
         scoreAddition = int.Parse(gc.data[cursor++]);
-        speed = float.Parse(gc.data[cursor++]);
-        distance = float.Parse(gc.data[cursor++]);
-        weaponDamage = float.Parse(gc.data[cursor++]);
-        weaponInfo = float.Parse(gc.data[cursor++]);
-        speedY = float.Parse(gc.data[cursor++]);
-        g_time = float.Parse(gc.data[cursor++]);
-        weaponDistance = float.Parse(gc.data[cursor++]);
-        weaponCD = float.Parse(gc.data[cursor++]);
-        weaponPause = float.Parse(gc.data[cursor++]);
-        weaponExDamage = float.Parse(gc.data[cursor++]);
-        weaponExInfo = float.Parse(gc.data[cursor++]);
-        deadTime = float.Parse(gc.data[cursor++]);
-        liveTime = float.Parse(gc.data[cursor++]);
-        displayDistance = float.Parse(gc.data[cursor++]);
-        attackAnimate = float.Parse(gc.data[cursor++]);
+        speed = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        distance = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        weaponDamage = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        weaponInfo = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        speedY = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        g_time = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        weaponDistance = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        weaponCD = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        weaponPause = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        weaponExDamage = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        weaponExInfo = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        deadTime = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        liveTime = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        displayDistance = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        attackAnimate = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
         isInvincible = bool.Parse(gc.data[cursor++]);
         // dropDistance is read before isHasDropIcon, the reverse of the field declaration order,
         // so the sheet columns follow this order.
-        dropDistance = float.Parse(gc.data[cursor++]);
+        dropDistance = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
         isHasDropIcon = bool.Parse(gc.data[cursor++]);
         isBossObstacle = bool.Parse(gc.data[cursor++]);
         // Assigning through the properties runs both parsers. hasDrop ends up reflecting formula
