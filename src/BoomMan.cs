@@ -92,9 +92,9 @@ public class BoomMan : ExplodeEnemy
 		_destination = new Vector3(_destination.x , _destination.y , Mathf.Abs(_destination.z));
 		_transform.LookAt(_destination);
 		
-		// Translate is in local space after LookAt, so the world-direction speeds are applied
-		// along the rotated axes.
-		_transform.Translate(speedX * Time.deltaTime, new_point.y, speedZ * Time.deltaTime);
+		// Translate is done in world space, so the world-direction speeds are not affected by
+		// the rotation from LookAt.
+		_transform.Translate(speedX * Time.deltaTime, new_point.y, speedZ * Time.deltaTime, Space.World);
 
         // It explodes within attackAnimate range of the player and is destroyed in the same frame.
         if (toward_barrier.magnitude < barrierData.attackAnimate)
