@@ -210,7 +210,9 @@ public class BossOne : Boss {
         // On revive, all skills are made ready and the boss is placed kDistanceFromPlayer ahead of
         // the player.
         if (GSPanelMain.instance.isRebornStatus) {
-            bossStatus = BossStatus.Idle;
+            if (bossStatus != BossStatus.Inactived) {
+                bossStatus = BossStatus.Idle;
+            }
             ResetSkillReady();
             changeStatus = true;
 
