@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 [AddComponentMenu("Weapon/Dagger")]
 public class Dagger : Weapon 
@@ -33,7 +34,7 @@ public class Dagger : Weapon
 	// Update is called once per frame
 	void Update ()
 	{
-	    // Stops strikes while paused, because the damage here is not scaled by deltaTime.
+	    // Stops strikes while paused.
 	    if (Mathf.Abs(Time.timeScale) <= 0)
 	    {
 	        return;
@@ -67,10 +68,11 @@ public class Dagger : Weapon
 	    int layerIndex = LayerMask.NameToLayer("Rayhit");
 	    // Centred on the player, not on the weapon, and hits only the Rayhit layer.
 	    Collider[] hits = Physics.OverlapSphere(PlayerShoot.instance.transform.position, weaponData.GetBaseData().range, 1 << layerIndex);
+	    var damaged = new HashSet<Health>();
 	    foreach (Collider hit in hits)
 	    {
 	        var  health = hit.transform.parent.GetComponent<Health>();
-	        if (health)
+	        if (health && damaged.Add(health))
 	        {
                 Barrier barrier = hit.transform.parent.GetComponent<Barrier>() ?? hit.transform.GetComponent<Barrier>();
                 var damage = weaponData.GetDamage();
@@ -78,7 +80,8 @@ public class Dagger : Weapon
                 {
                     damage *= Utility.HarmRate();
                 }
-                // Damage is per frame, so the damage dealt over time depends on the frame rate.
+                // Damage is per frame at the target frame rate, scaled by the frame time.
+                damage *= Time.deltaTime * Application.targetFrameRate;
                 health.OnDamage(damage);
 	        }
 	    }
