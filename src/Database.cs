@@ -241,6 +241,10 @@ public class Database
                     var data = new WeaponUpgradeConfig(configs, ref i);
                     GameDataMng.GameInfo.WeaponUpgradeConfigs.Add(data.WeaponID, data);
                 }
+                else
+                {
+                    i++;
+                }
             }
         }
     }
@@ -263,6 +267,10 @@ public class Database
                 {
                     var data = new ActivityData(configs, ref i);
                     GameDataMng.GameInfo.ActivityConfigs.Add(data.id, data);
+                }
+                else
+                {
+                    i++;
                 }
             }
         }
@@ -421,6 +429,10 @@ public class Database
                 {
                     var data = new RoleUpgradeConfig(configs, ref i);
                     GameDataMng.GameInfo.RoleUpgradeConfigs.Add(data.RoleID, data);
+                }
+                else
+                {
+                    i++;
                 }
             }
         }
@@ -623,6 +635,10 @@ public class Database
                     var data = new DecorationUpgradeData(configs, ref i);
                     GameDataMng.GameInfo.decorationUpgradeConfigs.Add(data.id, data);
                 }
+                else
+                {
+                    i++;
+                }
             }
         }    
     }
@@ -648,6 +664,10 @@ public class Database
                     var data = new TaskData(configs, ref i);
                     GameDataMng.GameInfo.taskConfig.Add(state, data);
                 }
+                else
+                {
+                    i++;
+                }
             }
         }
     }
@@ -670,6 +690,10 @@ public class Database
                 {
                     var data = new SkateUpgradeConfig(configs, ref i);
                     GameDataMng.GameInfo.skateUpgradeConfig.Add(state, data);
+                }
+                else
+                {
+                    i++;
                 }
             }
         }
