@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Decoration row; the 14th column is a produce formula parsed into DecorationOdds.
@@ -158,18 +159,19 @@ public class DecorationUpgradeData
     /// callers can loop calling this constructor until start reaches gcList.Count.
     /// </summary>
     public DecorationUpgradeData(List<DataConfig> gcList, ref int start) {
+        bool headerRead = false;
         while (start < gcList.Count) {
             DataConfig gc = gcList[start];
             int cursor = 0;
             int level = int.Parse(gc.data[cursor++]);
-            // A second non-negative header before any stage overwrites the first header's fields
-            // rather than ending the record.
+            // A second non-negative header ends the record, even when no stage followed the first.
             if (level >= 0) {
-                if (decorationStageConfigs.Count > 0) {
+                if (decorationStageConfigs.Count > 0 || headerRead) {
                     return;
                 }
                 else {
                     id = level;
+                    headerRead = true;
                     originalLevel = int.Parse(gc.data[cursor++]);
                     originalAddedId = int.Parse(gc.data[cursor++]);
                     originalAddedNum = int.Parse(gc.data[cursor++]);
@@ -178,9 +180,9 @@ public class DecorationUpgradeData
                     // order.
                     maxLevel = int.Parse(gc.data[cursor++]);
                     originalAttributeID1 = int.Parse(gc.data[cursor++]);
-                    originalAttributeAddtion1 = float.Parse(gc.data[cursor++]);
+                    originalAttributeAddtion1 = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
                     originalAttributeID2 = int.Parse(gc.data[cursor++]);
-                    originalAttributeAddtion2 = float.Parse(gc.data[cursor++]);
+                    originalAttributeAddtion2 = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
                 }
             }
             else {
@@ -190,9 +192,9 @@ public class DecorationUpgradeData
                     AddedNum = int.Parse(gc.data[cursor++]),
                     NeedFragment = int.Parse(gc.data[cursor++]),
                     attributeID1 = int.Parse(gc.data[cursor++]),
-                    attributeAddtion1 = float.Parse(gc.data[cursor++]),
+                    attributeAddtion1 = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture),
                     attributeID2 = int.Parse(gc.data[cursor++]),
-                    attributeAddtion2 = float.Parse(gc.data[cursor++])
+                    attributeAddtion2 = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture)
                 };
                 decorationStageConfigs.Add(temp.level, temp);
             }
