@@ -29,9 +29,8 @@ public class EnergyHelper
 					//当体力即RealEnergy+AddtionalEnergy时,前AddtionalEnergy点体力用掉了,LastEnergyTime可能距离当前时间已经很久了,为了防止用玩剩余的AddtionalEnergy再用RealEnergy,最好做如下设置:
 					//到0了设置为lastTime为9000秒
 					GameDataMng.UserInfo.LastEnergyTime = ServerTime.CurrentSecond - 9000;
-					// Results at or above the cap add the bonus energy on top of the time-based
-					// points.
-					energy = (energyAdd + GameDataMng.UserInfo.AddtionalEnergy);
+					// Results at or above the cap add the bonus energy on top of the cap.
+					energy = (kMax + GameDataMng.UserInfo.AddtionalEnergy);
 				}
 				else
 				{
@@ -60,6 +59,7 @@ public class EnergyHelper
 			if (energyAdd + GameDataMng.UserInfo.AddtionalEnergy >= kMax)
 			{
 				// At the cap, bonus energy is spent before the timestamp moves.
+				energy = kMax + GameDataMng.UserInfo.AddtionalEnergy - 1;
 				if(GameDataMng.UserInfo.AddtionalEnergy > 0)
 					//当前体力即RealEnergy+AddtionalEnergy如果已经到了最大值15并且有剩余AddtionalEnergy(AddtionalEnergy != 0),使用一点体力,从剩余AddtionalEnergy减少
 				{
@@ -77,7 +77,7 @@ public class EnergyHelper
 				GameDataMng.UserInfo.LastEnergyTime += kCoolDownTime; 
 			}
 
-			// In the cap branch this returns whatever value the static field last held.
+			// Returns the energy left after using one point.
 			return energy;
 		}
 		return 0;
@@ -106,7 +106,7 @@ public class EnergyHelper
 			{	
 				// Only the part over 15 becomes bonus; for example 12 + 5 stores 2 as bonus.
 				GameDataMng.UserInfo.AddtionalEnergy += (energyAdd + amount - kMax);
-				energy = energyAdd + GameDataMng.UserInfo.AddtionalEnergy;
+				energy = kMax + GameDataMng.UserInfo.AddtionalEnergy;
 				GameDataMng.UserInfo.LastEnergyTime = ServerTime.CurrentSecond - 9000;
 			}
 			else
