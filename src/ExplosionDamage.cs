@@ -31,7 +31,7 @@ public class ExplosionDamage : MonoBehaviour
 	//将子节点(粒子特效)从父节点中分离，让其子节点独立显示完其动作是否，再销毁
     void DetachEmitters()
     {
-        for (int i = 0; i < _transform.childCount; i++)
+        for (int i = _transform.childCount - 1; i >= 0; i--)
         {
             Transform t = _transform.GetChild(i);
             ParticleEmitter ps = t.GetComponent<ParticleEmitter>();
