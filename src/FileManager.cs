@@ -149,7 +149,10 @@ public class FileManager : MonoBehaviour
         }
         else
         {
-            ReadIndex(data, out fileIndex);
+            if (ReadIndex(data, out fileIndex) != 0)
+            {
+                fileIndex = new FileIndex();
+            }
         }
     }
 
@@ -219,6 +222,10 @@ public class FileManager : MonoBehaviour
                     Merge(fileIndex, newIndex);
                     UpdateFiles();
                 }
+            }
+            else
+            {
+                state = State.DownloadIndexError;
             }
 
             if (File.Exists(newPath))
@@ -580,11 +587,13 @@ public class FileManager : MonoBehaviour
             if (!deserializeResult)
             {
                 Debug.LogError("file index cannot deserialize");
+                return null;
             }
         }
         catch (Exception e)
         {
             Debug.LogError("error: " + e);
+            return null;
         }
 
         return fileIndex;
@@ -604,6 +613,10 @@ public class FileManager : MonoBehaviour
         try
         {
             fi = Deserialize(binary);
+            if (fi == null)
+            {
+                downloadReturn = 6;
+            }
         }
         catch (Exception e)
         {
