@@ -25,7 +25,7 @@ public class FlyingAction : IEnemyAction {
     {
         p_runnedLength += barrier.barrierData.speed * Time.deltaTime;
         MapLoop.instance.GetMapPosition(barrier.bezierScript, p_runnedLength, out position, out rot);
-        barrier.transform.Translate(position - p_lastVP);
+        barrier.transform.Translate(position - p_lastVP, Space.World);
         p_lastVP = position;
     }
 
@@ -45,7 +45,7 @@ public class FlyingAction : IEnemyAction {
         // Adds a constant vertical offset to the path point.
         Vector3 offsetVec = new Vector3(0, offset, 0);
         position += offsetVec;
-        barrier.transform.Translate(position - p_lastVP);
+        barrier.transform.Translate(position - p_lastVP, Space.World);
         p_lastVP = position;
     }
 
@@ -55,7 +55,7 @@ public class FlyingAction : IEnemyAction {
         MapLoop.instance.GetMapPosition(barrier.bezierScript, p_runnedLength, out position, out rot);
         // Pins the path point to an absolute height.
         position = new Vector3(position.x, height, position.z);
-        barrier.transform.Translate(position - p_lastVP);
+        barrier.transform.Translate(position - p_lastVP, Space.World);
         p_lastVP = position;
     }
 }
