@@ -46,9 +46,9 @@ public class FootBall : SpawnerPhysicalBullet
 		}
 		else
 		{
-			// The fall step is added with Translate as a positive y value, so with d_gravity 1 it
-			// moves the ball by 1 × deltaTime along its local up axis.
-			gravity = d_gravity * Time.deltaTime;
+			// The fall step is added with Translate as a negative y value, so with d_gravity 1 it
+			// moves the ball by 1 × deltaTime down its local up axis.
+			gravity = -d_gravity * Time.deltaTime;
 		}
 		footballObj.transform.Rotate(rotateDirection);
 		// Speed grows by 1 unit per second each second, so movement per frame keeps rising.
