@@ -171,7 +171,7 @@ public class GSModuleScore : MonoBehaviour
 		// The axis change is a fraction of the screen size. For example, 0.1 on a 1280-pixel
 		// screen moves the crosshair by 128 units before it is clamped.
 		float newAxisX = Mathf.Clamp(frontSightTF.localPosition.x + GSModuleInput.axisChg.x * Screen.width, screenWidth * -0.5f, screenWidth * 0.5f);
-		float newAxisY = Mathf.Clamp(frontSightTF.localPosition.y + GSModuleInput.axisChg.y * Screen.height, Screen.height * -0.5f, Screen.height * 0.5f);
+		float newAxisY = Mathf.Clamp(frontSightTF.localPosition.y + GSModuleInput.axisChg.y * Screen.height, screenHeight * -0.5f, screenHeight * 0.5f);
 		frontSightTF.localPosition = new Vector3(newAxisX, newAxisY, 0);
 
 		Vector3 screenPos = UICamera.mainCamera.WorldToScreenPoint(frontSightTF.position);
