@@ -706,17 +706,19 @@ public class GSPanelMain : SceneState
 			Vector3 screenPosition = Camera.main.WorldToScreenPoint(go.transform.position);
 			screenPosition.z = 0;
 			clone.transform.position = UICamera.currentCamera.ScreenToWorldPoint(screenPosition);
-			clone.animation.Play("DestroyHit");
+			AnimationClip destroyClip = Object.Instantiate(clone.GetComponent<Animation>().GetClip("DestroyHit")) as AnimationClip;
+			clone.GetComponent<Animation>().AddClip(destroyClip, "DestroyHit");
 			
 			float time = clone.GetComponent<Animation>().GetClip("DestroyHit").length;
 			
 			// The event fires at the clip's end and calls DestroySpawns with the clone as
-			// argument; it is added to the shared clip, so each call adds one more event to it.
+			// argument; it is added to this clone's own copy of the clip.
 			AnimationEvent clip = new AnimationEvent();
 			clip.time = time;
 			clip.functionName = "DestroySpawns";
 			clip.objectReferenceParameter = clone;
 			clone.GetComponent<Animation>().GetClip("DestroyHit").AddEvent(clip);
+			clone.animation.Play("DestroyHit");
 			// Add throws if the same target already has a live hint, so each target should get
 			// only one call until its entry is pruned.
 			DestroyHintList.Add(go, clone);

@@ -81,6 +81,8 @@ namespace UnityEngine
 
         public AnimationClip GetClip(string name) { return this[name].clip; }
 
+        public void AddClip(AnimationClip clip, string newName) { states[newName] = new AnimationState(clip); }
+
         // There is no default clip to play.
         public bool Play() { return false; }
 
