@@ -22,10 +22,16 @@ public class GSPanelMission : MonoBehaviour {
 	
 	void OnEnable()
 	{
+		instance = this;
 		unFinish = true;
 		Init();
 		animation.Play("missionGet");
 		animation.PlayQueued("missionMailGet", QueueMode.CompleteOthers);
+	}
+	
+	void OnDisable()
+	{
+		Disable();
 	}
 	
 	void Disable()
