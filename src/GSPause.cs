@@ -48,8 +48,9 @@ public class GSPause : SceneState
                 if (MapManager.Share.IsShooterMode())
                 {
                     // In infinite mode, input for each map type depends on whether its server
-                    // guide succeeded; when the guide is null, AcceptInput is left as it was.
+                    // guide succeeded; when the guide is null, input is accepted.
                     Guide guide =  GuideManager.Share.GetServerGuide(19);
+                    ShooterInput.Instance.AcceptInput = true;
                     if (guide != null)
                     {
                         if (guide.success == 1)
@@ -66,6 +67,7 @@ public class GSPause : SceneState
                 {
                     //飞行传送门
                     Guide guide = GuideManager.Share.GetServerGuide(21);
+                    ShooterInput.Instance.AcceptInput = true;
                     if (guide != null)
                     {
                         if (guide.success == 1)
@@ -81,6 +83,7 @@ public class GSPause : SceneState
                 else if (MapManager.Share.IsParkourMode())
                 {
                     Guide guide = GuideManager.Share.GetServerGuide(25);
+                    ShooterInput.Instance.AcceptInput = true;
                     if (guide != null)
                     {
                         if (guide.success == 1)
