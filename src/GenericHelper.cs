@@ -258,6 +258,7 @@ public class GenericHelper
                 if (remainder.StartsWith("\""))
                 {
                     int lastCommaIndex = -1;
+                    bool closed = false;
 
                     for (int i = 1; i < remainder.Length; i++)
                     {
@@ -274,16 +275,27 @@ public class GenericHelper
                                 string word = remainder.Substring(1, i - 1);
                                 word = word.Replace("\"\"", "\"");
                                 rowitem.Add(word);
-                                // The closing quote is removed but the comma after it stays, so
-                                // the next pass starts on a comma, takes the empty text before it
-                                // as a field and then removes it. For "x",y this gives x, an empty
-                                // field, then y.
+                                // The closing quote and the comma after it are removed, so the
+                                // next pass starts on the next field. For "x",y this gives x, then
+                                // y; a comma that ends the line adds a final empty field.
                                 remainder = remainder.Remove(0, i + 1);
+                                if (remainder.Length != 0)
+                                {
+                                    remainder = remainder.Remove(0, 1);
+                                    if (remainder.Length == 0)
+                                        rowitem.Add("");
+                                }
+                                closed = true;
                                 break;
                             }
                             else
                                 lastCommaIndex = i;
                         }
+                    }
+                    if (!closed)
+                    {
+                        rowitem.Add(remainder.Substring(1).Replace("\"\"", "\""));
+                        break;
                     }
                 }
                 else
@@ -296,7 +308,11 @@ public class GenericHelper
                     // The comma is removed only when one was found; on the last field the loop
                     // ends so the row is not scanned again.
                     if (commaindex != remainder.Length)
+                    {
                         remainder = remainder.Remove(0, commaindex+1);
+                        if (remainder.Length == 0)
+                            rowitem.Add("");
+                    }
                     else
                         break;
                 }
