@@ -68,6 +68,7 @@ public class ImpulseWave : SpawnerPhysicalBullet
                     else
                     {
                         health.OnDamage(damage * kBossDamageRage, false);
+                        Spawner.Kill(fx_Clone);
                         Destroy(this.gameObject);
                     }
                 }
@@ -80,6 +81,7 @@ public class ImpulseWave : SpawnerPhysicalBullet
                     else
                     {
                         health.OnDamage(damage * kBossDamageRage, true);
+                        Spawner.Kill(fx_Clone);
                         Destroy(this.gameObject);
                     }
                     // Only kindled hits record the last damaged health.
