@@ -38,6 +38,7 @@ public class ImpulseWaveLaunch : Launcher
         if (cloneFx != null)
         {
             Spawner.Kill(cloneFx);
+            cloneFx = null;
         }
         if (bag != null)
         {
