@@ -119,8 +119,9 @@ public class LaserGun : Weapon
                     {
                         damage *= Utility.HarmRate();
                     }
-                    // Scaled by frame time and rate so the beam deals damage continuously.
-                    health.OnDamage(damage * Time.deltaTime * weaponData.GetRate(), -d_laserTF.forward, hit.point, true);
+                    // Scaled by the longer of the frame time and the shot interval, times rate, so the
+                    // beam deals damage continuously.
+                    health.OnDamage(damage * Mathf.Max(Time.deltaTime, 1 / weaponData.GetRate()) * weaponData.GetRate(), -d_laserTF.forward, hit.point, true);
                 }
             }
         }
