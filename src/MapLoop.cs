@@ -368,7 +368,7 @@ public class MapLoop : MonoBehaviour
             if (Physics.Raycast(start, vpRotation * new Vector3(0, 0, 1), out info, 2, 1 << LayerMask.NameToLayer("HitPlayer")))
             {
                 d_runnedLength--;
-                vpPosition += Vector3.back;
+                CalculateLinePosition();
                 relivePosition = vpPosition;
             }
             else
