@@ -216,7 +216,7 @@ public class MapSegment : MonoBehaviour
 	void DespawnPreOrUnusedSegments(){
 		foreach (var segment in preOrUnusedSegments) {
 			// The current segment is excluded so it is not torn down while the player is on it.
-			if(segment != gameObject)
+			if(segment != null && segment != gameObject)
 			{
 				var seg = segment.GetComponent<MapSegment>();
 				seg.DespawnMapSegment();
