@@ -116,6 +116,7 @@ public class Motor : Vehicle
 			gas.SetActive(false);
 		}
 		_animation.OnEnd();
+		_motorAudio.Stop();
 	}
 	
 	public override void OnAnimateHit()
@@ -131,6 +132,7 @@ public class Motor : Vehicle
 			gas.SetActive(false);
 		}
 		_animation.OnDie();
+		_motorAudio.Stop();
 	}
 
 	public void LoadFS()
