@@ -104,7 +104,8 @@ class MoveAloneParabola : MonoBehaviour
         transform.localPosition += new Vector3(0, ty, tz);
 
         // 57.3 converts radians to degrees. Only the change since the last frame is applied.
-        curRotate.x = Mathf.Atan(ty / tz) * 57.3f;
+        if (tz != 0)
+            curRotate.x = Mathf.Atan(ty / tz) * 57.3f;
         transform.Rotate(curRotate.x - lastRotate.x, 0, 0);
 
         // Finishes once the object passes start.z + end.z in the direction of travel. The callback
