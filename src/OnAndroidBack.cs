@@ -36,6 +36,7 @@ public class OnAndroidBack : MonoBehaviour
 				if(action != null){
 					action();
 				}
+				return;
 			}
 			
 			//退出游戏，弹出提示框，如果点击了确定，就退出游戏		
