@@ -1,5 +1,6 @@
 using System.Text;
 using System.Collections.Generic;
+using System.Globalization;
 /// <summary>
 /// 游戏角色数据类
 /// </summary>
@@ -29,7 +30,7 @@ public class PlayerData
 
     /// <summary>
     /// Reads eighteen columns in fixed order. locked must be text that bool.Parse accepts
-    /// ("True"/"False"), and the floats use float.Parse with the current culture.
+    /// ("True"/"False"), and the floats use float.Parse with the invariant culture.
     /// </summary>
     public PlayerData(DataConfig gc)
     {
@@ -37,10 +38,10 @@ public class PlayerData
         id = int.Parse(gc.data[startIndex++]);
         name = gc.data[startIndex++];
         heart = int.Parse(gc.data[startIndex++]);
-        hp = float.Parse(gc.data[startIndex++]);
-        armor = float.Parse(gc.data[startIndex++]);
-        speed = float.Parse(gc.data[startIndex++]);
-        jump = float.Parse(gc.data[startIndex++]);
+        hp = float.Parse(gc.data[startIndex++], CultureInfo.InvariantCulture);
+        armor = float.Parse(gc.data[startIndex++], CultureInfo.InvariantCulture);
+        speed = float.Parse(gc.data[startIndex++], CultureInfo.InvariantCulture);
+        jump = float.Parse(gc.data[startIndex++], CultureInfo.InvariantCulture);
         weaponId = int.Parse(gc.data[startIndex++]);
         locked = bool.Parse(gc.data[startIndex++]);
         unlockCondition = int.Parse(gc.data[startIndex++]);
@@ -49,8 +50,8 @@ public class PlayerData
         background = gc.data[startIndex++];
         spriteNameInGame = gc.data[startIndex++];
         nameUI = gc.data[startIndex++];
-        continueTime = float.Parse(gc.data[startIndex++]);
-        timeCD = float.Parse(gc.data[startIndex++]);
+        continueTime = float.Parse(gc.data[startIndex++], CultureInfo.InvariantCulture);
+        timeCD = float.Parse(gc.data[startIndex++], CultureInfo.InvariantCulture);
         personalDescription = gc.data[startIndex++];
     }
 
