@@ -93,6 +93,7 @@ public class PlayerGuideMain : MonoBehaviour
 	void SetNewPlayerData (GuideManager.GuideType type, Action callback = null)
 	{
 		guide.id = (int)type;
+		mDestoryAction = callback;
 		// isneedSetGuide stays true for every listed type. It turns false only for end_guide and
 		// unknown types, so those neither show anything nor mark IsGuiding.
 		bool isneedSetGuide = true;
@@ -304,8 +305,10 @@ public class PlayerGuideMain : MonoBehaviour
 			Time.timeScale = 1;
 		}
 
-		if (mDestoryAction != null)
-			mDestoryAction ();
+		System.Action destoryAction = mDestoryAction;
+		mDestoryAction = null;
+		if (destoryAction != null)
+			destoryAction ();
 		if (guide != null) {
 			// Reports the step as finished only when a guide was actually created.
 			GuideManager.Share.OnCheckGuideFinish (id);
