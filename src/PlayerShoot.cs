@@ -842,6 +842,15 @@ public class PlayerShoot : MonoBehaviour
 
     public void OnShapeShift(DropData dd)
     {
+        if (hasVehicle && shapeShiftGameObject)
+        {
+            playerTank.StopFire();
+            Spawner.Kill (shapeShiftGameObject);
+            if (tankEffect)
+            {
+                Spawner.Kill (tankEffect);
+            }
+        }
         hasVehicle = true;
         GameObject go = Resources.Load<GameObject>("Prefabs/Players/Tank");
         GameObject tankEffectGo = Resources.Load<GameObject>("Prefabs/Effects/FX_Tank_change");
