@@ -118,7 +118,9 @@ public class ShootManager : MonoBehaviour
         GameScore.HpAmountMax = heartCnt + addCnt;
         //服装属性
         int type = GameRuntimeData.GetCostumeAdditionalEffectType();
-        // Costume effect type 0 boosts score and 1 boosts gold; other types assign neither here.
+        // Costume effect type 0 boosts score and 1 boosts gold; other types leave both at zero.
+        GameScore.FashionBonusToScore = 0;
+        GameScore.FashionBonusToGold = 0;
         if (type == 0)
         {
             GameScore.FashionBonusToScore = GameRuntimeData.GetCostumeAdditonalEffectStrength();
@@ -197,10 +199,14 @@ public class ShootManager : MonoBehaviour
         //武器属性加成
         WeaponInfo wInfo = UserInfoUtil.GetCurrentWeapon();
         int wType = wInfo.GetSpecialEffectType();
-        // Only weapon effect type 2 assigns a gold bonus; other types leave it unassigned here.
+        // Only weapon effect type 2 assigns a gold bonus; other types reset it to zero.
         if (wType == 2)
         {
             GameScore.WeaponSpecialBonusToGold = wInfo.GetSpecialEffectStrength();
+        }
+        else
+        {
+            GameScore.WeaponSpecialBonusToGold = 0;
         }
     }
 
