@@ -291,7 +291,7 @@ namespace Sirius.Protocol
                 return;
 
             List<int> ids = null;
-            foreach (var pair in query_dict_)
+            foreach (var pair in new List<KeyValuePair<int, NetQuery>>(query_dict_))
             {
                 NetQuery qry = pair.Value;
                 // Reading state latches TimeOut once WaitTime is at or below zero, so only Waiting
@@ -331,13 +331,13 @@ namespace Sirius.Protocol
             // reset the counter, so Update gets fresh reconnect attempts.
             if(!bRetry)
             {
-                foreach (var pair in query_dict_)
+                var pending = new List<KeyValuePair<int, NetQuery>>(query_dict_);
+                query_dict_.Clear();
+                foreach (var pair in pending)
                 {
                     pair.Value.SetResult(-1, "服务器连接失败！", null);
                     pair.Value.SafeCallBack();
                 }
-
-                query_dict_.Clear();
             }
             else
             {
