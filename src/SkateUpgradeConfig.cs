@@ -65,16 +65,17 @@ public class SkateUpgradeConfig
             DataConfig _gc = gcList[start];
             int _iIndex = 0;
             //此句为滑板ID
-            id = int.Parse(_gc.data[_iIndex++]);
+            int _rowID = int.Parse(_gc.data[_iIndex++]);
             // A positive first cell starts a skate. Zero or a negative value marks a stage row.
-            if (id > 0)
+            if (_rowID > 0)
             {
-                // If stages were already collected, this header belongs to the next skate. start
+                // If a header or stages were already read, this header belongs to the next skate. start
                 // is left on it for the caller.
-                if(skateStage.Count > 0)
+                if(skateStage.Count > 0 || id > 0)
                 {
                     return;
                 }
+                id = _rowID;
                 name = _gc.data[_iIndex++];
                 maxLevel = int.Parse(_gc.data[_iIndex++]);
                 level = int.Parse(_gc.data[_iIndex++]);
@@ -86,8 +87,8 @@ public class SkateUpgradeConfig
             }
             else
             {
-                // In a stage row, level comes from column 1. The marker in column 0 only
-                // overwrites id.
+                // In a stage row, level comes from column 1. The marker in column 0 is not
+                // stored.
                 SkateStage _stage = new SkateStage
                 {
                     level = int.Parse(_gc.data[_iIndex++]),
