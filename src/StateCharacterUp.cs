@@ -792,6 +792,10 @@ public class StateCharacterUp : SceneState
 
 	void ShowCostumes (int selectRole)
 	{
+		if (costumeIcon)
+		{
+			Destroy(costumeIcon);
+		}
 		costumeIcon = Instantiate(Resources.Load("UI/Prefab/CostumeIcon")) as GameObject;
 
 		GameObject tmpObj = GenericHelper.FindChildByName(uiGrid , "Template_Item");
