@@ -73,8 +73,8 @@ public class StateEquipmentItem : SceneState {
         {
             isEnableSetPosition = false;
 
-            // GameRuntimeData.currentselectEquipment is used as a list index here but is set to a
-            // weapon id in OnButtonDon, so the two must agree.
+            // GameRuntimeData.currentselectEquipment holds a weapon id, as set in OnButtonDon, and
+            // is matched against each row's weapon id.
             InitListItemPosition();
         }
     }
@@ -134,9 +134,16 @@ public class StateEquipmentItem : SceneState {
     {
         if(mScrollViewCenter != null)
         {
-            // Throws if the stored selection is not a valid index into equipmentList, for example
-            // when the weapon list is empty.
-            mScrollViewCenter.CenterOn(equipmentList[GameRuntimeData.currentselectEquipment].transform);
+            // Centers the row whose weapon id matches the stored selection; nothing is centered if
+            // no row matches.
+            foreach (GameObject row in equipmentList)
+            {
+                if (weaponGameObject[row] == GameRuntimeData.currentselectEquipment)
+                {
+                    mScrollViewCenter.CenterOn(row.transform);
+                    break;
+                }
+            }
         }
     }
     void OnConfirm(GameObject go)
