@@ -143,7 +143,7 @@ public class StateFinal : SceneState
         int index = GameDataMng.UserInfo.StageIdSelected;
         // Stage ids are 1-based, so rankInfos is indexed with index minus 1; the history label
         // shows only when this run did not beat the record.
-        if (GameScore.totalScore < GameDataMng.UserInfo.rankInfos[index - 1].ScoreHistory) {
+        if (index <= GameDataMng.UserInfo.rankInfos.Count && GameScore.totalScore < GameDataMng.UserInfo.rankInfos[index - 1].ScoreHistory) {
             if(index <= GameDataMng.UserInfo.rankInfos.Count) {
                 labelHistoryScore.GetComponentInChildren<UILabel>().text = GameDataMng.UserInfo.rankInfos[index - 1].ScoreHistory.ToString("D");
             }
