@@ -759,9 +759,10 @@ public class StateHomePage : SceneState
         {
             GameRuntimeData.currentCostume = GameDataMng.UserInfo.costumeSelectList[SelectRole];
         }
-        // Stops every coroutine on this object, including a pending EnterStage wait. That wait
-        // would otherwise leave the stage collider off.
+        // Stops every coroutine on this object, including a pending EnterStage wait. The stage
+        // collider that wait would have turned back on is enabled here instead.
         StopAllCoroutines();
+        m_enterStage.GetComponent<BoxCollider>().enabled = true;
         StartCoroutine(Background.share.OnChangeBackGround());
         GameRuntimeData.currentSelectPeople = SelectRole;
         UserInfoUtil.SelectRole(SelectRole);
