@@ -149,10 +149,10 @@ public class StatePrepare : SceneState
                     MessageBoxData mbd = new MessageBoxData();
                     mbd.body = "体力不足";
                     mbd.Single = true;
-                    // With no energy the start button collider stays disabled, since nothing here
-                    // turns it back on.
+                    // With no energy the start button collider is turned back on when the message
+                    // box closes.
                     UIMessageBox.Create(mUIRoot, mbd, (n) =>
-                        { });
+                        { buttonStart.GetComponent<BoxCollider>().enabled = true; });
                 }
             }
        
