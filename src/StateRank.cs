@@ -355,7 +355,9 @@ public class StateRank : SceneState
         // The chest is found again later by partial name "TreasureBox", so the clone's "(Clone)"
         // suffix does not matter.
         GameObject treasureBox = Instantiate(Resources.Load("UI/Prefab/TreasureBox")) as GameObject;
+        Vector3 treasureScale = treasureBox.transform.localScale;
         treasureBox.transform.parent = mRoot.transform;
+        treasureBox.transform.localScale = treasureScale;
 
         TweenPosition position = treasureBox.GetComponent<TweenPosition>();
 
