@@ -68,20 +68,23 @@ public class TaskData
     {
         // This consumes one header row (id >= 0) and the stage rows that follow it (id < 0). It
         // stops at the next header, leaving start there.
+        bool _headerRead = false;
         while (start < gcList.Count)
         {
             DataConfig _gc = gcList[start];
             int _iIndex = 0;
-            id = int.Parse(_gc.data[_iIndex++]);
-            // A negative id marks a stage row, and id keeps that negative value.
-            if (id >= 0)
+            int _rowId = int.Parse(_gc.data[_iIndex++]);
+            // A negative row id marks a stage row, and id keeps the header's value.
+            if (_rowId >= 0)
             {
-                // A header after collected stages belongs to the next task. The method returns
-                // without advancing start.
-                if (StageConfigs.Count > 0)
+                // A header after the first header or collected stages belongs to the next task.
+                // The method returns without advancing start.
+                if (StageConfigs.Count > 0 || _headerRead)
                 {
                     return;
                 }
+                _headerRead = true;
+                id = _rowId;
                 key = int.Parse(_gc.data[_iIndex++]);
                 type = int.Parse(_gc.data[_iIndex++]);
                 name = _gc.data[_iIndex++];
