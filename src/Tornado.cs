@@ -82,6 +82,7 @@ public class Tornado : SpawnerPhysicalBullet
 					else
 					{
 						defender.OnDamage(harm*kBossDamageRage,false);
+						Spawner.Kill(fx_tornado);
 						Destroy(this.gameObject);
 					}
 				}
@@ -95,6 +96,7 @@ public class Tornado : SpawnerPhysicalBullet
 					else
 					{
 						defender.OnDamage(harm*kBossDamageRage, true);
+						Spawner.Kill(fx_tornado);
 						Destroy(this.gameObject);
 					}
 
