@@ -348,7 +348,10 @@ public class UIActivity : MonoBehaviour
 		EnergyHelper.AddEnergyInActivity(value);
 		// Uses one claim of the current window; Init then re-evaluates the button against the new
 		// count.
-		GameDataMng.UserInfo.activityRecordInfo.getPowerTimes--;
+		if (Utility.IsRewardPowerTime2())
+			GameDataMng.UserInfo.activityRecordInfo.getPowerTimes = 0;
+		else
+			GameDataMng.UserInfo.activityRecordInfo.getPowerTimes--;
 		infos[0].isReward = true;
 		Init(infos);
 		ShowContent();
