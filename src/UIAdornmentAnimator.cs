@@ -41,11 +41,13 @@ public class UIAdornmentAnimator : MonoBehaviour
         {
             // With one clip there is no cycling; the override is installed and that clip just
             // plays.
-            animatorOverrideController[clips[index].name] = clips[index];
+            if (clips.Length == 1)
+                animatorOverrideController[clips[index].name] = clips[index];
             animator.runtimeAnimatorController = animatorOverrideController;
         }
         else
         {
+            animator.runtimeAnimatorController = animatorOverrideController;
             delayTimes = new float[clips.Length];
 
             for (int i = 0; i < clips.Length; ++i)
