@@ -99,13 +99,12 @@ public class UIItemItem : MonoBehaviour
 			GameObject mainMenuPortraint = GameObject.Find("pfMainMenu_Portrait");
 			GameObject perpareInTheGame = GenericHelper.FindChildByPartName(mainMenuPortraint,"Panel - Prepare",true);
 			buttomBuyAdd = GenericHelper.FindChildByName(perpareInTheGame,"BottomBuyAdd",true);
-			// Entries are added on every Init, so a second Init for the random skill throws on the
-			// duplicate key.
+			// Entries are set on every Init, so a second Init for the random skill overwrites them.
 			foreach(KeyValuePair<SkillDB.SkillEnum,SkillDB.SkillData> pair in Database.instance.skillDB.skillData)
 			{
 				if(pair.Value.isRandomSkill)
 				{
-					randomSkill.Add(pair.Key,pair.Value.weight);
+					randomSkill[pair.Key] = pair.Value.weight;
 				}
 			}
 			UIEventListener.Get(itemButton).onClick = OnBuyRandomSkill;
@@ -151,7 +150,13 @@ public class UIItemItem : MonoBehaviour
 
 	public void OnButtonBuy( GameObject go )
 	{
-		if (buyingtype == 0) 
+		if (UserInfoUtil.GetItemNum(info.id) >= info.hold)
+		{
+			UIMessageBox.Create(SceneState.mUIRoot,new MessageBoxData(){ body = string.Format("道具数量已经达到最大值({0})", info.hold),Single = true},delegate(int n) {
+				StatePrepare.Share.SetGuideInit();
+			});
+		}
+		else if (buyingtype == 0) 
 		{
 			if (GameDataMng.UserInfo.Diamond >=  info.buyDiamond) 
 			{
@@ -214,7 +219,7 @@ public class UIItemItem : MonoBehaviour
 		buyingEffect.SetActive (true);
 		UIStateManager.share.ShowCommon (true);
 		int itemNum = UserInfoUtil.GetItemNum(info.id);
-		// At or over the cap the currency has already been spent and no item is added.
+		// At or over the cap no item is added.
 		if (itemNum >= info.hold) 
 		{
 			UIMessageBox.Create(SceneState.mUIRoot,new MessageBoxData(){ body = string.Format("道具数量已经达到最大值({0})", info.hold),Single = true},delegate(int n) {
@@ -300,7 +305,8 @@ public class UIItemItem : MonoBehaviour
 		int weightTotal = 0;
 		foreach (KeyValuePair<SkillDB.SkillEnum,int> pair in randomSkill) 
 		{
-			weightTotal = weightTotal + pair.Value;
+			if (pair.Key != GameDataMng.UserInfo.randomSkillID)
+				weightTotal = weightTotal + pair.Value;
 		}
 		JudegRandom (weightTotal);
 	}
@@ -311,8 +317,12 @@ public class UIItemItem : MonoBehaviour
 		// pick the first and 3-5 the second.
 		int randomNumber = Random.Range (1, weightTotal + 1);
 		int number = 0;
+		// The skill already held is left out of the draw unless it is the only one with weight.
+		bool keepHeld = weightTotal == 0;
 		foreach (KeyValuePair<SkillDB.SkillEnum,int> pair in randomSkill) 
 		{
+			if (!keepHeld && GameDataMng.UserInfo.randomSkillID == pair.Key)
+				continue;
 			number = number + pair.Value;
 			if (randomNumber <= number) 
 			{
@@ -323,10 +333,10 @@ public class UIItemItem : MonoBehaviour
 				{
 					textLabel.text = skillData.showIntroduction;
 				}
-				// Drawing the skill already held rerolls, recursing with the same total until a
-				// different one comes up; with only one random skill this never ends.
+				// Drawing the skill already held happens only when it is the only one with weight;
+				// it is then kept.
 				if(GameDataMng.UserInfo.randomSkillID == pair.Key)
-				{JudegRandom(weightTotal);}
+				{break;}
 				else
 				{
 					GameDataMng.UserInfo.randomSkillID = pair.Key;
