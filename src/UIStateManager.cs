@@ -465,13 +465,14 @@ public class UIStateManager : SceneState
 
     /// <summary>
     /// Applies the user's music and sound settings; music restarts only if a different clip was
-    /// playing.
+    /// playing or none was playing.
     /// </summary>
     public void SetMusicAndVoice()
     {
         if (GameDataMng.UserSetting.IsMusicEnable())
         {
-            if (this.currentMusic.clip != this.musicInMainMenu)
+            this.currentMusic.mute = false;
+            if (this.currentMusic.clip != this.musicInMainMenu || !this.currentMusic.isPlaying)
             {
                 this.currentMusic.Stop();
                 this.currentMusic.clip = this.musicInMainMenu;
