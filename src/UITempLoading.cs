@@ -49,6 +49,7 @@ public class UITempLoading : MonoBehaviour
 
     public void DestoryMe()
     {
+        root.SetActive(false);
         Destroy(this.gameObject);
     }
 }
