@@ -58,6 +58,11 @@ public class UIVoiceMusicSetting : MonoBehaviour
 			SetMusic();
 			GameDataMng.UserSetting.SetAudio(1f);
 			GameDataMng.UserSetting.Save();
+
+			if (Arsenal.instance != null)
+   			{
+				Arsenal.instance.SetAudioVolume(GameDataMng.UserSetting.AudioVolume);
+			}
 		}
 
 	}
