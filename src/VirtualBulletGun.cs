@@ -320,7 +320,7 @@ public class VirtualBulletGun : Weapon
 			{
 
 				Health h = hitInfo.transform.GetComponent<Health>() ??
-				           hitInfo.transform.parent.GetComponent<Health>();
+				           (hitInfo.transform.parent ? hitInfo.transform.parent.GetComponent<Health>() : null);
 				if (h)
 				{
                     // Missile kills count as skill kills; everything else counts as a weapon kill.
@@ -333,7 +333,7 @@ public class VirtualBulletGun : Weapon
                         h.GetKilledType = BarrierKilledType.ByWeapon;
                     }
 
-                    Barrier barrier = hitInfo.transform.parent.GetComponent<Barrier>() ??
+                    Barrier barrier = (hitInfo.transform.parent ? hitInfo.transform.parent.GetComponent<Barrier>() : null) ??
                                       hitInfo.transform.GetComponent<Barrier>(); 
 
                     if (barrier != null)
