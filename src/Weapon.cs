@@ -96,7 +96,7 @@ public class Weapon : MonoBehaviour
 	{
 		if (fsScript != null)
 		{
-			fsScript.gameObject.SetActive(false);
+			fsScript.gameObject.SetActive(show);
 		}
 	}
 	
