@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 /// <summary>
 /// One weapon row from the configuration table: identity, combat stats, unlock rules, price and
@@ -105,43 +106,43 @@ public class WeaponData
         this.isSell = bool.Parse(gc.data[j++]);
         this.isSkillUsed = bool.Parse(gc.data[j++]);
 
-        // float.Parse uses the current culture, so a device whose locale writes a decimal comma
-        // can read "0.5" differently or fail on it.
-        this.coolingTime = float.Parse(gc.data[j++]);
-        this.usedTime = float.Parse(gc.data[j++]);
-        this.usedDelayTime = float.Parse(gc.data[j++]);
-        this.duration = float.Parse(gc.data[j++]);
+        // float.Parse uses the invariant culture, so "0.5" is read the same whatever the
+        // device locale.
+        this.coolingTime = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.usedTime = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.usedDelayTime = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.duration = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
         this.bulletPerShell = int.Parse(gc.data[j++]);
-        this.damage = float.Parse(gc.data[j++]);
-        this.damageMax = float.Parse(gc.data[j++]);
-        this.ammo = float.Parse(gc.data[j++]);
-        this.ammoMax = float.Parse(gc.data[j++]);
-        this.range = float.Parse(gc.data[j++]);
+        this.damage = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.damageMax = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.ammo = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.ammoMax = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.range = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
 
-        this.showDistance = float.Parse(gc.data[j++]);
-        this.firingLineAngle = float.Parse(gc.data[j++]);
-        this.firingLineSpan = float.Parse(gc.data[j++]);
-        this.firingLineAmount = float.Parse(gc.data[j++]);
+        this.showDistance = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.firingLineAngle = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.firingLineSpan = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.firingLineAmount = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
 
-        this.enhancedRange = float.Parse(gc.data[j++]);
-        this.enhancedDamageBonus = float.Parse(gc.data[j++]);
-        this.enhancedTime = float.Parse(gc.data[j++]);
+        this.enhancedRange = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.enhancedDamageBonus = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.enhancedTime = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
         this.atkType = int.Parse(gc.data[j++]);
-        this.coneAngle = float.Parse(gc.data[j++]);
-        this.radius = float.Parse(gc.data[j++]);
-        this.frequency = float.Parse(gc.data[j++]);
-        this.frequencyMax = float.Parse(gc.data[j++]);
-        this.gravity = float.Parse(gc.data[j++]);
-        this.speed = float.Parse(gc.data[j++]);
+        this.coneAngle = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.radius = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.frequency = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.frequencyMax = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.gravity = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.speed = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
 
-        this.scoreAddtion = float.Parse(gc.data[j++]);
-        this.scoreAddPreLv = float.Parse(gc.data[j++]);
+        this.scoreAddtion = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
+        this.scoreAddPreLv = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
         this.specialAdditionType = int.Parse(gc.data[j++]);
-        this.specialAdditionStrength = float.Parse(gc.data[j++]);
+        this.specialAdditionStrength = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
         this.specialAdditionDescription = gc.data[j++];
 
         this.damageEffect = gc.data[j++];
-        this.speedY = float.Parse(gc.data[j++]);
+        this.speedY = float.Parse(gc.data[j++], CultureInfo.InvariantCulture);
 
         this.locked = bool.Parse(gc.data[j++]);
         this.unlockCondition = int.Parse(gc.data[j++]);
