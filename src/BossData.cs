@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Boss row: ID, name, skill formula, shared cooldown, duration, read in that column order.
@@ -26,8 +27,8 @@ public class BossData
         ID = int.Parse(gc.data[cursor++]);
         name = gc.data[cursor++];
         formula = gc.data[cursor++];
-        shareSkillCD = float.Parse(gc.data[cursor++]);
-        durationTime = float.Parse(gc.data[cursor++]);
+        shareSkillCD = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        durationTime = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
     }
 
     public string formula
@@ -65,7 +66,7 @@ public class BossData
             {
                 int dropID = int.Parse(dropString[0]);
                 int dropWeight = int.Parse(dropString[1]);
-                float cd = float.Parse(dropString[2]);
+                float cd = float.Parse(dropString[2], CultureInfo.InvariantCulture);
 
                 skillAndWeight.Add(dropID, dropWeight);
                 skillCD.Add(dropID, cd);

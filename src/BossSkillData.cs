@@ -1,3 +1,5 @@
+using System.Globalization;
+
 /// <summary>
 /// Boss skill row: ID, name, cooldown, damage, in that column order.
 /// </summary>
@@ -10,7 +12,7 @@ public class BossSkillData {
         int cursor = 0;
         ID = int.Parse(gc.data[cursor++]);
         name = gc.data[cursor++];
-        CDTime = float.Parse(gc.data[cursor++]);
+        CDTime = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
         damage = int.Parse(gc.data[cursor++]);
     }
 

@@ -1,3 +1,5 @@
+using System.Globalization;
+
 /// <summary>
 /// Drop item row, 12 columns in parse order.
 /// </summary>
@@ -23,12 +25,12 @@ public class DropData
         name = gc.data[cursor++];
         condition = gc.data[cursor++];
 
-        buff = float.Parse(gc.data[cursor++]);
-        info = float.Parse(gc.data[cursor++]);
+        buff = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        info = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
         flag = int.Parse(gc.data[cursor++]);
-        duration = float.Parse(gc.data[cursor++]);
-        dehp = float.Parse(gc.data[cursor++]);
-        displayDistance = float.Parse(gc.data[cursor++]);
+        duration = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        dehp = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
+        displayDistance = float.Parse(gc.data[cursor++], CultureInfo.InvariantCulture);
         prefab = gc.data[cursor++];
         picture = gc.data[cursor++];
         // Last column, so no increment. Only this cell is read past picture, and any trailing

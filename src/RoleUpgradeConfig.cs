@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// 玩家所需的信息
@@ -132,14 +133,14 @@ public class RoleUpgradeConfig
                 GrowthHP = int.Parse(_gc.data[_iIndex++]);
                 BaseArmor = int.Parse(_gc.data[_iIndex++]);
                 GrowthArmor = int.Parse(_gc.data[_iIndex++]);
-                BaseScoreAdd = float.Parse(_gc.data[_iIndex++]);
-                GrowthScoreAdd = float.Parse(_gc.data[_iIndex++]);
-                BaseExpAdd = float.Parse(_gc.data[_iIndex++]);
-                GrowthExpAdd = float.Parse(_gc.data[_iIndex++]);
-                BaseSkillAdd = float.Parse(_gc.data[_iIndex++]);
-                GrowthSkillAdd = float.Parse(_gc.data[_iIndex++]);
-                BaseGoldAdd = float.Parse(_gc.data[_iIndex++]);
-                GrowthGoldAdd = float.Parse(_gc.data[_iIndex++]);
+                BaseScoreAdd = float.Parse(_gc.data[_iIndex++], CultureInfo.InvariantCulture);
+                GrowthScoreAdd = float.Parse(_gc.data[_iIndex++], CultureInfo.InvariantCulture);
+                BaseExpAdd = float.Parse(_gc.data[_iIndex++], CultureInfo.InvariantCulture);
+                GrowthExpAdd = float.Parse(_gc.data[_iIndex++], CultureInfo.InvariantCulture);
+                BaseSkillAdd = float.Parse(_gc.data[_iIndex++], CultureInfo.InvariantCulture);
+                GrowthSkillAdd = float.Parse(_gc.data[_iIndex++], CultureInfo.InvariantCulture);
+                BaseGoldAdd = float.Parse(_gc.data[_iIndex++], CultureInfo.InvariantCulture);
+                GrowthGoldAdd = float.Parse(_gc.data[_iIndex++], CultureInfo.InvariantCulture);
                 BaseItem = int.Parse(_gc.data[_iIndex++]);
                 BasePrice = int.Parse(_gc.data[_iIndex++]);
                 CostMax = int.Parse(_gc.data[_iIndex++]);
@@ -155,7 +156,7 @@ public class RoleUpgradeConfig
                     AddedNum = int.Parse(_gc.data[_iIndex++]),
                     FixedID = int.Parse(_gc.data[_iIndex++]),
                     FixedNum = int.Parse(_gc.data[_iIndex++]),
-                    AddedScore = float.Parse(_gc.data[_iIndex++])
+                    AddedScore = float.Parse(_gc.data[_iIndex++], CultureInfo.InvariantCulture)
                 };
                 // If two stage rows share a Level, Dictionary.Add throws ArgumentException.
                 StageConfigs.Add(_stage.Level, _stage);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// 技能数据集
@@ -227,9 +228,9 @@ public class SkillDB
             buyingTimes = int.Parse(gc.data[_iIndex++]);
             buyingAmountOnce = int.Parse(gc.data[_iIndex++]);
             ColdTime = int.Parse(gc.data[_iIndex++]);
-            buff = float.Parse(gc.data[_iIndex++]);
-            info = float.Parse(gc.data[_iIndex++]);
-            duration = float.Parse(gc.data[_iIndex++]);
+            buff = float.Parse(gc.data[_iIndex++], CultureInfo.InvariantCulture);
+            info = float.Parse(gc.data[_iIndex++], CultureInfo.InvariantCulture);
+            duration = float.Parse(gc.data[_iIndex++], CultureInfo.InvariantCulture);
             // bool.Parse accepts "True" or "False" in any letter case. Anything else, including 0
             // or 1, throws.
             buyable = bool.Parse(gc.data[_iIndex++]);
@@ -237,10 +238,10 @@ public class SkillDB
             locked = bool.Parse(gc.data[_iIndex++]);
             isRandomSkill = bool.Parse(gc.data[_iIndex++]);
             weight = int.Parse(gc.data[_iIndex++]);
-            unlockDiamond = float.Parse(gc.data[_iIndex++]);
-            unlockCoin = float.Parse(gc.data[_iIndex++]);
-            buyDiamond = float.Parse(gc.data[_iIndex++]);
-            buyCoin = float.Parse(gc.data[_iIndex++]);
+            unlockDiamond = float.Parse(gc.data[_iIndex++], CultureInfo.InvariantCulture);
+            unlockCoin = float.Parse(gc.data[_iIndex++], CultureInfo.InvariantCulture);
+            buyDiamond = float.Parse(gc.data[_iIndex++], CultureInfo.InvariantCulture);
+            buyCoin = float.Parse(gc.data[_iIndex++], CultureInfo.InvariantCulture);
             showName = gc.data[_iIndex++];
             showIntroduction = gc.data[_iIndex++];
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// 系统数据
@@ -41,8 +42,8 @@ public class SystemData
         //ID
         id = int.Parse(gc.data[index++]);
         // The two invulnerability times are floats. star2score is an integer.
-        hitInvulTime = float.Parse(gc.data[index++]);
-        resInvulTime = float.Parse(gc.data[index++]);
+        hitInvulTime = float.Parse(gc.data[index++], CultureInfo.InvariantCulture);
+        resInvulTime = float.Parse(gc.data[index++], CultureInfo.InvariantCulture);
         star2score = int.Parse(gc.data[index++]);
     }
 
