@@ -112,6 +112,7 @@ public class RoleUpgradeConfig
     {
         // This consumes one header row (first cell >= 0) followed by its stage rows (first cell <
         // 0). It advances start past every row it uses.
+        bool headerRead = false;
         while (start < gcList.Count)
         {
             DataConfig _gc = gcList[start];
@@ -121,12 +122,14 @@ public class RoleUpgradeConfig
             // negative first cell marks a stage row.
             if (_iLevel >= 0)
             {
-                // When a header appears after stages have been collected, it belongs to the next
-                // role. The method returns without advancing, so start points at that header.
-                if (StageConfigs.Count > 0)
+                // When a header appears after the first header or after stages have been collected,
+                // it belongs to the next role. The method returns without advancing, so start
+                // points at that header.
+                if (StageConfigs.Count > 0 || headerRead)
                 {
                     return;
                 }
+                headerRead = true;
                 RoleID = _iLevel;
                 MaxLevel = int.Parse(_gc.data[_iIndex++]);
                 BaseHP = int.Parse(_gc.data[_iIndex++]);

@@ -27,6 +27,7 @@ public class WeaponUpgradeConfig
     /// </summary>
     public WeaponUpgradeConfig(List<DataConfig> gcList, ref int start)
     {
+        bool headerRead = false;
         while (start < gcList.Count)
         {
             DataConfig gameConfig = gcList[start];
@@ -36,13 +37,14 @@ public class WeaponUpgradeConfig
 
             if (id >= 0)
             {
-                // A header that comes after stages starts the next weapon, so the loop stops
-                // without consuming it.
-                if (this.StageConfigs.Count > 0)
+                // A header that comes after the first header or after stages starts the next
+                // weapon, so the loop stops without consuming it.
+                if (this.StageConfigs.Count > 0 || headerRead)
                 {
                     break;
                 }
 
+                headerRead = true;
                 this.WeaponID = id;
                 this.OrigID = int.Parse(gameConfig.data[j++]);
                 this.OrigNum = int.Parse(gameConfig.data[j++]);
