@@ -65,6 +65,7 @@ public class ImpactEarthLauncher : Launcher
         if (cloneFx != null)
         {
             Spawner.Kill(cloneFx);
+            cloneFx = null;
         }
         PlayerShoot.instance.Invulnerable = false;
         PlayerShoot.instance.GetPlayerAnimator().SetUpperWeight(0);

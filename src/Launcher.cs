@@ -70,6 +70,7 @@ public class Launcher : Weapon
             if (cloneFx != null)
             {
                 Spawner.Kill(cloneFx);
+                cloneFx = null;
             }
             PlayerShoot.instance.Invulnerable = false;
             PlayerShoot.instance.GetPlayerAnimator().SetUpperWeight(0);
