@@ -29,7 +29,7 @@ public class RunAction : IEnemyAction
             runnedLength += barrier.barrierData.speed * Time.deltaTime;
         }
         MapLoop.instance.GetMapPosition(barrier.bezierScript, runnedLength, out position, out rot);
-        barrier.transform.Translate(position - lastVirtualPosition);
+        barrier.transform.Translate(position - lastVirtualPosition, Space.World);
         lastVirtualPosition = position;
     }
 
