@@ -131,7 +131,11 @@ public class SpeedUpBeforeJump : Barrier
 					_health.OnDamage(PlayerSkill.Share.chargeDamage);
 				}
 				
-				OnBump();
+				// A barrier the charge has just killed is not bumped away as well.
+				if (d_state != BarrierState.Dead)
+				{
+					OnBump();
+				}
 			}
 		}
 	}
