@@ -255,7 +255,9 @@ class UIMissionItem:MonoBehaviour
         GetTreasureReward(rewardTreasureID);
         UserInfoUtil.Save(null);
         GameObject treasureBox = (GameObject)GameObject.Instantiate(Resources.Load("UI/Prefab/TreasureBox"));
+        Vector3 treasureScale = treasureBox.transform.localScale;
         treasureBox.transform.parent = mRoot.transform;
+        treasureBox.transform.localScale = treasureScale;
         TweenPosition tweenPos = treasureBox.GetComponent<TweenPosition>();
         tweenPos.from = from;
         tweenPos.to = new Vector3(0f, 47f);

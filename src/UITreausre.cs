@@ -486,7 +486,9 @@ public class UITreausre : MonoBehaviour
 		GameObject go = Instantiate(Resources.Load("UI/Prefab/TreasureBox")) as GameObject;
 		UITexture texture = go.GetComponent<UITexture>();
 		texture.mainTexture = pIcon.mainTexture;
+		Vector3 treasureScale = go.transform.localScale;
 		go.transform.parent = mRoot.transform;
+		go.transform.localScale = treasureScale;
 		
 		TweenPosition tweenPosition = go.GetComponent<TweenPosition>();
 		tweenPosition.from = from;
