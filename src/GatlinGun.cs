@@ -83,7 +83,7 @@ public class GatlinGun : Weapon
 		{
 			if ((bool)raycastHit.transform)
 			{
-				Barrier barrier = ((Component)raycastHit.transform.parent).GetComponent<Barrier>();
+				Barrier barrier = raycastHit.transform.parent ? ((Component)raycastHit.transform.parent).GetComponent<Barrier>() : null;
 				float num = extraWeaponDamage;
 				if (barrier == null)
 				{
@@ -94,7 +94,8 @@ public class GatlinGun : Weapon
 				// A fresh WeaponData carries only the computed damage into OnDamage.
 				WeaponData weaponData = new WeaponData();
 				weaponData.damage = num;
-				Health component = ((Component)raycastHit.transform).GetComponent<Health>() ?? raycastHit.transform.parent.GetComponent<Health>();
+				Health component = ((Component)raycastHit.transform).GetComponent<Health>() ??
+				                   (raycastHit.transform.parent ? raycastHit.transform.parent.GetComponent<Health>() : null);
 				if ((bool)component)
 				{
 					component.OnDamage(weaponData, -d_laserTF.forward, raycastHit.point);

@@ -108,12 +108,13 @@ public class LaserGun : Weapon
         {
             if (hit.transform)
             {
-                Health health = hit.transform.GetComponent<Health>() ?? hit.transform.parent.GetComponent<Health>();
+                Health health = hit.transform.GetComponent<Health>() ??
+                                (hit.transform.parent ? hit.transform.parent.GetComponent<Health>() : null);
                 if (health)
                 {
-                    // Expects the hit transform to have a parent; the Barrier may sit on either
-                    // object.
-                    Barrier barrier = hit.transform.parent.GetComponent<Barrier>() ?? hit.transform.GetComponent<Barrier>();
+                    // The Barrier may sit on either object.
+                    Barrier barrier = (hit.transform.parent ? hit.transform.parent.GetComponent<Barrier>() : null) ??
+                                      hit.transform.GetComponent<Barrier>();
                     float damage = extraWeaponDamage;
                     if (barrier != null)
                     {

@@ -162,7 +162,8 @@ public class VehicleGun : Weapon
 			Physics.Raycast(spawnPoint.position, dir, out hitInfo, weaponData.GetBaseData().range, hitLayers.value);
 			if (hitInfo.transform)
 			{
-				Health o_health = hitInfo.transform.GetComponent<Health>() ?? hitInfo.transform.parent.GetComponent<Health>();
+				Health o_health = hitInfo.transform.GetComponent<Health>() ??
+				                  (hitInfo.transform.parent ? hitInfo.transform.parent.GetComponent<Health>() : null);
 				if (o_health)
 				{
 					// The hit direction passed is the reverse of the muzzle's forward, not of the
