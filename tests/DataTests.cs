@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -33,6 +34,24 @@ public class DataTests
 
         Assert.NotEmpty(GenericHelper.ReadCSV("documents/nicknames"));
         Assert.NotEmpty(GenericHelper.ReadText("documents/forbiddenWords"));
+    }
+
+    // The tables write decimals with a point; a device whose language writes them with a comma reads the same values.
+    [Fact]
+    public void TheTablesDecimalsReadTheSameOnADeviceThatWritesACommaForThePoint()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Play.Fresh();
+            GameDataMng.GameInfo = new GameInfo();
+            Database.instance.myInit();
+            Assert.Equal(0.2f, GameDataMng.GameInfo.weaponData[0].coolingTime);
+            Assert.Equal(1.5f, Database.instance.barrierDB.barrierData[5].weaponCD);
+            Assert.Equal(0.05f, GameDataMng.GameInfo.RoleUpgradeConfigs[0].GrowthScoreAdd);
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

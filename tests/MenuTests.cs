@@ -72,6 +72,51 @@ public class MenuTests
     }
 
     // A gun's page offers Equip once the gun is owned, and Equip makes it the next run's gun.
+    // An item already held to its limit can't be bought again: its price stays with the player.
+    [Fact]
+    public void AnItemHeldToItsLimitIsNotSoldAgain()
+    {
+        var server = Play.Menus(0);
+        try
+        {
+            Program.Run("click m_enterStage");
+            Play.UntilShown("InfiniteMode");
+            Program.Run("click InfiniteMode");
+            Play.UntilShown("Grid/Template_Item(Clone)/ButtonItem");
+            var user = GameDataMng.UserInfo;
+            foreach (var item in Database.instance.skillDB.skillData)
+                user.userItems[(int)item.Key] = item.Value.hold;
+            int gold = user.Gold, diamonds = user.Diamond;
+            Program.Run("click Grid/Template_Item(Clone)/ButtonItem");
+            EngineHost.Frames(10);
+            Assert.Equal(gold, user.Gold);
+            Assert.Equal(diamonds, user.Diamond);
+        }
+        finally { server.Stop(); }
+    }
+
+    // With no energy the start refuses the run, and its button is live again for a later try.
+    [Fact]
+    public void StartWithNoEnergyRefusesTheRunAndLeavesTheButtonLive()
+    {
+        var server = Play.Menus(0);
+        try
+        {
+            Program.Run("click m_enterStage");
+            Play.UntilShown("InfiniteMode");
+            Program.Run("click InfiniteMode");
+            Play.UntilShown("ButtonStart");
+            GameDataMng.UserInfo.LastEnergyTime = ServerTime.CurrentSecond;
+            Program.Run("click ButtonStart");
+            Play.UntilShown("Button - Confirm");
+            Program.Run("click Button - Confirm");
+            EngineHost.Frames(10);
+            Assert.Equal("MainMenu", Application.loadedLevelName);
+            Assert.True(GameObject.Find("ButtonStart").GetComponent<BoxCollider>().enabled);
+        }
+        finally { server.Stop(); }
+    }
+
     [Fact]
     public void TheShopsRifleIsEquippedOnceBought()
     {

@@ -48,6 +48,28 @@ public class PickupsTests
         finally { server.Stop(); }
     }
 
+    // A second tank met while in one takes its place: when the ride ends, no tank is left.
+    [Fact]
+    public void ASecondTankTakesThePlaceOfTheFirst()
+    {
+        var server = Play.Player();
+        try
+        {
+            Application.LoadLevel("ShootLevel_2_1");
+            Play.Until(() => ShootManager.instance != null && ShootManager.instance.IsRunning());
+            Ahead("DP_Tank", 5f);
+            Play.Until(() => PlayerShoot.instance.HasVehicle);
+            var first = UnityEngine.Object.FindObjectOfType<PlayerTank>();
+            Ahead("DP_Tank", 5f);
+            Play.Until(() => first == null);
+            Play.Until(() => !PlayerShoot.instance.HasVehicle);
+            EngineHost.Frames(10);
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<PlayerTank>());
+            Assert.Empty(Play.Errors);
+        }
+        finally { server.Stop(); }
+    }
+
     // The bonus stage's drop, at the end of a map as in the endless run, lifts the player onto the bonus map above the
     // track; its end brings the player down into the next map.
     [Fact]

@@ -83,6 +83,44 @@ public class RunTests
         finally { server.Stop(); }
     }
 
+    // Only the first stages have a rank entry; a run on a later one still ends and pays its gold.
+    [Fact]
+    public void DeathOnAStageWithNoRankEntryStillEndsOnTheFinalScreenWithItsGold()
+    {
+        var server = Run();
+        try
+        {
+            GameDataMng.UserInfo.StageIdSelected = GameDataMng.UserInfo.rankInfos.Count + 1;
+            int gold = GameDataMng.UserInfo.Gold;
+            GameScore.Gold = 10;
+            PlayerShoot.instance.SendMessage("OnDamage", 1000f, SendMessageOptions.DontRequireReceiver);
+            Play.UntilShown("Panel - Final(Clone)");
+            Assert.Empty(Play.Errors);
+            Assert.Equal(gold + GameScore.totalGold, GameDataMng.UserInfo.Gold);
+        }
+        finally { server.Stop(); }
+    }
+
+    // The Rifle's gold bonus is for runs with the Rifle: a later run with the Pistol has none.
+    [Fact]
+    public void AWeaponsGoldBonusEndsWithTheRunsThatCarryIt()
+    {
+        var server = Play.Player();
+        try
+        {
+            UserInfoUtil.AddWeapon(WeaponInfo.Create(1));
+            GameDataMng.UserInfo.MainWeapon = 1;
+            Application.LoadLevel("ShootLevel_2_1");
+            Play.Until(() => ShootManager.instance != null && ShootManager.instance.IsRunning());
+            Assert.True(GameScore.WeaponSpecialBonusToGold > 0);
+            GameDataMng.UserInfo.MainWeapon = 0;
+            Application.LoadLevel("ShootLevel_2_1");
+            Play.Until(() => ShootManager.instance != null && ShootManager.instance.IsRunning() && Arsenal.instance.GetCurrentWeaponData().id == 0);
+            Assert.Equal(0f, GameScore.WeaponSpecialBonusToGold);
+        }
+        finally { server.Stop(); }
+    }
+
     [Fact]
     public void ALaserKillHangsItsEffectOnTheEnemysBone()
     {
