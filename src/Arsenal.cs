@@ -161,7 +161,7 @@ public class Arsenal : MonoBehaviour
             //找到子配件武器
             WeaponInfo child = UserInfoUtil.GetWeapon(wd.GetBaseData().hasComponent);
             GameObject childWeaponPrefab = Resources.Load<GameObject>(child.GetBaseData().prefab);
-            if ((bool)childWeaponPrefab)
+            if (childWeaponPrefab)
             {
                 var go = Instantiate(childWeaponPrefab) as GameObject;
                 go.transform.parent = d_weapons[index].componentTF;

@@ -59,13 +59,13 @@ public class FileObjScr : SpawnerPhysicalBullet
 		Collider[] array = Physics.OverlapSphere(file.transform.position, d_radius, (int)hitLayers);
 		foreach (Collider collider in array)
 		{
-			Health health = ((Component)((Component)collider).transform.parent).GetComponent<Health>();
-			if ((bool)health)
+			Health health = collider.transform.parent.GetComponent<Health>();
+			if (health)
 			{
 				health.GetKilledType = BarrierKilledType.BySkill;
 				// Barrier may sit on the collider's parent or on the collider itself; the parent
 				// is checked first.
-				Barrier x = ((Component)((Component)collider).transform.parent).GetComponent<Barrier>() ?? ((Component)((Component)collider).transform).GetComponent<Barrier>();
+				Barrier x = collider.transform.parent.GetComponent<Barrier>() ?? collider.transform.GetComponent<Barrier>();
 				float num2 = d_damage;
 				if (x != null)
 				{

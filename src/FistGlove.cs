@@ -31,11 +31,11 @@ public class FistGlove : SpawnerPhysicalBullet
 		Collider[] array = Physics.OverlapSphere(base.transform.position, d_radius, hitLayers.value);
 		foreach (Collider collider in array)
 		{
-			Health component = ((Component)((Component)collider).transform.parent).GetComponent<Health>();
+			Health component = collider.transform.parent.GetComponent<Health>();
 			if (component != null)
 			{
 				component.GetKilledType = BarrierKilledType.BySkill;
-				Barrier x = ((Component)((Component)collider).transform.parent).GetComponent<Barrier>() ?? ((Component)((Component)collider).transform).GetComponent<Barrier>();
+				Barrier x = collider.transform.parent.GetComponent<Barrier>() ?? collider.transform.GetComponent<Barrier>();
 				float num2 = d_damage;
 				if (x != null)
 				{

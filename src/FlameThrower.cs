@@ -44,7 +44,7 @@ public class FlameThrower : Weapon
 		{
 			d_fireSwitch = false;
 			flameSpout.SetActive(false);
-			if ((bool)_audio)
+			if (_audio)
 			{
 				_audio.Stop();
 			}
@@ -107,7 +107,7 @@ public class FlameThrower : Weapon
 			SpawnerPhysicalBullet component = gameObject.GetComponent<SpawnerPhysicalBullet>();
 			component.Config(weaponData);
 		}
-		if ((bool)_audio && !audioStopInstantly)
+		if (_audio && !audioStopInstantly)
 		{
 			_audio.Play();
 		}
@@ -124,7 +124,7 @@ public class FlameThrower : Weapon
 		{
 			d_fireSwitch = true;
 			flameSpout.SetActive(true);
-			if ((bool)_audio && !_audio.isPlaying)
+			if (_audio && !_audio.isPlaying)
 			{
 				_audio.Play();
 			}
@@ -138,7 +138,7 @@ public class FlameThrower : Weapon
 		// Refilling counts from the moment firing stops.
 		d_restoreTime = Time.time;
 		flameSpout.SetActive(false);
-		if ((bool)_audio)
+		if (_audio)
 		{
 			_audio.Stop();
 		}

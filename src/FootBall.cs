@@ -58,10 +58,10 @@ public class FootBall : SpawnerPhysicalBullet
 		Collider[] array = Physics.OverlapSphere(base.transform.position, d_radius, hitLayers.value);
 		foreach (Collider collider in array)
 		{
-			Health health = ((Component)((Component)collider).transform.parent).GetComponent<Health>();
-			if ((bool)health)
+			Health health = collider.transform.parent.GetComponent<Health>();
+			if (health)
 			{
-				Barrier x = ((Component)((Component)collider).transform.parent).GetComponent<Barrier>() ?? ((Component)((Component)collider).transform).GetComponent<Barrier>();
+				Barrier x = collider.transform.parent.GetComponent<Barrier>() ?? collider.transform.GetComponent<Barrier>();
 				health.GetKilledType = BarrierKilledType.BySkill;
 				float num2 = d_damage;
 				if (x != null)

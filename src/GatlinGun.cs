@@ -36,7 +36,7 @@ public class GatlinGun : Weapon
 		{
 			d_fireSwitch = false;
 			effectBeam.SetActive(false);
-			if ((bool)_audio)
+			if (_audio)
 			{
 				_audio.Stop();
 			}
@@ -81,22 +81,22 @@ public class GatlinGun : Weapon
 		RaycastHit[] array = Physics.CapsuleCastAll(position, point, 2f, direction, 100f, hitLayers.value);
 		foreach (RaycastHit raycastHit in array)
 		{
-			if ((bool)raycastHit.transform)
+			if (raycastHit.transform)
 			{
-				Barrier barrier = raycastHit.transform.parent ? ((Component)raycastHit.transform.parent).GetComponent<Barrier>() : null;
+				Barrier barrier = raycastHit.transform.parent ? raycastHit.transform.parent.GetComponent<Barrier>() : null;
 				float num = extraWeaponDamage;
 				if (barrier == null)
 				{
-					barrier = ((Component)raycastHit.transform).GetComponent<Barrier>();
+					barrier = raycastHit.transform.GetComponent<Barrier>();
 				}
 				// HarmRate applies even when no Barrier is found, unlike the skill objects.
 				num *= Utility.HarmRate();
 				// A fresh WeaponData carries only the computed damage into OnDamage.
 				WeaponData weaponData = new WeaponData();
 				weaponData.damage = num;
-				Health component = ((Component)raycastHit.transform).GetComponent<Health>() ??
+				Health component = raycastHit.transform.GetComponent<Health>() ??
 				                   (raycastHit.transform.parent ? raycastHit.transform.parent.GetComponent<Health>() : null);
-				if ((bool)component)
+				if (component)
 				{
 					component.OnDamage(weaponData, -d_laserTF.forward, raycastHit.point);
 				}
@@ -110,7 +110,7 @@ public class GatlinGun : Weapon
 		{
 			d_fireSwitch = true;
 			effectBeam.SetActive(true);
-			if ((bool)_audio && !_audio.isPlaying)
+			if (_audio && !_audio.isPlaying)
 			{
 				_audio.Play();
 			}
@@ -122,7 +122,7 @@ public class GatlinGun : Weapon
 	{
 		d_fireSwitch = false;
 		effectBeam.SetActive(false);
-		if ((bool)_audio)
+		if (_audio)
 		{
 			_audio.Stop();
 		}

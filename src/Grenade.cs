@@ -12,7 +12,7 @@ public class Grenade : SpawnerPhysicalBullet
 	{
 		d_verticalSpeed -= Time.deltaTime * d_gravity;
 		_transform.Translate(0f, d_verticalSpeed * Time.deltaTime, d_speed * Time.deltaTime);
-		if ((bool)model)
+		if (model)
 		{
 			model.transform.Rotate(Vector3.right * Time.deltaTime * 600f);
 		}
@@ -33,10 +33,10 @@ public class Grenade : SpawnerPhysicalBullet
 			Collider[] array = Physics.OverlapSphere(_transform.position, d_radius, hitLayers.value);
 			foreach (Collider collider in array)
 			{
-				Health component = ((Component)((Component)collider).transform.parent).GetComponent<Health>();
-				if ((bool)component)
+				Health component = collider.transform.parent.GetComponent<Health>();
+				if (component)
 				{
-					Barrier x = ((Component)((Component)collider).transform.parent).GetComponent<Barrier>() ?? ((Component)((Component)collider).transform).GetComponent<Barrier>();
+					Barrier x = collider.transform.parent.GetComponent<Barrier>() ?? collider.transform.GetComponent<Barrier>();
 					float num = d_damage;
 					if (x != null)
 					{

@@ -40,9 +40,9 @@ public class HelicopterBullet : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		if (((Component)other).tag == "Player")
+		if (other.tag == "Player")
 		{
-			((Component)other).gameObject.SendMessage("OnExplode", d_damage, SendMessageOptions.DontRequireReceiver);
+			other.gameObject.SendMessage("OnExplode", d_damage, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

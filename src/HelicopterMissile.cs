@@ -134,7 +134,7 @@ public class HelicopterMissile : MonoBehaviour
 		d_startZ = ShootManager.instance.playerTransform.position.z;
 		// Unparented so the marker holds its place while the missile is still attached.
 		m_targetArea.parent = null;
-		((Component)m_targetArea).gameObject.SetActive(true);
+		m_targetArea.gameObject.SetActive(true);
 		m_targetArea.position = d_target;
 		m_targetArea.rotation = Quaternion.identity;
 		d_damage = bd.weaponExDamage;

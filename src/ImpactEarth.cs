@@ -42,11 +42,11 @@ public class ImpactEarth : SpawnerPhysicalBullet
 		Collider[] array = Physics.OverlapSphere(fx_Clone.transform.position, d_radius, hitLayers.value);
 		foreach (Collider collider in array)
 		{
-			Health component = ((Component)((Component)collider).transform.parent).GetComponent<Health>();
-			if ((bool)component)
+			Health component = collider.transform.parent.GetComponent<Health>();
+			if (component)
 			{
 				component.GetKilledType = BarrierKilledType.BySkill;
-				Barrier x = ((Component)((Component)collider).transform.parent).GetComponent<Barrier>() ?? ((Component)((Component)collider).transform).GetComponent<Barrier>();
+				Barrier x = collider.transform.parent.GetComponent<Barrier>() ?? collider.transform.GetComponent<Barrier>();
 				float num2 = d_damage;
 				if (x != null)
 				{

@@ -377,7 +377,7 @@ public class StateTask : SceneState
         // rewards.
         UnityEngine.Object obj = Resources.Load("UI/Prefab/UIprefab/" + "Panel - GetShowContent");
 
-        GameObject showContentObj = ((GameObject)NGUITools.AddChild(mUIRoot, (GameObject)obj));
+        GameObject showContentObj = NGUITools.AddChild(mUIRoot, (GameObject)obj);
         showContentObj.AddComponent<ShowActive>().Init(rewards);
     }
 
