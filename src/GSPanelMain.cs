@@ -136,10 +136,10 @@ public class GSPanelMain : SceneState
 		m_pause.SetActive(true);
 		UIEventListener.Get(m_pause).onClick = OnPause;
 		
-		ButtonFastforward = GenericHelper.FindChildByName(transform.gameObject, ButtonFastforwardName,true) as GameObject;
-		ButtonGuard = GenericHelper.FindChildByName(transform.gameObject, ButtonGuardName,true) as GameObject;
-		ButtonMagnet = GenericHelper.FindChildByName(transform.gameObject, ButtonMagnetName,true) as GameObject;
-		buttonCustomeShield = GenericHelper.FindChildByName(transform.gameObject, ButtonCustomShield, true) as GameObject;
+		ButtonFastforward = GenericHelper.FindChildByName(transform.gameObject, ButtonFastforwardName,true);
+		ButtonGuard = GenericHelper.FindChildByName(transform.gameObject, ButtonGuardName,true);
+		ButtonMagnet = GenericHelper.FindChildByName(transform.gameObject, ButtonMagnetName,true);
+		buttonCustomeShield = GenericHelper.FindChildByName(transform.gameObject, ButtonCustomShield, true);
 
 		ButtonFastforward.SetActive(true);
 		ButtonGuard.SetActive(false);
@@ -148,13 +148,13 @@ public class GSPanelMain : SceneState
 
 		m_sliderEnery.SetActive(false);
 
-		GameObject person = (GameObject)GenericHelper.FindChildByName(m_sliderEnery, "Player", true);
+		GameObject person = GenericHelper.FindChildByName(m_sliderEnery, "Player", true);
 		UISprite sprite = person.GetComponent<UISprite>();
 		sprite.spriteName = "play" + (GameDataMng.UserInfo.RoleSelected);
 		
 		RoleInfo roleInfo = UserInfoUtil.GetOneRoleInfo(GameDataMng.UserInfo.RoleSelected);
 
-		GameObject heart = (GameObject)GenericHelper.FindChildByName(transform.gameObject, "Heart", true);
+		GameObject heart = GenericHelper.FindChildByName(transform.gameObject, "Heart", true);
 		UISprite heartSprite = heart.GetComponent<UISprite>();
 		heartSprite.spriteName = roleInfo.GetName() + "bg";
 
@@ -172,15 +172,15 @@ public class GSPanelMain : SceneState
 		
 		if (GameDataMng.UserInfo.StageMode == StageModeType.Manual)
 		{
-			GameObject mission = (GameObject)GenericHelper.FindChildByName(gameObject, "StageMission", true);
+			GameObject mission = GenericHelper.FindChildByName(gameObject, "StageMission", true);
 			if(mission){
 				mission.SetActive(true);
 			}
 		}
 		else
 		{
-			GameObject frame = (GameObject)GenericHelper.FindChildByName(gameObject, "Sprite - Frame", true);
-			GameObject mileage = (GameObject)GenericHelper.FindChildByName(gameObject, "Sprite - Mileage", true);
+			GameObject frame = GenericHelper.FindChildByName(gameObject, "Sprite - Frame", true);
+			GameObject mileage = GenericHelper.FindChildByName(gameObject, "Sprite - Mileage", true);
 			if(frame){
 				frame.SetActive(true);
 			}
@@ -189,7 +189,7 @@ public class GSPanelMain : SceneState
 			}
 		}
 
-		playerEffect = GenericHelper.FindChildByName(PlayerShoot.instance.gameObject, "Effect", true) as GameObject;
+		playerEffect = GenericHelper.FindChildByName(PlayerShoot.instance.gameObject, "Effect", true);
 		
 		// 檢查無限道具
 		if(GameDataMng.UserInfo.StageMode == StageModeType.Infinite) 
@@ -278,7 +278,7 @@ public class GSPanelMain : SceneState
 		if(cnt > 0)
 		{
 			buttonCustomeShield.SetActive(true);
-			GameObject num = (GameObject)GenericHelper.FindChildByName(buttonCustomeShield,"Label",true);
+			GameObject num = GenericHelper.FindChildByName(buttonCustomeShield,"Label",true);
 			num.GetComponent<UILabel>().text = cnt.ToString();
 		}
 		else
@@ -384,7 +384,7 @@ public class GSPanelMain : SceneState
 	
 	public void PickEndEffect()
 	{
-		GameObject eff = (GameObject)GenericHelper.FindChildByName(transform.gameObject, "fx_ui_baoshi", true);
+		GameObject eff = GenericHelper.FindChildByName(transform.gameObject, "fx_ui_baoshi", true);
 		if(eff)
 		{
 			eff.SetActive(false);
@@ -399,7 +399,7 @@ public class GSPanelMain : SceneState
 	
 	private void SetMileageEffect()
 	{
-		GameObject eff = (GameObject)GenericHelper.FindChildByName(transform.gameObject, "fx_ui_mileage", true);
+		GameObject eff = GenericHelper.FindChildByName(transform.gameObject, "fx_ui_mileage", true);
 		if(eff)
 		{
 			eff.SetActive(false);
@@ -633,7 +633,7 @@ public class GSPanelMain : SceneState
 
 	public void OnShowBossHint(bool show)
 	{
-		GameObject BossHint = (GameObject)GenericHelper.FindChildByName(transform.gameObject, "HintBoss", true);
+		GameObject BossHint = GenericHelper.FindChildByName(transform.gameObject, "HintBoss", true);
 		if(null != BossHint)
 		{			
 			BossHint.SetActive(show);
@@ -642,7 +642,7 @@ public class GSPanelMain : SceneState
 
 	public void OnShowBossAngry(bool show)
 	{
-		GameObject BossHint = (GameObject)GenericHelper.FindChildByName(transform.gameObject, "BossFrenzy", true);
+		GameObject BossHint = GenericHelper.FindChildByName(transform.gameObject, "BossFrenzy", true);
 		if(null != BossHint)
 		{			
 			// The animation is played after the object is activated, since an inactive object's
@@ -659,10 +659,10 @@ public class GSPanelMain : SceneState
 
 	public void OnShowDestroyHint(GameObject go)
 	{
-		GameObject DestroyPanel	= (GameObject)GenericHelper.FindChildByName(transform.gameObject, "DestroyHit", true);
+		GameObject DestroyPanel	= GenericHelper.FindChildByName(transform.gameObject, "DestroyHit", true);
 		if(null != DestroyPanel)
 		{
-			GameObject DestroySource = (GameObject)GenericHelper.FindChildByName(DestroyPanel, "Destroy", true);
+			GameObject DestroySource = GenericHelper.FindChildByName(DestroyPanel, "Destroy", true);
 			
 			// Dead entries are gathered into a second dictionary first, because removing from
 			// DestroyHintList while enumerating it would throw.

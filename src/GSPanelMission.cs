@@ -72,7 +72,7 @@ public class GSPanelMission : MonoBehaviour {
 	//初始化
 	void Init()
 	{
-		GameObject mission = (GameObject)GenericHelper.FindChildByName(transform.gameObject, "Mission", true);
+		GameObject mission = GenericHelper.FindChildByName(transform.gameObject, "Mission", true);
 
 		missionConfig = GameRuntimeData.GetMission(MISSIONTYPE);
 		
@@ -97,10 +97,10 @@ public class GSPanelMission : MonoBehaviour {
 
 		SetMissionNumber ( GameDataMng.BattleInfo.CurrentMission ) ;
 
-		GameObject labelMissionName = GenericHelper.FindChildByName(mission, "MissionName", true) as GameObject;
+		GameObject labelMissionName = GenericHelper.FindChildByName(mission, "MissionName", true);
 		labelMissionName.GetComponent<UILabel>().text = GameDataMng.BattleInfo.CurrentMission.GetDesc();
 		
-		GameObject buttonClose = GenericHelper.FindChildByName(mission, "ButtonClose", true) as GameObject;
+		GameObject buttonClose = GenericHelper.FindChildByName(mission, "ButtonClose", true);
 		UIEventListener.Get(buttonClose).onClick = OnButtonClose;
 	}
 	
@@ -123,14 +123,14 @@ public class GSPanelMission : MonoBehaviour {
 		// its animation.
 		yield return new WaitForSeconds(1.0f);
 
-		GameObject mission = (GameObject)GenericHelper.FindChildByName(transform.gameObject, "Mission", true);
+		GameObject mission = GenericHelper.FindChildByName(transform.gameObject, "Mission", true);
 		mission.transform.localScale = Vector3.one;
 		mission.SetActive(false);
 
 		//第二個動畫:Mainfinish(1)動畫播放
 		GameObject missionFinish;
 		Vector3 missionFinishVector;
-		missionFinish = (GameObject)GenericHelper.FindChildByName(transform.gameObject, "MissionFinish", true);
+		missionFinish = GenericHelper.FindChildByName(transform.gameObject, "MissionFinish", true);
 		missionFinish.SetActive(true);
 		missionFinishVector = missionFinish.transform.position;
 

@@ -17,7 +17,7 @@ public class ImpactEarthLauncher : Launcher
 
     protected override void CreateObj()
     {
-        GameObject floorEffect = Spawner.Spawn(obj, transform.position, transform.rotation) as GameObject;
+        GameObject floorEffect = Spawner.Spawn(obj, transform.position, transform.rotation);
 
         ImpactEarth mImpactEarth = floorEffect.GetComponent<ImpactEarth>();
         mImpactEarth.Config(weaponData);
@@ -41,7 +41,7 @@ public class ImpactEarthLauncher : Launcher
         }
         else
         {
-            cloneFx = Spawner.Spawn(fxName, Vector3.zero, Quaternion.identity) as GameObject;
+            cloneFx = Spawner.Spawn(fxName, Vector3.zero, Quaternion.identity);
         }
         // Passing false keeps the local transform, then rotation and position are zeroed so the
         // effect sits on the player.

@@ -15,7 +15,7 @@ public class ImpulseWave : SpawnerPhysicalBullet
     {
         player = PlayerShoot.instance.gameObject;
 
-        fx_Clone = Spawner.Spawn("fx_bag_bulllet", transform.position, transform.rotation) as GameObject;
+        fx_Clone = Spawner.Spawn("fx_bag_bulllet", transform.position, transform.rotation);
         fx_Clone.transform.SetParent(this.transform);
         // Rotation is zeroed so Translate moves along world forward, whatever the spawn rotation
         // was.

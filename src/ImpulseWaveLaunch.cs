@@ -57,7 +57,7 @@ public class ImpulseWaveLaunch : Launcher
         }
         else
         {
-            cloneFx = Spawner.Spawn(bagFxName, pos, player.transform.rotation) as GameObject;
+            cloneFx = Spawner.Spawn(bagFxName, pos, player.transform.rotation);
         }
         // Parented with world position kept, then snapped back to the player's position.
         cloneFx.transform.SetParent(player.transform);
@@ -71,7 +71,7 @@ public class ImpulseWaveLaunch : Launcher
 
     protected override void CreateObj()
     {
-        GameObject impulse = Spawner.Spawn(obj, transform.position, transform.rotation) as GameObject;
+        GameObject impulse = Spawner.Spawn(obj, transform.position, transform.rotation);
 
         ImpulseWave impulseObj = impulse.GetComponent<ImpulseWave>();
         impulseObj.Config(weaponData);

@@ -14,7 +14,7 @@ public class Lightning : SpawnerPhysicalBullet
 
     void Start()
     {
-        lightFx = Spawner.Spawn("fx_electric_ring", transform.position, transform.rotation) as GameObject;
+        lightFx = Spawner.Spawn("fx_electric_ring", transform.position, transform.rotation);
         lightFx.transform.SetParent(gameObject.transform);
         // Offset ten units ahead along the local forward of its parent.
         lightFx.transform.localPosition += new Vector3(0, 0, 10);

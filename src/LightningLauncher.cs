@@ -10,7 +10,7 @@ public class LightningLauncher : Launcher
     protected override void CreateObj()
     {
         Transform target = PlayerShoot.instance.gameObject.transform;
-        GameObject obj = Spawner.Spawn(lightPrefab, target.position, target.rotation) as GameObject;
+        GameObject obj = Spawner.Spawn(lightPrefab, target.position, target.rotation);
 
         Lightning objScript = obj.GetComponent<Lightning>();
         objScript.Config(weaponData);

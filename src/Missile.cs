@@ -15,7 +15,7 @@ public class Missile : SpawnerPhysicalBullet
     {
         // Zeroed so Translate moves along world forward.
         transform.eulerAngles = Vector3.zero;
-        objFxClone = Spawner.Spawn(objFxName, transform.position, transform.rotation) as GameObject;
+        objFxClone = Spawner.Spawn(objFxName, transform.position, transform.rotation);
         objFxClone.transform.SetParent(transform);
     }
 

@@ -104,7 +104,7 @@ public class MissileLauncher : Launcher
         }
         isLeft = !isLeft;
 
-        GameObject obj = Spawner.Spawn(this.obj, bulletSpawn.transform.position, bulletSpawn.transform.rotation) as GameObject;
+        GameObject obj = Spawner.Spawn(this.obj, bulletSpawn.transform.position, bulletSpawn.transform.rotation);
 
         Missile objScript = obj.GetComponent<Missile>();
         objScript.Config(weaponData);

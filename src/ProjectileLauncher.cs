@@ -91,7 +91,7 @@ public class ProjectileLauncher : Weapon
         Quaternion coneRandomRotation = Quaternion.Euler(-Mathf.Abs(weaponData.GetBaseData().coneAngle), 0, 0);
         rotation *= coneRandomRotation;
 
-        GameObject o = Spawner.Spawn(bulletPrefab, spawnPoint.position, rotation) as GameObject;
+        GameObject o = Spawner.Spawn(bulletPrefab, spawnPoint.position, rotation);
         SpawnerPhysicalBullet bullet = o.GetComponent<SpawnerPhysicalBullet>();
         bullet.Config(weaponData);
 

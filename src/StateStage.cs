@@ -579,7 +579,7 @@ public class StateStage : SceneState
     {
         // Finds the tapped button's parent group in mapGroup (one-based), then adds the map
         // offset, e.g. group 2 on Map2 gives stage 13.
-        GameRuntimeData.stageIDFinite = this.mapGroup.FindIndex((GameObject item) => ((UnityEngine.Object)go.transform.parent.gameObject) == (UnityEngine.Object)item) + 1;
+        GameRuntimeData.stageIDFinite = this.mapGroup.FindIndex((GameObject item) => go.transform.parent.gameObject == item) + 1;
         GameRuntimeData.stageIDFinite = GameRuntimeData.stageIDFinite + ((int)stageMapFinite - 1) * kMapStageCount;
         StageMissionInfo stageMissionInfo = UserInfoUtil.GetStageMissionInfo(GameRuntimeData.stageIDFinite);
         StageFiniteConfig finiteStageConfig;

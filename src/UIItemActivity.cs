@@ -325,7 +325,7 @@ public class UIItemActivity : MonoBehaviour
 	void ShowContent(ActivityInfo activityInfo)
 	{
 		Object prefab = Resources.Load("UI/Prefab/UIprefab/Panel - GetShowContent") as GameObject;
-		GameObject go = NGUITools.AddChild(SceneState.mUIRoot, prefab as GameObject) as GameObject;
+		GameObject go = NGUITools.AddChild(SceneState.mUIRoot, prefab as GameObject);
 		go.AddComponent<ShowActivityInfo>().Init (activityInfo);
 	}
 }
