@@ -38,7 +38,7 @@ public class EnergyFiniteBuy : MonoBehaviour {
 			};
 			UIMessageBox.Create(messageBox, n =>
 			                    {
-				if(n == 1){
+				if(n == MessageBoxData.OK){
 					UIStateManager.share.ShowCommon(true);
 					UserInfoUtil.Save(null);
 				}
@@ -55,8 +55,8 @@ public class EnergyFiniteBuy : MonoBehaviour {
 			                    {
 				// The charge redirect only happens when the popup sits under an AnchorCenter
 				// parent; otherwise confirming does nothing.
-				if(n == 1 && gameObject.transform.parent.name.Contains("AnchorCenter")){
-					UIStateManager.share.ToStateCharge(2);
+				if(n == MessageBoxData.OK && gameObject.transform.parent.name.Contains("AnchorCenter")){
+					UIStateManager.share.ToStateCharge(ChargeType.NewDiamond);
 					DestroyMe();
 				}
 			}

@@ -141,7 +141,7 @@ public class ItemSkate: MonoBehaviour {
             // 充值获得
             case 1:
             str = string.Format("充值累积达到{0}元赠送", info.GetCost());
-            UIEventListener.Get(buttonGo).onClick = (go) => { UIStateManager.share.ToStateCharge(2); };
+            UIEventListener.Get(buttonGo).onClick = (go) => { UIStateManager.share.ToStateCharge(ChargeType.NewDiamond); };
             break;
             // 通过闯关获得
             case 2:
@@ -382,11 +382,11 @@ public class ItemSkate: MonoBehaviour {
         };
         UIMessageBox.Create(SceneState.mUIRoot, data, (n) => {
             // 1 is MessageBoxData.OK. Any other result closes the box without navigating.
-            if(n == 1) {
+            if(n == MessageBoxData.OK) {
                 if(type == 0) {
-                    UIStateManager.share.ToStateCharge(1);
+                    UIStateManager.share.ToStateCharge(ChargeType.NewGold);
                 }else if(type==1) {
-                    UIStateManager.share.ToStateCharge(2);
+                    UIStateManager.share.ToStateCharge(ChargeType.NewDiamond);
                 } else if(type == 2) { 
                     UIStateManager.share.ToStateTreasure();
                 }

@@ -3,7 +3,7 @@ using System;
 public class MessageBoxData
 {
     /// <summary>
-    /// These values reach the result callback; ItemSkate compares against 1.
+    /// These values reach the result callback.
     /// </summary>
     public const int Cancel = 0;
     public const int OK = 1;

@@ -777,7 +777,7 @@ public class StateCharacterUp : SceneState
 		// The callback argument 1 is the confirm choice. The type decides which recharge page
 		// opens: 1 for gold, 2 for diamonds.
 		UIMessageBox.Create (mUIRoot, data, (n) => {
-			if (n == 1) {
+			if (n == MessageBoxData.OK) {
 				if(type == 1)
 				{
 					UIStateManager.share.ToStateCharge(ChargeType.NewGold);

@@ -1057,12 +1057,12 @@ public class StateHomePage : SceneState
 
 
         UIMessageBox.Create(mUIRoot, data, delegate(int n) {
-            if (n == 1)
+            if (n == MessageBoxData.OK)
             {
                 if (type == 1)
-                    UIStateManager.share.ToStateCharge(1);
+                    UIStateManager.share.ToStateCharge(ChargeType.NewGold);
                 else if (type == 2)
-                    UIStateManager.share.ToStateCharge(2);
+                    UIStateManager.share.ToStateCharge(ChargeType.NewDiamond);
             }
         });
     }

@@ -266,7 +266,7 @@ public class StateRoleUpgrade : SceneState
         }
         else
         {
-            UIStateManager.share.ToStateCharge(2);
+            UIStateManager.share.ToStateCharge(ChargeType.NewDiamond);
         }
 
     }

@@ -409,7 +409,7 @@ public class StateShowDecorationInfo : MonoBehaviour
     {
         frame.SetActive(false);
         UIMessageBox.Create(point,new MessageBoxData(){ body = strBody },delegate(int n) {
-            if(n == 1)
+            if(n == MessageBoxData.OK)
             {
                 ToTreasurePanel();
             }

@@ -298,7 +298,7 @@ public class UIActivity : MonoBehaviour
 	public void ToCharge()
 	{
 		UIStateManager.share.ShowCommon(true);
-		UIStateManager.share.ToStateCharge(2);
+		UIStateManager.share.ToStateCharge(ChargeType.NewDiamond);
     }
     /// <summary>
     /// 获取首充

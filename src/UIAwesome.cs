@@ -23,7 +23,7 @@ public class UIAwesome : SceneState
 	public void OnNotEnoughDiamond (GameObject go)
 	{
 		Destroy(gameObject);
-		UIStateManager.share.ToStateCharge(2);
+		UIStateManager.share.ToStateCharge(ChargeType.NewDiamond);
 	}
 	public void OnBuyAwesome (GameObject go)
 	{
@@ -86,7 +86,7 @@ public class UIAwesome : SceneState
 				if (n != 0)
 				{
 					Destroy(gameObject);
-					UIStateManager.share.ToStateCharge(2);
+					UIStateManager.share.ToStateCharge(ChargeType.NewDiamond);
 				}
 			});
 		}

@@ -127,7 +127,7 @@ public class UIChargeItem : MonoBehaviour
 				                new MessageBoxData{body = tip, OKString = "购买"},
 				delegate (int n){
 					// Button index 1 is OK; any other result cancels.
-					if( n == 1 )
+					if( n == MessageBoxData.OK )
 					{
 						StoreHelper store = StoreHelper.getInstance();
 						string price = chargeConfig.PriceNum.ToString();
@@ -145,7 +145,7 @@ public class UIChargeItem : MonoBehaviour
 					                new MessageBoxData(tip),
 					                delegate (int n)
 				{
-					if ( n == 1)
+					if ( n == MessageBoxData.OK)
 					{
 						// Diamonds are spent, then the product added and the matching refresh flag
 						// set, before saving.

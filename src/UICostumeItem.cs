@@ -119,7 +119,7 @@ public class UICostumeItem : MonoBehaviour
                             if (GameDataMng.UserInfo.costumeSelectList[costumeId] == key)
                             {
                                 AwesomeUnlock.SetActive(true);
-                                UIEventListener.Get(AwesomeUnlock).onClick = delegate (GameObject go) { UIStateManager.share.ToStateCharge(2); };
+                                UIEventListener.Get(AwesomeUnlock).onClick = delegate (GameObject go) { UIStateManager.share.ToStateCharge(ChargeType.NewDiamond); };
                             }
                             else
                             {
@@ -227,9 +227,9 @@ public class UICostumeItem : MonoBehaviour
                     body = "钻石不足",
                 }, delegate (int n)
                {
-                   if (n == 1)
+                   if (n == MessageBoxData.OK)
                    {
-                       UIStateManager.share.ToStateCharge(2);
+                       UIStateManager.share.ToStateCharge(ChargeType.NewDiamond);
                    }
                });
             }
@@ -250,9 +250,9 @@ public class UICostumeItem : MonoBehaviour
                     body = "金币不足",
                 }, delegate (int n)
                 {
-                    if (n == 1)
+                    if (n == MessageBoxData.OK)
                     {
-                        UIStateManager.share.ToStateCharge(1);
+                        UIStateManager.share.ToStateCharge(ChargeType.NewGold);
                     }
                 });
             }
@@ -272,7 +272,7 @@ public class UICostumeItem : MonoBehaviour
                     body = "水晶球不足",
                 }, delegate (int n)
                 {
-                    if (n == 1)
+                    if (n == MessageBoxData.OK)
                     {
                         // A shortage of crystal balls leads to the treasure screen rather than
                         // top-up.
@@ -489,7 +489,7 @@ public class UICostumeItem : MonoBehaviour
                 unlock.SetActive(!costumeData.isAwesomeLocked);
                 // The top-up click is wired even when AwesomeUnlock is inactive; that is harmless
                 // because hidden objects get no clicks.
-                UIEventListener.Get(AwesomeUnlock).onClick = delegate(GameObject tempGo) { UIStateManager.share.ToStateCharge(2); };
+                UIEventListener.Get(AwesomeUnlock).onClick = delegate(GameObject tempGo) { UIStateManager.share.ToStateCharge(ChargeType.NewDiamond); };
             }
             else
             {

@@ -175,7 +175,7 @@ public class UIEquipmentItemUpgrade : MonoBehaviour
                 {
                     stage.text = string.Format("首次充值后解锁", new object[0]);
                 }
-                UIEventListener.Get(buttonToStageFinite).onClick = (GameObject go) => { UIStateManager.share.ToStateCharge(2); };
+                UIEventListener.Get(buttonToStageFinite).onClick = (GameObject go) => { UIStateManager.share.ToStateCharge(ChargeType.NewDiamond); };
                 Debug.Log("这个武器需要大礼包解锁");
                 SetWeaponInfo();
             }
@@ -346,15 +346,15 @@ public class UIEquipmentItemUpgrade : MonoBehaviour
         // diamond.
         UIMessageBox.Create(SceneState.mUIRoot, data, delegate (int n)
         {
-            if (n == 1)
+            if (n == MessageBoxData.OK)
             {
                 if (type == 1)
                 {
-                    UIStateManager.share.ToStateCharge(1);
+                    UIStateManager.share.ToStateCharge(ChargeType.NewGold);
                 }
                 else if (type == 2)
                 {
-                    UIStateManager.share.ToStateCharge(2);
+                    UIStateManager.share.ToStateCharge(ChargeType.NewDiamond);
                 }
             }
         });

@@ -170,9 +170,9 @@ public class UIItemItem : MonoBehaviour
 			else
 			{
 				UIMessageBox.Create(mRoot,new MessageBoxData(){body = "钻石不足"}, delegate(int n){
-					if(n == 1)
+					if(n == MessageBoxData.OK)
 					{
-						UIStateManager.share.ToStateCharge(2);
+						UIStateManager.share.ToStateCharge(ChargeType.NewDiamond);
 					}
 				});
 			}
@@ -189,9 +189,9 @@ public class UIItemItem : MonoBehaviour
 			else
 			{
 				UIMessageBox.Create(mRoot,new MessageBoxData(){body = "金币不足"}, delegate(int n){
-					if(n == 1)
+					if(n == MessageBoxData.OK)
 					{
-						UIStateManager.share.ToStateCharge(1);
+						UIStateManager.share.ToStateCharge(ChargeType.NewGold);
 					}
 				});
 			}
@@ -271,9 +271,9 @@ public class UIItemItem : MonoBehaviour
 			else
 			{
 				UIMessageBox.Create(mRoot,new MessageBoxData(){body = "钻石不足"}, delegate(int n){
-					if(n == 1)
+					if(n == MessageBoxData.OK)
 					{
-						UIStateManager.share.ToStateCharge(2);
+						UIStateManager.share.ToStateCharge(ChargeType.NewDiamond);
 					}
 				});
 			}
@@ -292,9 +292,9 @@ public class UIItemItem : MonoBehaviour
 			else
 			{
 				UIMessageBox.Create(mRoot,new MessageBoxData(){body = "金币不足"}, delegate(int n){
-					if(n == 1)
+					if(n == MessageBoxData.OK)
 					{
-						UIStateManager.share.ToStateCharge(1);
+						UIStateManager.share.ToStateCharge(ChargeType.NewGold);
 					}
 				});
 			}

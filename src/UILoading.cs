@@ -179,7 +179,7 @@ public class UILoading : MonoBehaviour
 			data.body = "今日已签到";
 			data.Single = true;
 
-			UIMessageBox.Create(SceneState.mUIRoot, data, (int n)=>{if(n==1) ToSceneNotice();});
+			UIMessageBox.Create(SceneState.mUIRoot, data, (int n)=>{if(n==MessageBoxData.OK) ToSceneNotice();});
 		}
 		else
 		{

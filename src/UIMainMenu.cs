@@ -213,7 +213,7 @@ public class UIMainMenu : MonoBehaviour
                     }
                     UIMessageBox.Create(SceneState.mUIRoot, msg, (n) =>
                     {
-                        if (n == 1 && canBuy)
+                        if (n == MessageBoxData.OK && canBuy)
                         {
                             // Gold is spent before the item is added and saved; SaveInfo also
                             // refreshes the owned counts and the gold label.
@@ -536,7 +536,7 @@ public class UIMainMenu : MonoBehaviour
             msg.body = "解锁角色";
             UIMessageBox.Create(SceneState.mUIRoot, msg, (n) =>
             {
-                if (n == 1)
+                if (n == MessageBoxData.OK)
                 {
                     // Lock markers are looked up under this object's parent by slot name, with the
                     // slot number being characterId + 1.

@@ -215,9 +215,9 @@ public class UITreausre : MonoBehaviour
 						{
 							// Button 1 confirms. Charge page 2 opens for diamonds and page 1 for
 							// gold.
-							if (n == 1)
+							if (n == MessageBoxData.OK)
 							{
-								UIStateManager.share.ToStateCharge(2);
+								UIStateManager.share.ToStateCharge(ChargeType.NewDiamond);
 							}
 						});
 					}
@@ -241,9 +241,9 @@ public class UITreausre : MonoBehaviour
 						};
 						UIMessageBox.Create(mRoot, msgData, delegate (int n)
 						{
-							if (n == 1)
+							if (n == MessageBoxData.OK)
 							{
-								UIStateManager.share.ToStateCharge(1);
+								UIStateManager.share.ToStateCharge(ChargeType.NewGold);
 							}
 						});
 					}
@@ -283,9 +283,9 @@ public class UITreausre : MonoBehaviour
 					};
 					UIMessageBox.Create(mRoot, msgData, delegate (int n)
 					{
-						if (n == 1)
+						if (n == MessageBoxData.OK)
 						{
-							UIStateManager.share.ToStateCharge(2);
+							UIStateManager.share.ToStateCharge(ChargeType.NewDiamond);
 						}
 					});
 				}
@@ -310,9 +310,9 @@ public class UITreausre : MonoBehaviour
 					};
 					UIMessageBox.Create(mRoot, msgData, delegate (int n)
 					{
-						if (n == 1)
+						if (n == MessageBoxData.OK)
 						{
-							UIStateManager.share.ToStateCharge(1);
+							UIStateManager.share.ToStateCharge(ChargeType.NewGold);
 						}
 					});
 				}
