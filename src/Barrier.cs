@@ -184,11 +184,7 @@ public class Barrier : MonoBehaviour
 	public string GetOneDrop(BarrierData dat)
 	{
 		int totalWeight = 0;
-		int[] weights = new int[dat.dropWeights.Count];
-		for (int i = 0; i < weights.Length; i++)
-		{
-			weights[i] = dat.dropWeights[i];
-		}
+		int[] weights = dat.dropWeights.ToArray();
 		//如果技能有效
 		if (GSPanelMain.instance.hasDropTreasureIncreased)
 		{
