@@ -71,18 +71,24 @@ public class MenuTests
         finally { server.Stop(); }
     }
 
-    // A gun's page offers Equip once the gun is owned, and Equip makes it the next run's gun.
+    // The home page's stage button, then the endless mode: the Prepare screen with its items and its start.
+    static GameServerStandIn Prepare()
+    {
+        var server = Play.Menus(0);
+        Program.Run("click m_enterStage");
+        Play.UntilShown("InfiniteMode");
+        Program.Run("click InfiniteMode");
+        Play.UntilShown("Grid/Template_Item(Clone)/ButtonItem");
+        return server;
+    }
+
     // An item already held to its limit can't be bought again: its price stays with the player.
     [Fact]
     public void AnItemHeldToItsLimitIsNotSoldAgain()
     {
-        var server = Play.Menus(0);
+        var server = Prepare();
         try
         {
-            Program.Run("click m_enterStage");
-            Play.UntilShown("InfiniteMode");
-            Program.Run("click InfiniteMode");
-            Play.UntilShown("Grid/Template_Item(Clone)/ButtonItem");
             var user = GameDataMng.UserInfo;
             foreach (var item in Database.instance.skillDB.skillData)
                 user.userItems[(int)item.Key] = item.Value.hold;
@@ -99,13 +105,9 @@ public class MenuTests
     [Fact]
     public void StartWithNoEnergyRefusesTheRunAndLeavesTheButtonLive()
     {
-        var server = Play.Menus(0);
+        var server = Prepare();
         try
         {
-            Program.Run("click m_enterStage");
-            Play.UntilShown("InfiniteMode");
-            Program.Run("click InfiniteMode");
-            Play.UntilShown("ButtonStart");
             GameDataMng.UserInfo.LastEnergyTime = ServerTime.CurrentSecond;
             Program.Run("click ButtonStart");
             Play.UntilShown("Button - Confirm");
@@ -117,6 +119,7 @@ public class MenuTests
         finally { server.Stop(); }
     }
 
+    // A gun's page offers Equip once the gun is owned, and Equip makes it the next run's gun.
     [Fact]
     public void TheShopsRifleIsEquippedOnceBought()
     {
