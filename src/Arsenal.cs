@@ -238,10 +238,10 @@ public class Arsenal : MonoBehaviour
             }
         }
 
-        // If no name matches, d_preWeapon keeps its old value while d_curWeapon stays put, so the
-        // weapon in hand may get hidden by the next line.
-        d_weapons[d_curWeapon].gameObject.SetActive(true);
+        // The previous weapon is hidden before the current one is shown, so picking up the weapon
+        // already in hand, or a name that matches none, leaves the weapon in hand visible.
         d_weapons[d_preWeapon].gameObject.SetActive(false);
+        d_weapons[d_curWeapon].gameObject.SetActive(true);
         
         if (switchDelegate != null) switchDelegate();
 

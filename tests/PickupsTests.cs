@@ -48,6 +48,26 @@ public class PickupsTests
         finally { server.Stop(); }
     }
 
+    // A second weapon pickup of the weapon already in hand leaves it in hand and shown.
+    [Fact]
+    public void ASecondPickupOfTheWeaponInHandKeepsItShown()
+    {
+        var server = Play.Player();
+        try
+        {
+            Application.LoadLevel("ShootLevel_2_1");
+            Play.Until(() => ShootManager.instance != null && ShootManager.instance.IsRunning());
+            Ahead("DP_Typhoon", 5f);
+            Play.Until(() => Arsenal.instance.equipedWeapon is TornadoLauncher);
+            var second = Ahead("DP_Typhoon", 5f);
+            Play.Until(() => second == null);
+            Assert.IsType<TornadoLauncher>(Arsenal.instance.equipedWeapon);
+            Assert.True(Arsenal.instance.equipedWeapon.gameObject.activeSelf);
+            Assert.Empty(Play.Errors);
+        }
+        finally { server.Stop(); }
+    }
+
     // A second tank met while in one takes its place: when the ride ends, no tank is left.
     [Fact]
     public void ASecondTankTakesThePlaceOfTheFirst()
