@@ -39,7 +39,9 @@ public class RollAttack : Weapon
 
 		PlayerShoot.instance.Invulnerable = true;
 
-		MapLoop.instance.SkillSpeed = 1.5f;
+		// The boost applies only in the modes where the roll runs; OnDisable restores it there.
+		if(MapManager.Share.IsShooterMode() || MapManager.Share.IsFactoryMode())
+			MapLoop.instance.SkillSpeed = 1.5f;
 
 		isRoll = false;
 	}

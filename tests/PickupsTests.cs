@@ -68,6 +68,30 @@ public class PickupsTests
         finally { server.Stop(); }
     }
 
+    // The Roller speeds the map up only in the modes where it rolls: when a tank ride ends in the parkour mode and
+    // hands the Roller back, the map keeps its speed.
+    [Fact]
+    public void TheRollerHandedBackOutsideTheShooterModeLeavesTheMapAtItsSpeed()
+    {
+        var server = Play.Player();
+        try
+        {
+            UserInfoUtil.AddWeapon(WeaponInfo.Create(9));
+            GameDataMng.UserInfo.MainWeapon = 9;
+            Application.LoadLevel("ShootLevel_2_1");
+            Play.Until(() => ShootManager.instance != null && ShootManager.instance.IsRunning());
+            Ahead("DP_Parkour", 5f);
+            Play.Until(() => MapManager.Share.IsParkourMode());
+            Ahead("DP_Tank", 5f);
+            Play.Until(() => PlayerShoot.instance.HasVehicle);
+            Play.Until(() => !PlayerShoot.instance.HasVehicle);
+            EngineHost.Frames(10);
+            Assert.Equal(1f, MapLoop.instance.SkillSpeed);
+            Assert.Empty(Play.Errors);
+        }
+        finally { server.Stop(); }
+    }
+
     // A second tank met while in one takes its place: when the ride ends, no tank is left.
     [Fact]
     public void ASecondTankTakesThePlaceOfTheFirst()
