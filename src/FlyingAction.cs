@@ -53,8 +53,8 @@ public class FlyingAction : IEnemyAction {
     {
         p_runnedLength += barrier.barrierData.speed * Time.deltaTime;
         MapLoop.instance.GetMapPosition(barrier.bezierScript, p_runnedLength, out position, out rot);
-        // Pins the path point to an absolute height.
-        position = new Vector3(position.x, height, position.z);
+        // Holds the height above the path point, as ExecuteFlying's offset does.
+        position = new Vector3(position.x, position.y + height, position.z);
         barrier.transform.Translate(position - p_lastVP, Space.World);
         p_lastVP = position;
     }
