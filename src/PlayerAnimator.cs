@@ -299,8 +299,7 @@ public class PlayerAnimator : MonoBehaviour
 	
 	public bool IsSlide()
 	{
-		var stateinfo = mPlayerAnimator.GetCurrentAnimatorStateInfo(0);
-		return stateinfo.nameHash == SLIDE_STATE;
+		return mPlayerAnimator.GetBool(SLIDE_STATE);
 	}
 
 	/// <summary>

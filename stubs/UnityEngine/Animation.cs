@@ -154,6 +154,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
         public float GetFloat(int id) { float v; values.TryGetValue(id, out v); return v; }
         public void SetInteger(int id, int value) { values[id] = value; }
+        public bool GetBool(int id) { float v; values.TryGetValue(id, out v); return v != 0f; }
         public void SetBool(int id, bool value) { values[id] = value ? 1f : 0f; if (value) Transit(id); }
         public void SetTrigger(int id) { values[id] = 1f; Transit(id); }
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
