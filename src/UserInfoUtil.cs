@@ -220,9 +220,9 @@ public class UserInfoUtil
 			return 0;
 		}
 
-		// With no fragments at all, the id is added without checking fragmentNum, so even a full
-		// set returns 2 with no synthesis.
-		if (GameDataMng.UserInfo.Fragment.Count == 0) {
+		// With no fragments at all, a batch short of fragmentNum is added as it is; a full set is
+		// built below like any other first batch.
+		if (GameDataMng.UserInfo.Fragment.Count == 0 && num < GameDataMng.GameInfo.decorationConfig [id].fragmentNum) {
 			GameDataMng.UserInfo.Fragment.Add (id, num);
 			return 2;
 		} else {
@@ -284,7 +284,7 @@ public class UserInfoUtil
 			count.Sort ();
 			//装备装饰孔信息更新，增加、消除装饰孔信息。
 			GameDataMng.UserInfo.EquipTrough.Add (count[count.Count - 1] + 1, 0);
-			GameDataMng.UserInfo.EquipTrough.Remove (count [0]);
+			GameDataMng.UserInfo.EquipTrough.Remove (0);
 			//消耗水晶球。
 			UseCrystalBall (4888);
 			key = count [count.Count - 1] + 1;
