@@ -78,10 +78,10 @@ public class StateDrawStar : SceneState
             }
 
             ItemConfig iteminfo;
-            // If the id is missing from ItemConfig, iteminfo stays null and reading its Name
-            // throws.
+            // An id missing from ItemConfig (a fragment reward, or none) leaves iteminfo null and
+            // the name unset.
             GameDataMng.GameInfo.ItemConfig.TryGetValue(itemID, out iteminfo);
-            if(name)
+            if(name && iteminfo != null)
             {
                 name.text = iteminfo.Name;
             }
