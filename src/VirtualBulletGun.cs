@@ -214,7 +214,7 @@ public class VirtualBulletGun : Weapon
 
 			if (coneSize == 0)
 			{
-				shootDir = Quaternion.identity;
+				shootDir = angle;
 			}
 			
 			bool isMaxStrength = Arsenal.instance.isWeaponEnhanced;
